@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace Telrinia
+{
+    public class RoomSceneCharacterDetailBoxTimeBarController : MonoBehaviour
+    {
+        public GameObject hp;
+
+        private float posMax = 0.33f;
+        private float posMin = -0.335f;
+
+        public void SetUp(ItemEntity entity)
+        {
+            var percentage = (posMax - posMin) * ((float) entity.EffectiveDuration / entity.CachedItemType.EffectiveDuration);
+            var posit = new Vector3(posMin + percentage, hp.transform.localPosition.y, hp.transform.localPosition.z);
+            hp.transform.localPosition = posit;
+        }
+    }
+}

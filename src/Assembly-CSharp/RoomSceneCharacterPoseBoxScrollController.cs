@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Telrinia
+{
+    public class RoomSceneCharacterPoseBoxScrollController : MonoBehaviour
+    {
+        private CharacterMasterData _item;
+        public Transform ContentPanel;
+
+        //Eppy.Tuple<bool, CharacterTypePoseMasterData> で、(有効化かどうか, ポーズのデータ)
+        private List<Eppy.Tuple<bool, CharacterTypePoseMasterData>> _itemList =
+            new List<Eppy.Tuple<bool, CharacterTypePoseMasterData>>();
+
+        private void Start()
+        {
+            this.RefreshDisplay();
+        }
+
+        public void ChangeDataAndRefreshDisplay(CharacterMasterData characterMasterData,
+            List<Eppy.Tuple<bool, CharacterTypePoseMasterData>> itemList
+        )
+        {
+            _itemList = itemList;
+            _item = characterMasterData;
+            this.RefreshDisplay();
+        }
+
+        private void RefreshDisplay()
+        {
+            this.RemoveNodes();
+            this.AddNodes();
+        }
+
+        private void RemoveNodes()
+        {
+            while (ContentPanel.childCount > 0)
+            {
+                //今設定されているノードを削除
+
+                var oldGuideNodeObject = ContentPanel.transform.GetChild(0).gameObject;
+
+                // 即座に非アクティブ化
+                oldGuideNodeObject.SetActive(false);
+
+                // 親オブジェクトから外す
+                oldGuideNodeObject.transform.SetParent(null);
+
+                // 参照が無くなったので破棄
+                DestroyObject(oldGuideNodeObject);
+            }
+        }
+
+        private void AddNodes()
+        {
+            // 新リストを追加
+            if (_item == null)
+            {
+                return;
+            }
+            
+            _itemList.ForEach(data =>
+            {
+                var listObject = Instantiate(PrefabFactory.CharacterPoseBoxScrollNodePrefab, ContentPanel);
+                listObject.SetActive(true); // プレファブは非アクティブになっているので、明示的にアクティブ化する
+
+                var ctrl = listObject.GetComponent<RoomSceneCharacterPoseBoxScrollNodeController>();
+                ctrl.Setup(_item, data.Item1, data.Item2);
+            });
+        }
+    }
+}

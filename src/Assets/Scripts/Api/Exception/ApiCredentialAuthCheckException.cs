@@ -1,0 +1,11 @@
+using System;
+
+namespace Telrinia
+{
+    public class ApiCredentialAuthCheckException : Exception
+    {
+        public ApiCredentialAuthCheckException()
+        {
+        }
+    }
+}

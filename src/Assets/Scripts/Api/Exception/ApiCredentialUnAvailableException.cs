@@ -1,0 +1,11 @@
+using System;
+
+namespace Telrinia
+{
+    public class ApiCredentialUnAvailableException : Exception
+    {
+        public ApiCredentialUnAvailableException()
+        {
+        }
+    }
+}

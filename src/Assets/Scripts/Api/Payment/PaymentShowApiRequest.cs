@@ -1,0 +1,8 @@
+namespace Telrinia
+{
+    public class PaymentShowApiRequest : BasicApiRequest
+    {
+        public override string Path =>
+            "/payment/show";
+    }
+}

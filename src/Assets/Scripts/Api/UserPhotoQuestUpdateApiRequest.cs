@@ -1,0 +1,8 @@
+namespace Telrinia
+{
+    public class UserPhotoQuestUpdateApiRequest : BasicApiRequest
+    {
+        public override string Path =>
+            "/user/photo-quest/update";
+    }
+}

@@ -1,0 +1,8 @@
+namespace Telrinia
+{
+    public class UserShowApiRequest : BasicApiRequest
+    {
+        public override string Path =>
+            "/user/show";
+    }
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+using UniRx.Triggers;
+using JetBrains.Annotations;
+using UnityEngine.UI;
+
+namespace Telrinia
+{
+    public class RoomScenePhotoQuestAlertCanvasController : MonoBehaviour
+    {
+        [HideInInspector] public RoomScenePhotoQuestAlertCanvasPanelController RoomScenePhotoQuestAlertCanvasPanelController;
+        [HideInInspector] public Image DimImage;
+        [HideInInspector] public ObservableEventTrigger DimImageEventTrigger;
+
+        public void Configure()
+        {
+            var canvas = GetComponent<Canvas>();
+            canvas.worldCamera = Camera.main;
+
+            RoomScenePhotoQuestAlertCanvasPanelController = gameObject.GetComponentInChildren<RoomScenePhotoQuestAlertCanvasPanelController>();
+
+            var backgroundImageComponent = gameObject.transform.Find("BackgroundImage").gameObject;
+            DimImage = backgroundImageComponent.GetComponent<Image>();
+            DimImageEventTrigger = backgroundImageComponent.GetComponent<ObservableEventTrigger>();
+        }
+
+        public void Show(bool dimBackground)
+        {
+            gameObject.SetActive(true);
+            SetDim(dimBackground);
+        }
+
+        public void Hide()
+        {
+            gameObject.SetActive(false);
+        }
+
+        private void SetDim(bool dimBackground)
+        {
+            DimImage.color = new Color32(0, 0, 0, (byte)(dimBackground ? 100 : 0));
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Telrinia
+{
+    public class MapSceneController : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Telrinia
+{
+    public class GachaSceneModel
+    {
+    }
+}

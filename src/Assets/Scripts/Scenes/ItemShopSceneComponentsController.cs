@@ -1,0 +1,17 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using UniRx;
+
+namespace Telrinia
+{
+    public class ItemShopSceneComponentsController : MonoBehaviour
+    {
+        [SerializeField] public ItemShopSceneScrollViewController ItemShopSceneScrollViewController;
+        public static ItemShopSceneComponentsController Find()
+        {
+            var controller = GameObject.Find("SceneComponents").GetComponent<ItemShopSceneComponentsController>();
+            return controller;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System.Linq;
+using UniRx;
+using UnityEngine;
+
+namespace Telrinia
+{
+    public class RoomSceneMapPositionController : MonoBehaviour
+    {
+        private int _mapPositionIdex = -1;
+        public void Setup(int index)
+        {
+            _mapPositionIdex = index;
+        }
+        void OnEnable()
+        {
+            if(EntityModelRepository.GetMapEntityModel()
+                .GetEnemies()
+                .Where(entity => entity.MapPositionIndex == _mapPositionIdex)
+                .Where(entity => entity.EnemyTypeValue == EntityModelRepository.GetMapEntityModel().BossTypeRxProperty.Value)
+                .Count() > 0){
+                GetComponent<Animation>().Play();
+            }
+            else
+            {
+                GetComponent<Animation>().Stop();
+                GetComponent<SpriteRenderer>().color = Color.white;
+            }
+        }
+    }
+}

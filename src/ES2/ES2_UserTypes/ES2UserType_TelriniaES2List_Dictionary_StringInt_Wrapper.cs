@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Telrinia;
+
+public class ES2UserType_TelriniaES2List_Dictionary_StringInt_Wrapper : ES2Type
+{ 
+  public ES2UserType_TelriniaES2List_Dictionary_StringInt_Wrapper() : base(typeof(Telrinia.ES2List_Dictionary_StringInt_Wrapper)){}
+
+  public override void Write(object obj, ES2Writer writer)
+  {
+   	var data = (Telrinia.ES2List_Dictionary_StringInt_Wrapper)obj;
+                writer.Write<Telrinia.ES2Dictionary_StringInt_Wrapper>(data.List);
+  }
+
+  public override object Read(ES2Reader reader)
+  {
+    var instance = new Telrinia.ES2List_Dictionary_StringInt_Wrapper();
+    Read(reader, instance);
+    return instance;
+  }
+
+  public override void Read(ES2Reader reader, object c)
+  {
+    var instance = (Telrinia.ES2List_Dictionary_StringInt_Wrapper)c;
+                instance.List = reader.ReadList<Telrinia.ES2Dictionary_StringInt_Wrapper>();
+  }
+}

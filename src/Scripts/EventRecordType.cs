@@ -1,0 +1,8 @@
+namespace Telrinia
+{
+public enum EventRecordType
+{
+	Adjust = 0,
+	UnityAnalytics = 1,
+}
+}

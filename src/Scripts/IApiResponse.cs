@@ -1,0 +1,9 @@
+namespace Telrinia
+{
+public interface IApiResponse
+{
+	string ResultType { get; }
+	bool Check();
+	bool CheckForError();
+}
+}

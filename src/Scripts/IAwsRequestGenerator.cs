@@ -1,0 +1,8 @@
+using UnityEngine.Networking;
+namespace Telrinia
+{
+public interface IAwsRequestGenerator
+{
+	UnityWebRequest CreateWebRequest();
+}
+}

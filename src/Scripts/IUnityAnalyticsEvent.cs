@@ -1,0 +1,9 @@
+using JetBrains.Annotations;
+namespace Telrinia
+{
+public interface IUnityAnalyticsEvent
+{
+	[NotNull]
+	string GetEventName();
+}
+}

@@ -1,0 +1,8 @@
+namespace Telrinia
+{
+public struct IosNativeSize
+{
+	public float Width;
+	public float Height;
+}
+}

@@ -1,0 +1,8 @@
+namespace Telrinia
+{
+public enum RoomScenePhotoQuestAlertYesNoClickType
+{
+	YES = 0,
+	NO = 1,
+}
+}

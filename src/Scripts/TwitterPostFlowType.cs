@@ -1,0 +1,8 @@
+namespace Telrinia
+{
+public enum TwitterPostFlowType
+{
+	Login = 0,
+	Post = 1,
+}
+}
