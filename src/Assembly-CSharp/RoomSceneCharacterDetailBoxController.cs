@@ -86,7 +86,7 @@ namespace Telrinia
                         {
                             switch (result)
                             {
-                                case VideoRewardResult.SUCCEED:
+                                case VideoRewardResult.Success:
                                 {
                                     var playerEntityModel = EntityModelRepository.GetPlayerEntityModel();
                                     playerEntityModel.CharacterRecoveryCountByVideoReward++;

@@ -45,7 +45,7 @@ namespace Telrinia {
             GameObject.FindGameObjectsWithTag("MapObject").ToList().ForEach((i, obj) => Destroy(obj));
             GameObject.FindGameObjectsWithTag("MovingPoint").ToList().ForEach((i, obj) => Destroy(obj));
             var mapType = MapType.Room;
-            if (quest.QuestMapType != PhotoQuestMapType.None) {
+            if (quest.QuestMapType != PhotoQuestMapType.Anywhere) {
                 mapType = quest.QuestMapType.ToMapType();
             }
             Background.GetComponent<MakePhotoQuestSceneBackgroundController>().Setup(mapType.Value);

@@ -19,7 +19,7 @@ namespace Telrinia
         private float posMax = 0.385f;
         private float posMin = -0.217f;
 
-        public UniRx.IObserver<float> HpDisplayObserver
+        public IObserver<float> HpDisplayObserver
         {
             get { return _hpDisplayRxProperty; }
         }

@@ -1,4 +1,4 @@
-using Eppy;
+using System;
 using Fabric.Crashlytics;
 using UniRx;
 using UnityEngine;

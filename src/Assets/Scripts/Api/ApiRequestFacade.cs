@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
@@ -223,7 +224,7 @@ namespace Telrinia
                 {
                     var isMajorError = 1 < response.require_major_version;
                     var isMinorError = 0 < response.require_minor_version;
-                    var result = (isMajorError || isMinorError) ? ApiVersionCheckResult.Error : ApiVersionCheckResult.Valid;
+                    var result = (isMajorError || isMinorError) ? ApiVersionCheckResult.InvalidApiVersion : ApiVersionCheckResult.ValidApiVersion;
                     return result;
                 })
                 .Catch<ApiVersionCheckResult,System.Exception>(_ =>

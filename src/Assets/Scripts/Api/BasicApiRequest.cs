@@ -10,7 +10,7 @@ namespace Telrinia
         public abstract string Path { get; }
         public Dictionary<string, object> Parameter { get; set; }
 
-        public ApiRequestMethod Method => ApiRequestMethod.Post;
+        public ApiRequestMethod Method => ApiRequestMethod.POST;
 
         private IApiRequest _apiRequestImplementation;
 

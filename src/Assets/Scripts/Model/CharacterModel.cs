@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UniRx;
@@ -14,7 +15,7 @@ namespace Telrinia
         private readonly Subject<CharacterEntity> _stateDistinguishedChangedEvent = new Subject<CharacterEntity>();
         private readonly Subject<CharacterEntity> _mapPositionIndexChangedEvent = new Subject<CharacterEntity>();
         private readonly Subject<CharacterEntity> _levelUpEvent = new Subject<CharacterEntity>();
-        private readonly Subject<Tuple<CharacterEntity, ItemEntity>> _addItemChangedEvent = new Subject<Tuple<CharacterEntity, ItemEntity>>();
+        private readonly Subject<Eppy.Tuple<CharacterEntity, ItemEntity>> _addItemChangedEvent = new Subject<Eppy.Tuple<CharacterEntity, ItemEntity>>();
 
         public static readonly CharacterModel Instance = new CharacterModel();
 
@@ -82,7 +83,7 @@ namespace Telrinia
         public static Subject<CharacterEntity> MapPositionIndexChangedEvent => Instance._mapPositionIndexChangedEvent;
 
         public static Subject<CharacterEntity> LevelUpEvent => Instance._levelUpEvent;
-        public static Subject<Tuple<CharacterEntity, ItemEntity>> AddItemChangedEvent => Instance._addItemChangedEvent;
+        public static Subject<Eppy.Tuple<CharacterEntity, ItemEntity>> AddItemChangedEvent => Instance._addItemChangedEvent;
 
         public static IObservable<float> GetHpBehaviorObservableOf(CharacterEntityModel entityModel)
         {

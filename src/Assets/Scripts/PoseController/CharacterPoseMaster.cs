@@ -57,6 +57,18 @@ namespace Telrinia
 
         public static CharacterPoseMasterData Idle;
 
+        public static CharacterPoseMasterData MapLimited1;
+
+        public static CharacterPoseMasterData MapLimited2;
+
+        public static CharacterPoseMasterData MapLimited3;
+
+        public static CharacterPoseMasterData MapLimited4;
+
+        public static CharacterPoseMasterData MapLimited5;
+
+        public static CharacterPoseMasterData MapLimited6;
+
         static CharacterPoseMaster()
         {
             Move = new CharacterPoseMasterData(CharacterPoseMasterType.Move, "Pinch");
@@ -88,6 +100,12 @@ namespace Telrinia
             Free5 = new CharacterPoseMasterData(CharacterPoseMasterType.Free5, "Free5");
             Free6 = new CharacterPoseMasterData(CharacterPoseMasterType.Free6, "Free6");
             Idle = new CharacterPoseMasterData(CharacterPoseMasterType.Idle, "Idle");
+            MapLimited1 = new CharacterPoseMasterData(CharacterPoseMasterType.MapLimited1, "MapLimited1");
+            MapLimited2 = new CharacterPoseMasterData(CharacterPoseMasterType.MapLimited2, "MapLimited2");
+            MapLimited3 = new CharacterPoseMasterData(CharacterPoseMasterType.MapLimited3, "MapLimited3");
+            MapLimited4 = new CharacterPoseMasterData(CharacterPoseMasterType.MapLimited4, "MapLimited4");
+            MapLimited5 = new CharacterPoseMasterData(CharacterPoseMasterType.MapLimited5, "MapLimited5");
+            MapLimited6 = new CharacterPoseMasterData(CharacterPoseMasterType.MapLimited6, "MapLimited6");
 
             All = new List<CharacterPoseMasterData>()
             {
@@ -116,7 +134,13 @@ namespace Telrinia
                 Free4,
                 Free5,
                 Free6,
-                Idle
+                Idle,
+                MapLimited1,
+                MapLimited2,
+                MapLimited3,
+                MapLimited4,
+                MapLimited5,
+                MapLimited6
             };
         }
 

@@ -189,7 +189,7 @@ namespace Telrinia
             coreEntityWriter.SetPaidItemMap(validatedCoreEntityItemMap);
             serverQuests.ForEach((i, quest) =>
             {
-                coreEntityWriter.AddResolvedQuestId(quest.PhotoQuestId);
+                coreEntityWriter.AddResolvedQuestId(quest.PhotoQuestId, null);
             });
             // 課金ポイント
             coreEntityWriter.SetGachaPoint(successResult.TotalCurrency);

@@ -19,7 +19,7 @@ namespace Telrinia
             var overlayController = Find();
             UiCanvasController.Find().UIOverlaysController.ShowCanvas();
             HideAllChildren();
-            overlayController.LoadingOverlayControllerGameObject.GetComponent<LoadingOverlayController>().Show();
+            overlayController.LoadingOverlayControllerGameObject.GetComponent<LoadingOverlayController>().Show(true);
         }
 
         private static void HideAllChildren()

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Eppy;
 using JetBrains.Annotations;
 using Object = System.Object;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Evolution2018.VoiceApi;
 using UniRx;
 using UnityEngine;
 
@@ -184,7 +183,7 @@ namespace Telrinia
                             return;
                         }
 
-                        if (characterModel.State != CharacterEntityModel.CharacterEntityModelState.IDLE &&
+                        if (characterModel.State != CharacterEntityState.IDLE &&
                             !characterModel.HoldingPose())
                         {
                             return;
@@ -221,7 +220,7 @@ namespace Telrinia
             else
             {
                 StateRxProperty.OnNext(
-                    ApplicationModel.ShouldMidnight() ? RoomEntityState.MAP_GROW : RoomEntityState.IDLE);
+                    ApplicationModel.ShouldMidnight() ? RoomEntityState.MIDNIGHT : RoomEntityState.IDLE);
             }
         }
 
@@ -277,7 +276,7 @@ namespace Telrinia
             {
                 var enemyEntityModel = EntityModelRepository.GetEnemyEntityModel(enemy);
                 enemyEntityModel.AddInHomeSeconds(_runAdvanceSeconds);
-                if (enemyEntityModel.State == EnemyEntityModel.EnemyEntityState.AT_CORE_STATE)
+                if (enemyEntityModel.State == EnemyEntityState.AT_CORE_STATE)
                 {
                     var needPowerStone = enemyEntityModel.AttackStonePowerPerSeconds() * _runAdvanceSeconds;
                     playerEntityModel.DamagePowerStone(needPowerStone);

@@ -12,7 +12,7 @@ namespace Telrinia
         public static PhotoQuestSceneDataList NewList()
         {
             var sections = PhotoQuestList.QuestLists
-                .Where(x => x.GetListMapType() == PhotoQuestMapType.Normal || PlayerCoreEntityModel.Instance.IsOpenedMap(x.GetListMapType().ToMapType().Value))
+                .Where(x => x.GetListMapType() == PhotoQuestMapType.Anywhere || PlayerCoreEntityModel.Instance.IsOpenedMap(x.GetListMapType().ToMapType().Value))
                 .Select((questList, sectionIndex) =>
             {
                 var cells = questList.GetQuestList().Select((quest, cellIndex) =>

@@ -62,7 +62,7 @@ namespace Telrinia
             switch (requestAlertType)
             {
                 case ItemAlertType.MoneyNormal:
-                    if (clickType == ItemAlertYesNoClickType.Yes)
+                    if (clickType == ItemAlertYesNoClickType.YES)
                     {
                         BuyAudioSource.Play();
                         var playerEntityModel = EntityModelRepository.GetPlayerEntityModel();
@@ -78,7 +78,7 @@ namespace Telrinia
 
                     break;
                 case ItemAlertType.PointNormal:
-                    if (clickType == ItemAlertYesNoClickType.Yes)
+                    if (clickType == ItemAlertYesNoClickType.YES)
                     {
                         BuyAudioSource.Play();
                         BuyPointItem(itemType);

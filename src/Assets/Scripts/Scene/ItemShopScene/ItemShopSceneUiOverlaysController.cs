@@ -1,4 +1,3 @@
-using Translucence.Utils;
 using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;

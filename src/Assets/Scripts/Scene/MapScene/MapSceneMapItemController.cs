@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityUIComponentAutomation;
 
 namespace Telrinia
 {
@@ -51,7 +50,7 @@ namespace Telrinia
                 AlertUtils.ShowYesNo(string.Empty + mapType.Name + "に戻るんかの？", false)
                     .Subscribe(type =>
                     {
-                        if (type != AlertYesNoClickType.Yes)
+                        if (type != AlertYesNoClickType.YES)
                         {
                             return;
                         }
@@ -74,7 +73,7 @@ namespace Telrinia
                 AlertUtils.ShowYesNo(string.Empty + mapType.Name + "に移動するのか？\n移動するとボスHP、ボスメーターのリセット、画面上のこあくもん、画面上のアイテムが消去されるんじゃが問題ないか？", false)
                     .Subscribe(type =>
                     {
-                        if (type != AlertYesNoClickType.Yes)
+                        if (type != AlertYesNoClickType.YES)
                         {
                             return;
                         }

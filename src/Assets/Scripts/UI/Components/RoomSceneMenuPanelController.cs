@@ -1,7 +1,6 @@
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using Telrinia.Api.Client.Models;
 
 namespace Telrinia
 {
@@ -92,7 +91,7 @@ namespace Telrinia
 
 					case RoomSceneMenuItemType.PlayerDataValue:
 						AppPurchase.ProcessPendingPurchaseIfNeeds();
-						DialogPresentFacade.ShowRoomScenePlayerDetailDialog(allowDialogPresent: true)
+						DialogPresentFacade.ShowRoomScenePlayerDetailDialog(dimBackground: true)
 						                   .Subscribe();
 						break;
 

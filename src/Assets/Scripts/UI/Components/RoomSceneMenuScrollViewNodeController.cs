@@ -3,7 +3,6 @@ using JetBrains.Annotations;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using Telrinia.Api.Client.Models;
 
 namespace Telrinia
 {

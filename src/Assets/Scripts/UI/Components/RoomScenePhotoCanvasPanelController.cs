@@ -1,8 +1,6 @@
-using GaldetecSupporter.Utils;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using Telrinia.Api.Client.Models;
 
 namespace Telrinia
 {
@@ -41,7 +39,7 @@ namespace Telrinia
 				var playerModel = EntityModelRepository.GetPlayerEntityModel();
 				playerModel.ResolveQuest(quest, fileName);
 
-				var totalNumber = quest.Reward.RewardType == PhotoQuestRewardType.COIN ?
+				var totalNumber = quest.Reward.RewardType == PhotoQuestRewardType.Money ?
 									  playerModel.GodMoneyRxProperty.Value :
 									  playerModel.GachaPointRxProperty.Value;
 
@@ -56,11 +54,11 @@ namespace Telrinia
 
 				var showPhotoQuestDialog = new System.Action(()=>
 					{
-						DialogPresentFacade.ShowRoomScenePhotoQuestDialog(alertData, allowDialogPresent: true)
+						DialogPresentFacade.ShowRoomScenePhotoQuestDialog(alertData, dimBackground: true)
 						                   .Subscribe(_ => TutorialModel.HookShutter());
 					});
 
-				DialogPresentFacade.ShowRoomSceneAlbumDialog(fileName, allowDialogPresent: true)
+				DialogPresentFacade.ShowRoomSceneAlbumDialog(fileName, dimBackground: true)
 								   .Subscribe(x =>
 									{
 										switch (x)
@@ -99,7 +97,7 @@ namespace Telrinia
 			}
 			else
 			{
-				DialogPresentFacade.ShowRoomSceneAlbumDialog(fileName, allowDialogPresent: true)
+				DialogPresentFacade.ShowRoomSceneAlbumDialog(fileName, dimBackground: true)
 								   .Subscribe(x =>
 									{
 										switch (x)

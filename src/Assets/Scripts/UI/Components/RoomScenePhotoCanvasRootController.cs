@@ -2,7 +2,6 @@ using JetBrains.Annotations;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using Telrinia.Api.Client.Models;
 
 namespace Telrinia
 {

@@ -2,7 +2,6 @@ using UniRx;
 using UniRx.Triggers;
 using UnityEngine;
 using UnityEngine.UI;
-using Telrinia.Api.Client.Models;
 
 namespace Telrinia
 {

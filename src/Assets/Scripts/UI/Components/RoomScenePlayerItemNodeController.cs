@@ -18,7 +18,7 @@ namespace Telrinia
 				return;
 			}
 
-			DialogPresentFacade.ShowRoomSceneItemDetailDialog(entity.CachedItemType, allowDialogPresent: true)
+			DialogPresentFacade.ShowRoomSceneItemDetailDialog(entity.CachedItemType, dimBackground: true)
 							   .Subscribe(_ =>
 				{
 					playerItemBox.GetComponent<RoomScenePlayerItemBoxController>().ReversePhotoCanvasVisible();
@@ -70,7 +70,7 @@ namespace Telrinia
 						alertString = "いまはそれどころじゃないようじゃぞ！";
 					}
 
-					AlertUtils.ShowYes(alertString, allowDialogPresent: false)
+					AlertUtils.ShowYes(alertString, dimBackground: false)
 							  .Take(1)
 							  .Subscribe(type =>
 								  {

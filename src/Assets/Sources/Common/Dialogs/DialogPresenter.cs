@@ -1,3 +1,4 @@
+using System;
 using DialogInterface;
 using JetBrains.Annotations;
 using UniRx;

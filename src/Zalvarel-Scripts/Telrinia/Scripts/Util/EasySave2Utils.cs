@@ -80,19 +80,19 @@ namespace Telrinia
             }
         }
 
-        public static bool SaveValueRetryable<T>(T value, string key, string tag, int retryCount) where T : struct
+        public static bool SaveValueRetryable<T>(T value, string key, string writeMode, int retryTimes) where T : struct
         {
-            return _saveValueRetryable(value, key, tag, retryCount);
+            return _saveValueRetryable(value, key, writeMode, retryTimes);
         }
 
-        public static bool SaveListRetryable<T>(List<T> value, string key, string tag, int retryCount)
+        public static bool SaveListRetryable<T>(List<T> value, string key, string writeMode, int retryTimes)
         {
-            return _saveListRetryable(value, key, tag, retryCount);
+            return _saveListRetryable(value, key, writeMode, retryTimes);
         }
 
-        public static bool SaveDictionaryRetryable<K, V>(Dictionary<K, V> value, string key, string tag, int retryCount)
+        public static bool SaveDictionaryRetryable<K, V>(Dictionary<K, V> value, string key, string writeMode, int retryTimes)
         {
-            return _saveDictionaryRetryable(value, key, tag, retryCount);
+            return _saveDictionaryRetryable(value, key, writeMode, retryTimes);
         }
 
         private static bool _saveValueRetryable<T>(T value, string key, string tag, int retryCount) where T : struct

@@ -16,6 +16,11 @@ public class SortingLayer : MonoBehaviour
 
     private Renderer _renderer;
 
+    // ソーティングレイヤーの名前からIDを取得する
+    public static int NameToID(string name)
+    {
+        return UnityEngine.SortingLayer.NameToID(name);
+    }
 
     void Awake()
     {

@@ -1,4 +1,4 @@
-using Akako;
+using Mellano;
 using UnityEngine;
 using System.Collections.Generic;
 using UniRx;

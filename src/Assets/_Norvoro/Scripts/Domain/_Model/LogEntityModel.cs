@@ -1,5 +1,4 @@
 using JetBrains.Annotations;
-using UI ;
 
 namespace Telrinia
 {

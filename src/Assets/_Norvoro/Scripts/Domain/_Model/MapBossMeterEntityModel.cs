@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using UI ;
-using UI.MapSceneScripts;
 using UniRx;
 using UnityEngine;
 using Random = UnityEngine.Random;

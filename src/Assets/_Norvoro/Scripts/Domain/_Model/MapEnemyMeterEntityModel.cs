@@ -1,5 +1,4 @@
 using System;
-using UI.MapSceneScripts;
 using UniRx;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JetBrains.Annotations;
-using UI.MapSceneScripts;
 using UniRx;
 using UnityEngine;
 using Random = UnityEngine.Random;

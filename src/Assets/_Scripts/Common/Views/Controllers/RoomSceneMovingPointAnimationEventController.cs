@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.Utils;
 using DG.Tweening;
 using UniRx;
 using UniRx.Triggers;

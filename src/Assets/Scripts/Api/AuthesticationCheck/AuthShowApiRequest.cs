@@ -1,0 +1,8 @@
+namespace Telrinia
+{
+    public class AuthShowApiRequest : BasicApiRequest
+    {
+        public override string Path =>
+            "/auth/show";
+    }
+}

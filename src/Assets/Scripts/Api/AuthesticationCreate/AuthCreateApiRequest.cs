@@ -1,0 +1,8 @@
+namespace Telrinia
+{
+    public class AuthCreateApiRequest : BasicApiRequest
+    {
+        public override string Path =>
+            "/auth/create";
+    }
+}

@@ -1,0 +1,10 @@
+namespace Telrinia
+{
+    /// <summary>
+    /// 「はい」だけのアラートで押されたボタン
+    /// </summary>
+    public enum AlertYesClickType
+    {
+        YES = 0,
+    }
+}

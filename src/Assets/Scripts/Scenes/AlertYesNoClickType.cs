@@ -1,0 +1,11 @@
+namespace Telrinia
+{
+    /// <summary>
+    /// 「はい／いいえ」アラートで押されたボタン
+    /// </summary>
+    public enum AlertYesNoClickType
+    {
+        YES = 0,
+        NO = 1,
+    }
+}

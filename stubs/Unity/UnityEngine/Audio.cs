@@ -1,0 +1,26 @@
+// Stand-in for Unity's UnityEngine.AudioSource: keeps its clip and playing state on the player's clock; no sound.
+namespace UnityEngine
+{
+    public class AudioSource : Behaviour
+    {
+        float _startTime;
+        bool _playing;
+
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
+
+        // Playing from Play() until the clip has run its length (forever when looping).
+        public bool isPlaying =>
+            _playing && clip != null && Time.time >= _startTime && (loop || Time.time < _startTime + clip.length);
+
+        public void Play() => PlayDelayed(0f);
+
+        public void PlayDelayed(float delay)
+        {
+            _playing = clip != null;
+            _startTime = Time.time + delay;
+        }
+
+        public void Stop() => _playing = false;
+    }
+}

@@ -1,0 +1,192 @@
+// Stand-in for Unity's asset loading: Resources, AssetBundle and their requests. There are no asset files: every
+// load gives a blank placeholder of the asked type named after the file (the same object for the same path and
+// type); a prefab is a prefab asset GameObject, outside the scene. Async loads are done on the next player frame.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace UnityStandIn
+{
+    internal static class Placeholders
+    {
+        static readonly Dictionary<(Type, string), Object> Loaded = new Dictionary<(Type, string), Object>();
+
+        // The type a file holds when the caller does not say.
+        public static Type TypeOf(string path)
+        {
+            switch (Path.GetExtension(path ?? string.Empty).ToLowerInvariant())
+            {
+                case ".prefab": return typeof(GameObject);
+                case ".png":
+                case ".jpg": return typeof(Texture2D);
+                case ".mp3":
+                case ".wav":
+                case ".ogg": return typeof(AudioClip);
+                case ".controller": return typeof(RuntimeAnimatorController);
+                default: return typeof(GameObject);
+            }
+        }
+
+        public static Object Get(string path, Type type)
+        {
+            type = type == null || type == typeof(Object) ? TypeOf(path) : type;
+            var key = (type, (path ?? string.Empty).ToLowerInvariant());
+            lock (Loaded)
+            {
+                if (Loaded.TryGetValue(key, out var asset) && asset != null)
+                {
+                    return asset;
+                }
+                asset = Make(type, Path.GetFileNameWithoutExtension(path ?? string.Empty));
+                if (asset != null)
+                {
+                    Loaded[key] = asset;
+                }
+                return asset;
+            }
+        }
+
+        static Object Make(Type type, string name)
+        {
+            if (type == typeof(GameObject))
+            {
+                return new GameObject(name, true);
+            }
+            if (!typeof(Object).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
+            {
+                return null;
+            }
+            var asset = (Object)Activator.CreateInstance(type);
+            asset.name = name;
+            return asset;
+        }
+    }
+
+    // Marks operations done at the start of the next player frame.
+    internal static class NextFrameCompletion
+    {
+        static readonly List<Action> Pending = new List<Action>();
+        static bool _hooked;
+
+        public static void Add(Action complete)
+        {
+            lock (Pending)
+            {
+                Pending.Add(complete);
+                if (!_hooked)
+                {
+                    _hooked = true;
+                    PlayerLoop.FrameStarted += Run;
+                }
+            }
+        }
+
+        static void Run()
+        {
+            Action[] due;
+            lock (Pending)
+            {
+                due = Pending.ToArray();
+                Pending.Clear();
+            }
+            foreach (var complete in due)
+            {
+                complete();
+            }
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        public static Object Load(string path) => UnityStandIn.Placeholders.Get(path, null);
+
+        public static Object Load(string path, Type systemTypeInstance) => UnityStandIn.Placeholders.Get(path, systemTypeInstance);
+
+        public static T Load<T>(string path) where T : Object => UnityStandIn.Placeholders.Get(path, typeof(T)) as T;
+
+        // A folder or sheet of assets: here the one placeholder of that name.
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            var asset = Load<T>(path);
+            return asset != null ? new[] { asset } : new T[0];
+        }
+
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest(Load<T>(path));
+
+        public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Load(path));
+    }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        readonly Object _asset;
+
+        internal ResourceRequest(Object asset)
+        {
+            _asset = asset;
+            UnityStandIn.NextFrameCompletion.Add(Complete);
+        }
+
+        public Object asset => _asset;
+    }
+
+    public class AssetBundle : Object
+    {
+        // The bundle file is not there: the bundle gives placeholders for whatever it is asked.
+        public static AssetBundle LoadFromFile(string path) => new AssetBundle { name = Path.GetFileName(path) };
+
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest(LoadFromFile(path));
+
+        public Object LoadAsset(string name) => LoadAsset(name, null);
+
+        public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
+
+        public Object LoadAsset(string name, Type type) => UnityStandIn.Placeholders.Get(name, type);
+
+        public AssetBundleRequest LoadAssetAsync(string name) => LoadAssetAsync(name, null);
+
+        public AssetBundleRequest LoadAssetAsync<T>(string name) => LoadAssetAsync(name, typeof(T));
+
+        public AssetBundleRequest LoadAssetAsync(string name, Type type)
+        {
+            var asset = LoadAsset(name, type);
+            return new AssetBundleRequest(asset, asset != null ? new[] { asset } : new Object[0]);
+        }
+
+        // The asset and what it holds (e.g. the sprites cut from a sheet); a placeholder holds only itself.
+        public AssetBundleRequest LoadAssetWithSubAssetsAsync<T>(string name) => LoadAssetAsync(name, typeof(T));
+
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            Destroy(this);
+        }
+    }
+
+    public class AssetBundleCreateRequest : AsyncOperation
+    {
+        internal AssetBundleCreateRequest(AssetBundle bundle)
+        {
+            assetBundle = bundle;
+            UnityStandIn.NextFrameCompletion.Add(Complete);
+        }
+
+        public AssetBundle assetBundle { get; }
+    }
+
+    public class AssetBundleRequest : AsyncOperation
+    {
+        internal AssetBundleRequest(Object asset, Object[] allAssets)
+        {
+            this.asset = asset;
+            this.allAssets = allAssets;
+            UnityStandIn.NextFrameCompletion.Add(Complete);
+        }
+
+        public Object asset { get; }
+        public Object[] allAssets { get; }
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Telrinia.Tests
+{
+    /// <summary>
+    /// A data folder of its own (TELRINIA_DATA_DIR) that lives as long as the test.
+    /// </summary>
+    public sealed class DataDir : IDisposable
+    {
+        public readonly string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "telrinia-test-" + Guid.NewGuid().ToString("N"));
+
+        public DataDir()
+        {
+            Directory.CreateDirectory(Path);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(Path, true); } catch (IOException) { }
+        }
+    }
+
+    /// <summary>
+    /// Runs a static method of this test assembly as one app start: the game's assembly and this one are loaded
+    /// afresh, so every static singleton of the game starts anew, and the data folder is the given one.
+    /// </summary>
+    public static class GameRun
+    {
+        private sealed class AppStart : AssemblyLoadContext
+        {
+            private static readonly string Dir = System.IO.Path.GetDirectoryName(typeof(GameRun).Assembly.Location);
+
+            public AppStart() : base("telrinia-app-start") { }
+
+            protected override Assembly Load(AssemblyName name)
+            {
+                if (name.Name == "Telrinia" || name.Name == typeof(GameRun).Assembly.GetName().Name)
+                    return LoadFromAssemblyPath(System.IO.Path.Combine(Dir, name.Name + ".dll"));
+                return null;
+            }
+        }
+
+        public static void Start(DataDir dataDir, Action scenario)
+        {
+            if (scenario.Target != null) throw new ArgumentException("the scenario must be a static method");
+            System.Environment.SetEnvironmentVariable("TELRINIA_DATA_DIR", dataDir.Path);
+            var method = scenario.Method;
+            var assembly = new AppStart().LoadFromAssemblyName(typeof(GameRun).Assembly.GetName());
+            var type = assembly.GetType(method.DeclaringType.FullName, true);
+            try
+            {
+                type.GetMethod(method.Name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes)
+                    .Invoke(null, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
+    }
+}
