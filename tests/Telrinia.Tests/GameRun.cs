@@ -40,7 +40,7 @@ namespace Telrinia.Tests
 
             protected override Assembly Load(AssemblyName name)
             {
-                if (name.Name == "Telrinia" || name.Name == typeof(GameRun).Assembly.GetName().Name)
+                if (name.Name == "Telrinia" || name.Name == "example" || name.Name == typeof(GameRun).Assembly.GetName().Name)
                     return LoadFromAssemblyPath(System.IO.Path.Combine(Dir, name.Name + ".dll"));
                 return null;
             }
