@@ -17,7 +17,6 @@ namespace Telrinia.Tests
     /// </summary>
     public class StartTests
     {
-        private const string ServerKey = "Telrinia.Tests.StartTests.Server";
         private const string UpdateAlert = "アプリを新しいバージョンに更新してください";
         private const string ErrorAlert = "通信に失敗しました。\n通信環境をご確認ください。";
 
@@ -27,29 +26,6 @@ namespace Telrinia.Tests
                 .SelectMany(part => new[] { 1, 2, 3 }.Select(copy => "pcd/PCE_" + part + "_" + copy)))
             .OrderBy(file => file, StringComparer.Ordinal)
             .ToArray();
-
-        // The app start sees the test's server through the process, not through its own (freshly loaded) statics.
-        private static GameServer Server => (GameServer)AppContext.GetData(ServerKey);
-
-        private static void Run(GameServer server, DataDir dir, Action scenario)
-        {
-            AppContext.SetData(ServerKey, server);
-            GameRun.Start(dir, scenario);
-        }
-
-        private static void Enter()
-        {
-            GameStart.Boot(Server);
-            GameStart.Load(GameStart.EntryScene);
-            GameStart.Run(GameStart.DefaultSeconds);
-        }
-
-        private static void EnterWithTutorialFinished()
-        {
-            PlayerPrefs.SetInt("TutorialCompleteStatus", (int)TutorialStatus.Finish);
-            PlayerPrefs.Save();
-            Enter();
-        }
 
         private static string ActiveScene => SceneManager.GetActiveScene().name;
 
@@ -70,14 +46,14 @@ namespace Telrinia.Tests
             using (var dir = new DataDir())
             {
                 server.RequiredVersion = "1.1";
-                Run(server, dir, EnterAndSeeUpdateAlert);
+                AppStart.Run(server, dir, EnterAndSeeUpdateAlert);
                 Assert.DoesNotContain(server.RequestLog, line => line.StartsWith("POST /user/show"));
             }
         }
 
         private static void EnterAndSeeUpdateAlert()
         {
-            Enter();
+            AppStart.Enter();
             AssertAlertShown(UpdateAlert);
         }
 
@@ -89,15 +65,15 @@ namespace Telrinia.Tests
             using (var dir = new DataDir())
             {
                 server.Fail = ServerFailure.Offline;
-                Run(server, dir, EnterOfflineThenRetry);
+                AppStart.Run(server, dir, EnterOfflineThenRetry);
             }
         }
 
         private static void EnterOfflineThenRetry()
         {
-            Enter();
+            AppStart.Enter();
             AssertAlertShown(ErrorAlert);
-            Server.Fail = ServerFailure.None;
+            AppStart.Server.Fail = ServerFailure.None;
             Assert.True(UnityStandIn.Input.Click(Alert.YesOnlyButton.gameObject));
             GameStart.Run(GameStart.DefaultSeconds);
             Assert.Contains(UnityStandIn.Log.Entries, line => line.Message == "ApiVersionCheck = [Valid]");
@@ -111,9 +87,9 @@ namespace Telrinia.Tests
             using (var dir = new DataDir())
             {
                 var credentials = Path.Combine(dir.Path, "telrinia_ud", "auth", "UA");
-                Run(server, dir, Enter);
+                AppStart.Run(server, dir, AppStart.Enter);
                 var saved = File.ReadAllText(credentials);
-                Run(server, dir, Enter);
+                AppStart.Run(server, dir, AppStart.Enter);
                 Assert.Equal(saved, File.ReadAllText(credentials));
                 Assert.Single(server.RequestLog, line => line.StartsWith("POST /auth/create 200"));
                 Assert.Single(server.Store.Accounts);
@@ -128,17 +104,17 @@ namespace Telrinia.Tests
             using (var dir = new DataDir())
             {
                 server.Store.NewAccountCoins = 100;
-                Run(server, dir, EnterAndGainOnServer);
+                AppStart.Run(server, dir, EnterAndGainOnServer);
                 server.SetCoins(777);
-                Run(server, dir, Enter);
-                Run(server, dir, CheckPlayerCoreMatchesServer);
+                AppStart.Run(server, dir, AppStart.Enter);
+                AppStart.Run(server, dir, CheckPlayerCoreMatchesServer);
             }
         }
 
         // A knight drawn, an item bought and a photo quest cleared on the server, through the game's own API calls.
         private static void EnterAndGainOnServer()
         {
-            EnterWithTutorialFinished();
+            AppStart.EnterWithTutorialFinished();
             var answered = 0;
             ApiRequestFacade.PaymentCharacterRandomPaymentCreateApiRequestStream().Subscribe(_ => answered++);
             ApiRequestFacade.PaymentItemPaymentCreateApiRequestStream(1040).Subscribe(_ => answered++);
@@ -149,7 +125,7 @@ namespace Telrinia.Tests
 
         private static void CheckPlayerCoreMatchesServer()
         {
-            var account = Server.Store.Accounts.Single();
+            var account = AppStart.Server.Store.Accounts.Single();
             Assert.Equal((2, 1, 1, 777), (account.Characters.Count, account.Items.Count, account.PhotoQuests.Count, account.Coins));
             ApplicationModel.ReConfigureEntities();
             var core = PlayerCoreEntityAccessor.NewReader(EntityRepository.Instance.GetPlayerCoreEntity());
@@ -166,20 +142,20 @@ namespace Telrinia.Tests
             using (var server = GameServer.Start(port: 0))
             using (var dir = new DataDir())
             {
-                Run(server, dir, EnterAsNewPlayer);
-                Run(server, dir, EnterAfterTutorial);
+                AppStart.Run(server, dir, EnterAsNewPlayer);
+                AppStart.Run(server, dir, EnterAfterTutorial);
             }
         }
 
         private static void EnterAsNewPlayer()
         {
-            Enter();
+            AppStart.Enter();
             Assert.Equal("OpeningScene", ActiveScene);
         }
 
         private static void EnterAfterTutorial()
         {
-            EnterWithTutorialFinished();
+            AppStart.EnterWithTutorialFinished();
             Assert.Equal("RoomScene", ActiveScene);
         }
 
@@ -189,13 +165,13 @@ namespace Telrinia.Tests
             using (var server = GameServer.Start(port: 0))
             using (var dir = new DataDir())
             {
-                Run(server, dir, EnterThenPauseAndQuit);
+                AppStart.Run(server, dir, EnterThenPauseAndQuit);
             }
         }
 
         private static void EnterThenPauseAndQuit()
         {
-            EnterWithTutorialFinished();
+            AppStart.EnterWithTutorialFinished();
             DeleteSaveFiles();
             UnityStandIn.PlayerLoop.Pause();
             Assert.Equal(SaveFiles, SavedFiles());
