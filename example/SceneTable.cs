@@ -13,24 +13,35 @@ namespace Telrinia.Example
     {
         public static readonly IReadOnlyDictionary<string, Type[]> RootScripts = new Dictionary<string, Type[]>
         {
-            { "GameEntryScene", new[] { typeof(ES2Init), typeof(GameEntrySceneController) } },
+            // The click sound player lives on from the entry scene (DontDestroyOnLoad); nothing in code creates it.
+            { "GameEntryScene", new[] { typeof(ES2Init), typeof(GameEntrySceneController), typeof(ClickSoundController) } },
             { "OpeningScene", new[] { typeof(ES2Init), typeof(OpeningSceneController) } },
             { "GachaScene", new[] { typeof(ES2Init), typeof(GachaSceneController) } },
             {
+                // The UI canvas's bottom bar follows the tutorial from the load on; code finds it only when asked.
+                // The map's position markers and moving points are placed by a script that nothing finds.
                 "RoomScene", new[]
                 {
                     typeof(ES2Init), typeof(RoomSceneController), typeof(BGMController), typeof(RoomSceneLoadingController),
                     typeof(RoomSceneMidnightController), typeof(RoomSceneBossNotifyController),
-                    typeof(RoomSceneCharacterVoiceTextCanvasController),
+                    typeof(RoomSceneCharacterVoiceTextCanvasController), typeof(RoomSceneUICanvasController),
+                    typeof(RoomSceneMapPositionsController),
                 }
             },
             { "MapScene", new[] { typeof(ES2Init), typeof(MapSceneController), typeof(MainCameraController) } },
-            { "ItemShopScene", new[] { typeof(ES2Init), typeof(ItemShopSceneController) } },
+            // The shop's tab box and wallet texts are found by nothing in code.
+            {
+                "ItemShopScene", new[]
+                {
+                    typeof(ES2Init), typeof(ItemShopSceneController), typeof(ItemShopSceneButtonBoxController),
+                    typeof(ItemShopSceneUICanvasController),
+                }
+            },
             { "PurchaseScene", new[] { typeof(ES2Init), typeof(PurchaseSceneController) } },
             { "AlbumScene", new[] { typeof(ES2Init) } },
             { "PhotoQuestScene", new[] { typeof(ES2Init), typeof(PhotoQuestSceneUICanvasController) } },
             { "ComicScene", new[] { typeof(ES2Init), typeof(ComicSceneComicController) } },
-            { "WebViewScene", new[] { typeof(ES2Init) } },
+            { "WebViewScene", new[] { typeof(ES2Init), typeof(WebViewSceneController) } },
             { "MakePhotoQuestScene", new[] { typeof(ES2Init), typeof(MakePhotoQuestSceneController) } },
         };
 
@@ -40,6 +51,10 @@ namespace Telrinia.Example
             {
                 Scenes.Define(scene.Key, scene.Value);
             }
+            Scenes.Tag(typeof(ClickSoundController), "ClickSoundController");
+            AnimatorTable.Define();
+            PrefabTable.Define();
+            SceneObjects.Define();
         }
     }
 }

@@ -50,8 +50,16 @@ namespace Telrinia.Tests
         {
             if (scenario.Target != null) throw new ArgumentException("the scenario must be a static method");
             System.Environment.SetEnvironmentVariable("TELRINIA_DATA_DIR", dataDir.Path);
+            // The room sleeps from 01:00 to 06:00 local time: the phone's clock is set to a time zone where it is midday.
+            var hoursToMidday = 12 - DateTime.UtcNow.Hour;
+            System.Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (hoursToMidday > 0 ? "-" : "+") + Math.Abs(hoursToMidday));
+            TimeZoneInfo.ClearCachedData();
             var method = scenario.Method;
-            var assembly = new AppStart().LoadFromAssemblyName(typeof(GameRun).Assembly.GetName());
+            var context = new AppStart();
+            var assembly = context.LoadFromAssemblyName(typeof(GameRun).Assembly.GetName());
+            // The same random draws every run (enemy spawns, places), so no test rests on luck.
+            context.LoadFromAssemblyName(new AssemblyName("Telrinia")).GetType("UnityEngine.Random", true)
+                .GetMethod("InitState").Invoke(null, new object[] { 20 });
             var type = assembly.GetType(method.DeclaringType.FullName, true);
             try
             {

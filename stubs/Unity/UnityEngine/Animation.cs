@@ -1,5 +1,7 @@
 // Stand-in for Unity's UnityEngine.Animator (parameters, current state whose normalizedTime advances with the
 // player's clock), AnimatorStateInfo, the legacy Animation component and ParticleSystem. Nothing moves on screen.
+// Without the controller files a trigger moves to the state named after it; what a state leads to when it ends and
+// the animation events at its end come from UnityStandIn.AnimatorStates, registered from outside.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,11 +14,12 @@ namespace UnityEngine
         readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
         readonly Dictionary<string, int> _ints = new Dictionary<string, int>();
         readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-        readonly HashSet<string> _triggers = new HashSet<string>();
+        readonly List<string> _triggers = new List<string>();
         RuntimeAnimatorController _controller;
         string _state = "Default";
         float _stateStart;
         float _stateOffset;
+        bool _stateEnded;
 
         public Animator()
         {
@@ -39,7 +42,13 @@ namespace UnityEngine
         public bool GetBool(string name) => _bools.TryGetValue(name, out var v) && v;
         public void SetInteger(string name, int value) => _ints[name] = value;
         public void SetFloat(string name, float value) => _floats[name] = value;
-        public void SetTrigger(string name) => _triggers.Add(name);
+        public void SetTrigger(string name)
+        {
+            if (!_triggers.Contains(name))
+            {
+                _triggers.Add(name);
+            }
+        }
 
         public void Play(string stateName) => Play(stateName, -1, 0f);
 
@@ -51,6 +60,46 @@ namespace UnityEngine
             _state = stateName;
             _stateStart = Time.time;
             _stateOffset = normalizedTime;
+            _stateEnded = false;
+        }
+
+        // The engine's animation step each frame: a set trigger takes its transition; a state that has played to its
+        // end sends its animation events to the scripts on this object and moves on to its next state, if it has one.
+        void Update()
+        {
+            if (_triggers.Count > 0)
+            {
+                var trigger = _triggers[0];
+                _triggers.RemoveAt(0);
+                Enter(trigger, 0f);
+                return;
+            }
+            if (_stateEnded || GetCurrentAnimatorStateInfo(0).normalizedTime < 1f)
+            {
+                return;
+            }
+            _stateEnded = true;
+            var ended = _state;
+            if (!UnityStandIn.AnimatorStates.TryGet(ended, out var next, out var events))
+            {
+                return;
+            }
+            foreach (var animationEvent in events)
+            {
+                UnityStandIn.AnimatorStates.AddReceiver(gameObject, animationEvent);
+                gameObject.SendMessage(animationEvent, null, SendMessageOptions.DontRequireReceiver);
+            }
+            if (next != null && _state == ended)
+            {
+                Enter(next, 0f);
+            }
+        }
+
+        // A disabled animator starts again from its entry state, its triggers cleared.
+        void OnDisable()
+        {
+            _triggers.Clear();
+            Enter("Default", 0f);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
@@ -107,5 +156,49 @@ namespace UnityEngine
         public void Stop() => _playing = false;
 
         public void Clear() => particleCount = 0;
+    }
+}
+
+namespace UnityStandIn
+{
+    using UnityEngine;
+
+    // What the game's animator controller files held, as far as the scripts wait on it: per state name, the state it
+    // moves on to when it has played to its end (null: it stays) and the animation events sent at its end; and the
+    // scripts the animated objects carry to receive those events, with the links their prefab gave them.
+    public static class AnimatorStates
+    {
+        static readonly Dictionary<string, (string Next, string[] Events)> States = new Dictionary<string, (string, string[])>();
+        static readonly Dictionary<System.Type, System.Action<Component>> Receivers = new Dictionary<System.Type, System.Action<Component>>();
+
+        public static void Define(string state, string next, params string[] endEvents)
+        {
+            States[state] = (next, endEvents ?? new string[0]);
+        }
+
+        public static void DefineReceiver<T>(System.Action<T> link) where T : MonoBehaviour
+        {
+            Receivers[typeof(T)] = c => link((T)c);
+        }
+
+        // An event's receiving script that the object lacks is added, as its prefab held it.
+        internal static void AddReceiver(GameObject animated, string animationEvent)
+        {
+            foreach (var receiver in Receivers)
+            {
+                if (Engine.FindMethod(receiver.Key, animationEvent, 0) != null && animated.FindComponent(receiver.Key) == null)
+                {
+                    receiver.Value(animated.AddComponent(receiver.Key));
+                }
+            }
+        }
+
+        internal static bool TryGet(string state, out string next, out string[] endEvents)
+        {
+            var found = States.TryGetValue(state, out var entry);
+            next = entry.Next;
+            endEvents = entry.Events;
+            return found;
+        }
     }
 }

@@ -6,7 +6,9 @@ namespace UnityEngine
         float _startTime;
         bool _playing;
 
-        public AudioClip clip { get; set; }
+        // Every audio source of the game comes from a scene or prefab file, which holds its clip: until the code sets
+        // one, that clip is a blank placeholder (as all missing art is).
+        public AudioClip clip { get; set; } = new AudioClip();
         public bool loop { get; set; }
 
         // Playing from Play() until the clip has run its length (forever when looping).

@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.GameObject: a named, tagged node of the scene with a transform, an active state
 // and components. There are no scene or prefab files: GameObject.Find of a missing object creates it as an empty
 // root, and GetComponent<T>/GetComponentInChildren<T> of a missing component adds it, as the scene would have held it.
+// A prefab whose scripts are all known (and its instances) gets no further script that way.
 // Every object carries a RectTransform (a RectTransform is a Transform), since no file says which objects are UI.
 using System;
 using System.Collections.Generic;
@@ -23,6 +24,8 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_DontDestroyOnLoad;
         internal bool m_IsPrefabAsset;
+        // The scripts on this object are all known (a prefab built from its description, and its instances).
+        internal bool m_ScriptsKnown;
         private string _tag = "Untagged";
 
         public GameObject() : this("New Game Object")
@@ -118,7 +121,7 @@ namespace UnityEngine
                 return default(T);
             }
             var c = FindComponent(typeof(T));
-            if (c == null && CanMaterialise(typeof(T)))
+            if (c == null && CanMaterialise(typeof(T)) && !(m_ScriptsKnown && !Materialiser.IsEngineType(typeof(T))))
             {
                 c = AddComponent(typeof(T));
             }

@@ -209,6 +209,7 @@ namespace UnityStandIn
             var copy = new GameObject(sourceObject.name);
             copy.tag = sourceObject.tag;
             copy.m_ActiveSelf = sourceObject.m_ActiveSelf;
+            copy.m_ScriptsKnown = sourceObject.m_ScriptsKnown;
             var t = copy.transform;
             t.localPosition = source.localPosition;
             t.localRotation = source.localRotation;

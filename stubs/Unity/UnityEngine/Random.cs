@@ -1,10 +1,19 @@
-// Stand-in for Unity's UnityEngine.Random: one shared generator; Range(int,int) excludes the maximum, Range(float,float) includes it.
+// Stand-in for Unity's UnityEngine.Random: one shared generator (InitState seeds it anew); Range(int,int) excludes the
+// maximum, Range(float,float) includes it.
 namespace UnityEngine
 {
     public static class Random
     {
-        static readonly System.Random Generator = new System.Random();
+        static System.Random Generator = new System.Random();
         static readonly object Gate = new object();
+
+        public static void InitState(int seed)
+        {
+            lock (Gate)
+            {
+                Generator = new System.Random(seed);
+            }
+        }
 
         public static float value
         {

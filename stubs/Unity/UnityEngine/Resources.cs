@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -43,6 +44,7 @@ namespace UnityStandIn
                 if (asset != null)
                 {
                     Loaded[key] = asset;
+                    PrefabContents.Apply(path, asset as GameObject);
                 }
                 return asset;
             }
@@ -61,6 +63,44 @@ namespace UnityStandIn
             var asset = (Object)Activator.CreateInstance(type);
             asset.name = name;
             return asset;
+        }
+    }
+
+    // What the game's prefab files held, as far as the scripts rely on it (a tag, a collider that casts hit, the
+    // renderers a script indexes): registered from outside per path (no extension, any case; a loaded path ends with
+    // it) as the steps that build it on the blank prefab when it is first loaded. Its instances copy it.
+    public static class PrefabContents
+    {
+        static readonly Dictionary<string, Action<GameObject>> Table = new Dictionary<string, Action<GameObject>>();
+
+        public static void Define(string path, Action<GameObject> build)
+        {
+            Table[Key(path)] = build;
+        }
+
+        internal static void Apply(string path, GameObject prefab)
+        {
+            if (prefab == null)
+            {
+                return;
+            }
+            var key = Key(path);
+            foreach (var entry in Table)
+            {
+                if (key == entry.Key || key.EndsWith("/" + entry.Key, StringComparison.Ordinal))
+                {
+                    entry.Value(prefab);
+                    // A description that puts scripts on the prefab names all of them: asking it for another finds none.
+                    prefab.m_ScriptsKnown = prefab.GetComponents<MonoBehaviour>().Any(c => !Materialiser.IsEngineType(c.GetType()));
+                }
+            }
+        }
+
+        static string Key(string path)
+        {
+            var p = (path ?? string.Empty).Replace('\\', '/').ToLowerInvariant();
+            var ext = Path.GetExtension(p);
+            return ext.Length > 0 ? p.Substring(0, p.Length - ext.Length) : p;
         }
     }
 

@@ -100,6 +100,7 @@ namespace UnityStandIn
     public static class Scenes
     {
         private static readonly Dictionary<string, Type[]> Table = new Dictionary<string, Type[]>(StringComparer.Ordinal);
+        private static readonly Dictionary<Type, string> Tags = new Dictionary<Type, string>();
         private static readonly List<KeyValuePair<string, AsyncOperation>> Pending = new List<KeyValuePair<string, AsyncOperation>>();
         private static int _lastHandle;
 
@@ -128,6 +129,18 @@ namespace UnityStandIn
         public static void Define(string sceneName, params Type[] rootScripts)
         {
             Table[ShortName(sceneName)] = (rootScripts ?? new Type[0]).ToArray();
+        }
+
+        // The tag the scene files give the root object holding this script (GameObject.FindGameObjectWithTag finds it).
+        public static void Tag(Type rootScript, string tag)
+        {
+            Tags[rootScript] = tag;
+        }
+
+        // A scene object whose description names all its scripts: asking it for another script finds none.
+        public static void ScriptsKnown(GameObject go)
+        {
+            go.m_ScriptsKnown = true;
         }
 
         internal static void Request(string sceneName, AsyncOperation operation)
@@ -164,6 +177,11 @@ namespace UnityStandIn
             foreach (var type in scripts)
             {
                 var go = new GameObject(type.Name);
+                string tag;
+                if (Tags.TryGetValue(type, out tag))
+                {
+                    go.tag = tag;
+                }
                 var c = Engine.AddComponent(go, type, false);
                 if (c != null)
                 {

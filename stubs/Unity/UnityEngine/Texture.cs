@@ -135,19 +135,30 @@ namespace UnityEngine
         // Copies a block of the active RenderTexture (blank when none is active) into this texture at (destX, destY).
         public void ReadPixels(Rect source, int destX, int destY)
         {
+            // Byte for byte (a full-screen capture is a million pixels): outside the source reads clear.
             var rt = RenderTexture.active;
             int sx = (int)source.x, sy = (int)source.y, w = (int)source.width, h = (int)source.height;
             for (int row = 0; row < h; row++)
             {
+                int dy = destY + row, py = sy + row;
+                if (dy < 0 || dy >= height)
+                {
+                    continue;
+                }
                 for (int col = 0; col < w; col++)
                 {
-                    var c = Color.clear;
-                    if (rt != null && sx + col >= 0 && sy + row >= 0 && sx + col < rt.width && sy + row < rt.height)
+                    int dx = destX + col, px = sx + col;
+                    if (dx < 0 || dx >= width)
                     {
-                        int i = ((sy + row) * rt.width + sx + col) * 4;
-                        c = new Color32(rt.Pixels[i], rt.Pixels[i + 1], rt.Pixels[i + 2], rt.Pixels[i + 3]);
+                        continue;
                     }
-                    SetPixel(destX + col, destY + row, c);
+                    int d = (dy * width + dx) * 4;
+                    bool inside = rt != null && px >= 0 && py >= 0 && px < rt.width && py < rt.height;
+                    int i = inside ? (py * rt.width + px) * 4 : 0;
+                    Pixels[d] = inside ? rt.Pixels[i] : (byte)0;
+                    Pixels[d + 1] = inside ? rt.Pixels[i + 1] : (byte)0;
+                    Pixels[d + 2] = inside ? rt.Pixels[i + 2] : (byte)0;
+                    Pixels[d + 3] = !_hasAlpha ? (byte)255 : inside ? rt.Pixels[i + 3] : (byte)0;
                 }
             }
         }

@@ -7,7 +7,8 @@ namespace Telrinia
 {
     /// <summary>
     /// スプライトへの押下、ドラッグ、離す、タップをひとつのストリームで通知するコンポーネント.
-    /// 押下 => (ドラッグ中...) => 離す => (動かさずに短く押した時だけ)タップ の順に通知する.
+    /// ドラッグした時は 押下 => ドラッグ中... => 離す、動かさずに短く押した時は タップ だけを通知する
+    /// (押下でドラッグ状態になるとポーズが解けるので、本を読んでいるわんにゃいとのタップが届かなくなる).
     /// </summary>
     public class PointerEventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IDragHandler, IPointerClickHandler
     {
@@ -32,6 +33,7 @@ namespace Telrinia
         float _downTime;
         bool _isPressed = false;
         bool _isMoved = false;
+        bool _isDownNotified = false;
 
         public IObservable<PointerEventState> PointerEvent
         {
@@ -44,7 +46,7 @@ namespace Telrinia
             _downTime = Time.realtimeSinceStartup;
             _isPressed = true;
             _isMoved = false;
-            _pointerEventSubject.OnNext(PointerEventState.OnDown);
+            _isDownNotified = false;
         }
 
         public void OnDrag(PointerEventData eventData)
@@ -53,12 +55,21 @@ namespace Telrinia
             {
                 _isMoved = true;
             }
+            if (!_isDownNotified)
+            {
+                _isDownNotified = true;
+                _pointerEventSubject.OnNext(PointerEventState.OnDown);
+            }
             _pointerEventSubject.OnNext(PointerEventState.OnDragging);
         }
 
         public void OnPointerUp(PointerEventData eventData)
         {
-            _pointerEventSubject.OnNext(PointerEventState.OnUp);
+            if (_isDownNotified)
+            {
+                _isDownNotified = false;
+                _pointerEventSubject.OnNext(PointerEventState.OnUp);
+            }
         }
 
         public void OnPointerClick(PointerEventData eventData)

@@ -1,5 +1,7 @@
 // Stand-in for Unity's UnityEngine.UI.ScrollRect: keeps the scroll position (0..1 on each axis, y = 1 at the top)
-// and moves it, and the content, with the player's drags.
+// and moves it, and the content, with the player's drags. The scene file links the content and gives it a layout
+// group and a size fitter; when no code set the content, it is the view's child that holds the items, sized as a row
+// of them.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -7,9 +9,27 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         private Vector2 _normalizedPosition = new Vector2(0f, 1f);
+        private RectTransform _content;
+        private bool _contentFromScene;
 
-        // The scrolled content; set by code. Without it, or when it fits in the view, drags do not scroll.
-        public RectTransform content { get; set; }
+        // The scrolled content. Without it, or when it fits in the view, drags do not scroll.
+        public RectTransform content
+        {
+            get
+            {
+                if (_content == null)
+                {
+                    _content = SceneContent();
+                    _contentFromScene = _content != null;
+                }
+                return _content;
+            }
+            set
+            {
+                _content = value;
+                _contentFromScene = false;
+            }
+        }
 
         public Vector2 normalizedPosition
         {
@@ -69,8 +89,36 @@ namespace UnityEngine.UI
                 return Vector2.zero;
             }
             var view = GetComponent<RectTransform>().rect.size;
-            var size = content.rect.size;
+            var size = _contentFromScene ? RowSize(content) : content.rect.size;
             return new Vector2(Mathf.Max(0f, size.x - view.x), Mathf.Max(0f, size.y - view.y));
+        }
+
+        // The first child of the view that holds items.
+        private RectTransform SceneContent()
+        {
+            foreach (Transform child in transform)
+            {
+                if (child.childCount > 0 && child is RectTransform rect)
+                {
+                    return rect;
+                }
+            }
+            return null;
+        }
+
+        // The items side by side, as the content's layout group and size fitter place them.
+        private static Vector2 RowSize(RectTransform row)
+        {
+            var size = Vector2.zero;
+            foreach (Transform item in row)
+            {
+                if (item is RectTransform rect && item.gameObject.activeSelf)
+                {
+                    size.x += rect.sizeDelta.x;
+                    size.y = Mathf.Max(size.y, rect.sizeDelta.y);
+                }
+            }
+            return size;
         }
 
         private void PlaceContent()

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 namespace Telrinia
 {
     /// <summary>
-    /// 部屋シーンのUIキャンバス. 各ボックスとポップアップの置き場所を持ち、下のボタン(カメラ、パワーストーン、ログ)を制御する.
+    /// 部屋シーンのUIキャンバス. 各ボックスとポップアップの置き場所を持ち、下のボタン(カメラ、パワーストーン、ログ、メニュー、アイテム)を制御する.
     /// </summary>
     public class RoomSceneUICanvasController : MonoBehaviour
     {
@@ -20,6 +20,10 @@ namespace Telrinia
         [SerializeField] public Button PowerStoneButton;
         [SerializeField] public Button LogButton;
         [SerializeField] public RoomSceneLogController LogController;
+        [SerializeField] public Button MenuButton;
+        [SerializeField] public Button ItemButton;
+        [SerializeField] public RoomSceneMenuPanelController MenuPanelController;
+        [SerializeField] public RoomScenePlayerItemBoxController PlayerItemBoxController;
 
         // パワーストーンを開いた時に休憩中のわんにゃいとを並べる位置
         static readonly Vector3[] PowerStoneOpenPositions =
@@ -58,10 +62,6 @@ namespace Telrinia
             PowerStoneButton.OnClickAsObservable()
                 .Subscribe(_ =>
                 {
-                    if (!TutorialModel.PowerStoneAvailale(TutorialModel.GetCurrentTutorialStep()))
-                    {
-                        return;
-                    }
                     if (_isPowerStoneOpened)
                     {
                         ClosePowerStone();
@@ -75,6 +75,20 @@ namespace Telrinia
 
             LogButton.OnClickAsObservable()
                 .Subscribe(_ => LogController.ReverseVisible())
+                .AddTo(gameObject);
+
+            // くろねこメニューとアイテムボックスは閉じた状態で始まり、ボタンで開け閉めする
+            MenuPanelController.gameObject.SetActive(false);
+            PlayerItemBoxController.gameObject.SetActive(false);
+            // ドラッグ中のアイテムは、閉じたアイテムボックスの外(このキャンバスの上)に置く
+            PlayerItemBoxController.dragCanvas = gameObject;
+
+            MenuButton.OnClickAsObservable()
+                .Subscribe(_ => MenuPanelController.ReverseVisibility())
+                .AddTo(gameObject);
+
+            ItemButton.OnClickAsObservable()
+                .Subscribe(_ => PlayerItemBoxController.ReversePhotoCanvasVisible())
                 .AddTo(gameObject);
         }
 

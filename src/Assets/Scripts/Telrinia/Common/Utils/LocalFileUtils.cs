@@ -34,6 +34,7 @@ namespace Telrinia {
         }
 
         public static List<string> GetScreenShotFiles() {
+            MakeDirIfNeeds(ApplicationScreenshotsDirPath);
             var result = Directory.GetFiles(ApplicationScreenshotsDirPath, "*.png", System.IO.SearchOption.TopDirectoryOnly)
                 .OrderByDescending(File.GetCreationTime)
                 .ToList();
