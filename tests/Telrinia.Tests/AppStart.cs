@@ -2,6 +2,7 @@ using System;
 using Telrinia.Example;
 using Telrinia.Server;
 using UnityEngine;
+using Xunit;
 
 namespace Telrinia.Tests
 {
@@ -27,6 +28,16 @@ namespace Telrinia.Tests
             GameStart.Boot(Server);
             GameStart.Load(GameStart.EntryScene);
             GameStart.Run(GameStart.DefaultSeconds);
+        }
+
+        // Runs the player at the clock's pace (server answers arrive) until the condition holds or the time is up.
+        public static void RunUntil(Func<bool> condition, float seconds)
+        {
+            for (var waited = 0f; waited < seconds && !condition(); waited += 0.1f)
+            {
+                GameStart.Run(0.1f);
+            }
+            Assert.True(condition());
         }
 
         public static void EnterWithTutorialFinished()

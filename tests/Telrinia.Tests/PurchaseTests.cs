@@ -28,8 +28,7 @@ namespace Telrinia.Tests
         {
             RoomSave.Enter();
             SceneUtils.GoPurchaseScene();
-            GameStart.Run(1f);
-            Assert.Equal("PurchaseScene", ActiveScene);
+            AppStart.RunUntil(() => ActiveScene == "PurchaseScene" && Ui != null && Ui.GachaPointText.text == AppStart.Server.Store.Accounts.Single().Coins.ToString(), 5f);
         }
 
         private static void EnterPurchaseAgreed()
@@ -58,8 +57,7 @@ namespace Telrinia.Tests
             RoomSave.Enter();
             AppStart.Server.SetCoins(33);
             SceneUtils.GoPurchaseScene();
-            GameStart.Run(1f);
-            Assert.Equal("33", Ui.GachaPointText.text);
+            AppStart.RunUntil(() => ActiveScene == "PurchaseScene" && Ui != null && Ui.GachaPointText.text == "33", 5f);
             Assert.True(Terms.gameObject.activeInHierarchy);
             Click(Terms.NoButton);
             GameStart.Run(0.5f);

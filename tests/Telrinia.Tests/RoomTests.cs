@@ -88,6 +88,40 @@ namespace Telrinia.Tests
         }
     
 
+        // Job 1, at night: a player who comes back between 01:00 and 06:00 finds the room in its midnight state,
+        // with no enemies shown.
+        [Fact]
+        public void CatchUp_ReturnBetweenOneAndSix_EndsInMidnight()
+        {
+            using (var server = GameServer.Start(port: 0))
+            {
+                RunSave(server, MakeSaveAnHourAgoAtNight, EnterAtNight);
+            }
+        }
+
+        // The phone's clock is set to a time zone where it is 03:00.
+        private static void AtThreeAtNight()
+        {
+            var hoursToThree = 3 - DateTime.UtcNow.Hour;
+            if (hoursToThree < -12) hoursToThree += 24;
+            System.Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (hoursToThree > 0 ? "-" : "+") + Math.Abs(hoursToThree));
+            TimeZoneInfo.ClearCachedData();
+        }
+
+        private static void MakeSaveAnHourAgoAtNight()
+        {
+            AtThreeAtNight();
+            RoomSave.Make(TimeSpan.FromHours(1));
+        }
+
+        private static void EnterAtNight()
+        {
+            AtThreeAtNight();
+            RoomSave.Enter();
+            Assert.Equal(RoomEntityState.MIDNIGHT, RoomState);
+            Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
+        }
+
         private static GodImageCanvasController God =>
             UiCanvasController.Find().UIOverlays.GetComponent<RoomSceneUiOverlaysController>()
                 .GodImageOverlayControllerGameObject.GetComponent<GodImageCanvasController>();

@@ -171,23 +171,13 @@ namespace Telrinia.Tests
             Assert.True(UnityStandIn.Input.Click(popups.DialogBackgroundController.DimImageEventTrigger.gameObject));
         }
 
-        // Runs the player at the clock's pace (server answers arrive) until the condition holds or the time is up.
-        private static void RunUntil(Func<bool> condition, float seconds)
-        {
-            for (var waited = 0f; waited < seconds && !condition(); waited += 0.1f)
-            {
-                GameStart.Run(0.1f);
-            }
-            Assert.True(condition());
-        }
-
         // A player who left the tutorial in this chapter, starting the app again.
         private static void EnterInChapter(TutorialStatus status)
         {
             PlayerPrefs.SetInt("TutorialCompleteStatus", (int)status);
             PlayerPrefs.Save();
             AppStart.Enter();
-            RunUntil(() => ActiveScene == "RoomScene", 10f);
+            AppStart.RunUntil(() => ActiveScene == "RoomScene", 10f);
         }
 
         // ---- the whole tutorial ----
@@ -211,7 +201,7 @@ namespace Telrinia.Tests
         private static void PlayWholeTutorial()
         {
             AppStart.Enter();
-            RunUntil(() => ActiveScene == "OpeningScene", 10f);
+            AppStart.RunUntil(() => ActiveScene == "OpeningScene", 10f);
             ReadOpening();
             var knightType = DrawFreeKnight();
             FeedTheKnight(knightType);
@@ -391,7 +381,7 @@ namespace Telrinia.Tests
         private static void EnterAfterTutorial()
         {
             AppStart.Enter();
-            RunUntil(() => ActiveScene == "RoomScene", 10f);
+            AppStart.RunUntil(() => ActiveScene == "RoomScene", 10f);
             UnityStandIn.PlayerLoop.Run(1f);
             Assert.Equal(TutorialStatus.Finish, SavedStatus);
             Assert.Empty(ListenToGod(1f));
@@ -503,7 +493,7 @@ namespace Telrinia.Tests
         private static void StartAgainAfterFoodChapter()
         {
             AppStart.Enter();
-            RunUntil(() => ActiveScene == "RoomScene", 10f);
+            AppStart.RunUntil(() => ActiveScene == "RoomScene", 10f);
             AssertSpeech(ListenToGod(), FirstBattleSpeech);
             Assert.Equal(DragToEnemyText, HintText);
             Assert.Single(Enemies);

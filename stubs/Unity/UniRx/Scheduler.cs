@@ -23,12 +23,6 @@ namespace UniRx
         {
             get { return MainThreadScheduler.Instance; }
         }
-
-        // Drops every queued piece of main-thread work (timers, frame counters, posted values).
-        public static void MainThreadReset()
-        {
-            MainThreadScheduler.Instance.Reset();
-        }
     }
 
     internal sealed class MainThreadScheduler : IScheduler, ISchedulerPeriodic, IStopwatchProvider, IServiceProvider
@@ -120,11 +114,6 @@ namespace UniRx
         internal IDisposable EveryFrame(Action action)
         {
             return AddFrameWork(new FrameWork(this, 1, true, action));
-        }
-
-        internal void Reset()
-        {
-            lock (_gate) DropAll();
         }
 
         // Callers hold _gate.

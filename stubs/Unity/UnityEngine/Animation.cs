@@ -12,8 +12,6 @@ namespace UnityEngine
         const float StateLength = 1f;
 
         readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, int> _ints = new Dictionary<string, int>();
-        readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
         readonly List<string> _triggers = new List<string>();
         RuntimeAnimatorController _controller;
         string _state = "Default";
@@ -40,8 +38,6 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) => _bools[name] = value;
         public bool GetBool(string name) => _bools.TryGetValue(name, out var v) && v;
-        public void SetInteger(string name, int value) => _ints[name] = value;
-        public void SetFloat(string name, float value) => _floats[name] = value;
         public void SetTrigger(string name)
         {
             if (!_triggers.Contains(name))
@@ -143,19 +139,20 @@ namespace UnityEngine
         float _startTime;
         bool _playing;
 
-        public int particleCount { get; private set; }
         public bool isPlaying => _playing && Time.time < _startTime + Duration;
 
         public void Play()
         {
             _playing = true;
             _startTime = Time.time;
-            particleCount = 1;
         }
 
         public void Stop() => _playing = false;
 
-        public void Clear() => particleCount = 0;
+        // Particles are not simulated one by one: there are none alive to remove, and emission goes on as before.
+        public void Clear()
+        {
+        }
     }
 }
 

@@ -24,7 +24,6 @@ namespace UnityEngine
         }
 
         public float orthographicSize { get; set; } = 5f;
-        public Color backgroundColor { get; set; } = Color.clear;
         public RenderTexture targetTexture { get; set; }
 
         public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
@@ -39,7 +38,7 @@ namespace UnityEngine
         {
             if (targetTexture != null)
             {
-                targetTexture.Clear(backgroundColor);
+                targetTexture.Clear(Color.clear);
             }
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutine scheduler and yield instructions (YieldInstruction, WaitForSeconds,
-// WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction, WaitUntil, WaitWhile, Coroutine, AsyncOperation).
+// WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction, Coroutine, AsyncOperation).
 // A coroutine runs to its first yield at once; null, WaitForFixedUpdate, WaitForSeconds, a Coroutine and an
 // AsyncOperation resume it after the Update of a later frame, WaitForEndOfFrame at the end of the frame, and a yielded
 // IEnumerator runs nested in it.
@@ -50,36 +50,6 @@ namespace UnityEngine
 
         public virtual void Reset()
         {
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !_predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            _predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return _predicate(); }
         }
     }
 

@@ -27,10 +27,5 @@ namespace UnityEngine
         {
             Coroutines.Stop(routine);
         }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
-        }
     }
 }

@@ -60,14 +60,9 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity) =>
             Cast(origin, Vector2.zero, direction, distance).FirstOrDefault();
 
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity) =>
-            Cast(origin, Vector2.zero, direction, distance).ToArray();
-
         // The box is axis-aligned: the angle is not applied.
         public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = float.PositiveInfinity) =>
             Cast(origin, size, direction, distance).ToArray();
-
-        public static Collider2D OverlapPoint(Vector2 point) => Cast(point, Vector2.zero, Vector2.zero, 0f).Select(h => h.collider).FirstOrDefault();
 
         // Sweeps a box of the given size (a point when zero) from origin along direction; a zero direction tests overlap at origin.
         static IEnumerable<RaycastHit2D> Cast(Vector2 origin, Vector2 size, Vector2 direction, float distance)

@@ -155,31 +155,12 @@ namespace UnityEngine
             var asset = Load<T>(path);
             return asset != null ? new[] { asset } : new T[0];
         }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => new ResourceRequest(Load<T>(path));
-
-        public static ResourceRequest LoadAsync(string path) => new ResourceRequest(Load(path));
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        readonly Object _asset;
-
-        internal ResourceRequest(Object asset)
-        {
-            _asset = asset;
-            UnityStandIn.NextFrameCompletion.Add(Complete);
-        }
-
-        public Object asset => _asset;
     }
 
     public class AssetBundle : Object
     {
         // The bundle file is not there: the bundle gives placeholders for whatever it is asked.
         public static AssetBundle LoadFromFile(string path) => new AssetBundle { name = Path.GetFileName(path) };
-
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest(LoadFromFile(path));
 
         public Object LoadAsset(string name) => LoadAsset(name, null);
 
@@ -199,22 +180,6 @@ namespace UnityEngine
 
         // The asset and what it holds (e.g. the sprites cut from a sheet); a placeholder holds only itself.
         public AssetBundleRequest LoadAssetWithSubAssetsAsync<T>(string name) => LoadAssetAsync(name, typeof(T));
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            Destroy(this);
-        }
-    }
-
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        internal AssetBundleCreateRequest(AssetBundle bundle)
-        {
-            assetBundle = bundle;
-            UnityStandIn.NextFrameCompletion.Add(Complete);
-        }
-
-        public AssetBundle assetBundle { get; }
     }
 
     public class AssetBundleRequest : AsyncOperation

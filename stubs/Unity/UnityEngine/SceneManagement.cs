@@ -32,11 +32,6 @@ namespace UnityEngine.SceneManagement
             get { return _path.Length == 0 ? string.Empty : "Assets/" + _path + ".unity"; }
         }
 
-        public bool IsValid()
-        {
-            return m_Handle != 0;
-        }
-
         public bool Equals(Scene other)
         {
             return m_Handle == other.m_Handle;

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public int width { get; set; }
         public int height { get; set; }
-        public int refreshRate { get; set; }
     }
 
     public static class Screen
@@ -22,7 +21,7 @@ namespace UnityEngine
 
         public static Resolution currentResolution
         {
-            get { return new Resolution { width = width, height = height, refreshRate = 60 }; }
+            get { return new Resolution { width = width, height = height }; }
         }
     }
 }

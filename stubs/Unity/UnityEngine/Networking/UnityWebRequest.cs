@@ -25,7 +25,6 @@ namespace UnityEngine.Networking
         }
 
         readonly Dictionary<string, string> _requestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        Dictionary<string, string> _responseHeaders;
         UnityWebRequestAsyncOperation _operation;
 
         public UnityWebRequest() : this(null, kHttpVerbGET) { }
@@ -53,11 +52,6 @@ namespace UnityEngine.Networking
             return request;
         }
 
-        public static UnityWebRequest Put(string uri, byte[] bodyData) =>
-            new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-
-        public static UnityWebRequest Put(string uri, string bodyData) => Put(uri, Encoding.UTF8.GetBytes(bodyData ?? string.Empty));
-
         public string url { get; set; }
         public string method { get; set; }
         // Seconds; 0 waits for ever.
@@ -73,9 +67,6 @@ namespace UnityEngine.Networking
         public bool isHttpError => result == Result.ProtocolError;
 
         public void SetRequestHeader(string name, string value) => _requestHeaders[name] = value;
-
-        public string GetResponseHeader(string name) =>
-            _responseHeaders != null && _responseHeaders.TryGetValue(name, out var v) ? v : null;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -104,7 +95,6 @@ namespace UnityEngine.Networking
             else
             {
                 responseCode = r.StatusCode;
-                _responseHeaders = r.Headers;
                 downloadHandler?.Receive(r.Body);
                 if (r.StatusCode >= 400)
                 {
