@@ -27,8 +27,11 @@ namespace Telrinia.Tests
         private static void EnterPurchase()
         {
             RoomSave.Enter();
+            // The scene asks the server for the coin count, then shows it and the terms dialog.
+            var asked = AppStart.Server.RequestLog.Count(line => line.Contains("/payment/show"));
             SceneUtils.GoPurchaseScene();
-            AppStart.RunUntil(() => ActiveScene == "PurchaseScene" && Ui != null && Ui.GachaPointText.text == AppStart.Server.Store.Accounts.Single().Coins.ToString(), 5f);
+            AppStart.RunUntil(() => ActiveScene == "PurchaseScene" && AppStart.Server.RequestLog.Count(line => line.Contains("/payment/show")) > asked, 5f);
+            GameStart.Run(0.5f);
         }
 
         private static void EnterPurchaseAgreed()
