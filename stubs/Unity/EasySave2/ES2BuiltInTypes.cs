@@ -148,142 +148,34 @@ public sealed class ES2_object : ES2Type
     }
 }
 
-public sealed class ES2_Vector2 : ES2Type
+public sealed class ES2_Vector2 : ES2FieldwiseType
 {
     public ES2_Vector2() : base(typeof(Vector2)) { key = 20; }
-
-    public override void Write(object data, ES2Writer writer)
-    {
-        var v = (Vector2)data;
-        writer.writer.Write(v.x);
-        writer.writer.Write(v.y);
-    }
-
-    public override object Read(ES2Reader reader)
-    {
-        var v = new Vector2();
-        v.x = reader.reader.ReadSingle();
-        v.y = reader.reader.ReadSingle();
-        return v;
-    }
 }
 
-public sealed class ES2_Vector3 : ES2Type
+public sealed class ES2_Vector3 : ES2FieldwiseType
 {
     public ES2_Vector3() : base(typeof(Vector3)) { key = 21; }
-
-    public override void Write(object data, ES2Writer writer)
-    {
-        var v = (Vector3)data;
-        writer.writer.Write(v.x);
-        writer.writer.Write(v.y);
-        writer.writer.Write(v.z);
-    }
-
-    public override object Read(ES2Reader reader)
-    {
-        var v = new Vector3();
-        v.x = reader.reader.ReadSingle();
-        v.y = reader.reader.ReadSingle();
-        v.z = reader.reader.ReadSingle();
-        return v;
-    }
 }
 
-public sealed class ES2_Vector4 : ES2Type
+public sealed class ES2_Vector4 : ES2FieldwiseType
 {
     public ES2_Vector4() : base(typeof(Vector4)) { key = 22; }
-
-    public override void Write(object data, ES2Writer writer)
-    {
-        var v = (Vector4)data;
-        writer.writer.Write(v.x);
-        writer.writer.Write(v.y);
-        writer.writer.Write(v.z);
-        writer.writer.Write(v.w);
-    }
-
-    public override object Read(ES2Reader reader)
-    {
-        var v = new Vector4();
-        v.x = reader.reader.ReadSingle();
-        v.y = reader.reader.ReadSingle();
-        v.z = reader.reader.ReadSingle();
-        v.w = reader.reader.ReadSingle();
-        return v;
-    }
 }
 
-public sealed class ES2_Quaternion : ES2Type
+public sealed class ES2_Quaternion : ES2FieldwiseType
 {
     public ES2_Quaternion() : base(typeof(Quaternion)) { key = 23; }
-
-    public override void Write(object data, ES2Writer writer)
-    {
-        var q = (Quaternion)data;
-        writer.writer.Write(q.x);
-        writer.writer.Write(q.y);
-        writer.writer.Write(q.z);
-        writer.writer.Write(q.w);
-    }
-
-    public override object Read(ES2Reader reader)
-    {
-        var q = new Quaternion();
-        q.x = reader.reader.ReadSingle();
-        q.y = reader.reader.ReadSingle();
-        q.z = reader.reader.ReadSingle();
-        q.w = reader.reader.ReadSingle();
-        return q;
-    }
 }
 
-public sealed class ES2_Color : ES2Type
+public sealed class ES2_Color : ES2FieldwiseType
 {
     public ES2_Color() : base(typeof(Color)) { key = 24; }
-
-    public override void Write(object data, ES2Writer writer)
-    {
-        var c = (Color)data;
-        writer.writer.Write(c.r);
-        writer.writer.Write(c.g);
-        writer.writer.Write(c.b);
-        writer.writer.Write(c.a);
-    }
-
-    public override object Read(ES2Reader reader)
-    {
-        var c = new Color();
-        c.r = reader.reader.ReadSingle();
-        c.g = reader.reader.ReadSingle();
-        c.b = reader.reader.ReadSingle();
-        c.a = reader.reader.ReadSingle();
-        return c;
-    }
 }
 
-public sealed class ES2_Color32 : ES2Type
+public sealed class ES2_Color32 : ES2FieldwiseType
 {
     public ES2_Color32() : base(typeof(Color32)) { key = 26; }
-
-    public override void Write(object data, ES2Writer writer)
-    {
-        var c = (Color32)data;
-        writer.writer.Write(c.r);
-        writer.writer.Write(c.g);
-        writer.writer.Write(c.b);
-        writer.writer.Write(c.a);
-    }
-
-    public override object Read(ES2Reader reader)
-    {
-        var c = new Color32();
-        c.r = reader.reader.ReadByte();
-        c.g = reader.reader.ReadByte();
-        c.b = reader.reader.ReadByte();
-        c.a = reader.reader.ReadByte();
-        return c;
-    }
 }
 
 public sealed class ES2_Rect : ES2Type
