@@ -33,6 +33,20 @@ namespace Telrinia.Example
                 Sprites(enemy.BossHPBar, 4);
             });
             PrefabContents.Define("Prefabs/Scenes/RoomScene/DropItem", prefab => prefab.tag = "DropItem");
+            // A quest book cell: its difficulty marks, open and cleared, start switched off; the cell switches on its
+            // quest's.
+            PrefabContents.Define("Prefabs/Scenes/PhotoQuestScene/ScrollNodesItem", prefab =>
+            {
+                var cell = prefab.AddComponent<PhotoQuestSceneScrollViewNodesItemController>();
+                foreach (var mark in new[]
+                         {
+                             cell.EasyGameObject, cell.NormalGameObject, cell.HardGameObject,
+                             cell.ClearedEasyGameObject, cell.ClearedNormalGameObject, cell.ClearedHardGameObject,
+                         })
+                {
+                    mark.SetActive(false);
+                }
+            });
         }
 
         private static void Sprites(GameObject holder, int count)

@@ -1,12 +1,14 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Telrinia.Example
 {
     /// <summary>
     /// Objects of a scene file whose name alone does not say what the file held on them, set up as the scene loads
-    /// (before any script's Start): the canvases drawn for the main camera and the scripts that must listen from the
-    /// load on. Everything else is made on demand.
+    /// (before any script's Start): the canvases drawn for the main camera, the scripts that must listen from the
+    /// load on, the sizes the scripts rely on and the sounds of buttons and alerts. Everything else is made on demand.
     /// </summary>
     public static class SceneObjects
     {
@@ -21,6 +23,7 @@ namespace Telrinia.Example
             _defined = true;
             SceneManager.activeSceneChanged += (previous, next) =>
             {
+                AlertOpenSound(AlertCanvasRootController.GetControllerOnScene().AlertCanvasController.gameObject);
                 if (next.name == "RoomScene")
                 {
                     RoomScenePhotoCanvas();
@@ -28,6 +31,27 @@ namespace Telrinia.Example
                     RoomSceneMapPositions();
                     // The music's audio source (kept from the first room) loops its clip.
                     Object.FindObjectOfType<BGMController>().GetComponent<AudioSource>().loop = true;
+                    AlertOpenSound(RoomScenePhotoQuestAlertCanvasRootController.GetControllerOnScene()
+                        .RoomScenePhotoQuestAlertCanvasController.gameObject);
+                }
+                else if (next.name == "GachaScene")
+                {
+                    // The drawn knight's dialog lies under the popups that show and hide it.
+                    var box = Object.FindObjectOfType<GachaSceneGachaBoxController>();
+                    box.GachaCharacterDialog.transform.SetParent(box.UIPopupsController.transform, false);
+                }
+                else if (next.name == "ItemShopScene")
+                {
+                    AlertOpenSound(ItemAlertCanvasRootController.GetControllerOnScene().ItemAlertCanvasController.gameObject);
+                }
+                else if (next.name == "PhotoQuestScene")
+                {
+                    AlertOpenSound(PhotoQuestAlertCanvasRootController.GetControllerOnScene().PhotoQuestAlertCanvasController.gameObject);
+                }
+                else if (next.name == "ComicScene")
+                {
+                    // The comic image is as wide as the screen; its height follows the image.
+                    Object.FindObjectOfType<ComicSceneComicController>().CommicRawImage.GetComponent<LayoutElement>().preferredWidth = Screen.width;
                 }
                 else if (next.name == "MapScene")
                 {
@@ -43,12 +67,34 @@ namespace Telrinia.Example
                     // The camera frame the thumbnails are clipped by lies on a canvas drawn for the main camera.
                     GameObject.Find("/" + nameof(MakePhotoQuestSceneController)).AddComponent<Canvas>().worldCamera = Camera.main;
                 }
+                ButtonClickSounds(next.name);
             };
+        }
+
+        // The buttons the scene's root scripts hold play the click sound of the entry scene's ClickSoundController.
+        private static void ButtonClickSounds(string scene)
+        {
+            foreach (var script in SceneTable.RootScripts.GetValueOrDefault(scene, new System.Type[0]))
+            {
+                var root = Object.FindObjectOfType(script) as Component;
+                foreach (var button in root != null ? root.GetComponentsInChildren<Button>(true) : new Button[0])
+                {
+                    button.gameObject.AddComponent<ClickSound>();
+                }
+            }
+        }
+
+        // An alert dialog starts hidden and plays the click sound whenever it opens.
+        private static void AlertOpenSound(GameObject alert)
+        {
+            alert.SetActive(false);
+            alert.AddComponent<OpenSound>();
         }
 
         // "/PhotoCanvasRoot": a canvas for the main camera whose script checks every shutter chance from the load on;
         // the photo mode (hidden until the camera button) holds the frame, which carries the shutter panel and can be
-        // dragged over the canvas; the shutter-chance marker is hidden until a chance comes.
+        // dragged over the canvas, and is large enough for three knights side by side; the shutter-chance marker lies
+        // on a canvas that fills the screen and is hidden until a chance comes.
         private static void RoomScenePhotoCanvas()
         {
             var root = GameObject.Find("/PhotoCanvasRoot");
@@ -58,7 +104,9 @@ namespace Telrinia.Example
             frame.transform.SetParent(photoCanvas.PhotoCanvasGameObject.transform, false);
             frame.AddComponent<RoomScenePhotoCanvasPanelController>();
             frame.AddComponent<RoomScenePhotoCanvasPanelDragController>().parentRectGameObject = root;
+            frame.GetComponent<RectTransform>().sizeDelta = new Vector2(500f, 500f);
             photoCanvas.PhotoCanvasGameObject.SetActive(false);
+            photoCanvas.ShutterChanceCanvasGameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
             photoCanvas.ShutterChanceCanvasGameObject.SetActive(false);
         }
 

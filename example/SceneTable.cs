@@ -16,7 +16,8 @@ namespace Telrinia.Example
             // The click sound player lives on from the entry scene (DontDestroyOnLoad); nothing in code creates it.
             { "GameEntryScene", new[] { typeof(ES2Init), typeof(GameEntrySceneController), typeof(ClickSoundController) } },
             { "OpeningScene", new[] { typeof(ES2Init), typeof(OpeningSceneController) } },
-            { "GachaScene", new[] { typeof(ES2Init), typeof(GachaSceneController) } },
+            // The back button that leads to the room from the gacha, the shops, the album, the quest book and the comic.
+            { "GachaScene", new[] { typeof(ES2Init), typeof(GachaSceneController), typeof(BackToRoomSceneButtonController) } },
             {
                 // The UI canvas's bottom bar follows the tutorial from the load on; code finds it only when asked.
                 // The map's position markers and moving points are placed by a script that nothing finds.
@@ -34,13 +35,16 @@ namespace Telrinia.Example
                 "ItemShopScene", new[]
                 {
                     typeof(ES2Init), typeof(ItemShopSceneController), typeof(ItemShopSceneButtonBoxController),
-                    typeof(ItemShopSceneUICanvasController),
+                    typeof(ItemShopSceneUICanvasController), typeof(BackToRoomSceneButtonController),
                 }
             },
-            { "PurchaseScene", new[] { typeof(ES2Init), typeof(PurchaseSceneController) } },
-            { "AlbumScene", new[] { typeof(ES2Init) } },
-            { "PhotoQuestScene", new[] { typeof(ES2Init), typeof(PhotoQuestSceneUICanvasController) } },
-            { "ComicScene", new[] { typeof(ES2Init), typeof(ComicSceneComicController) } },
+            { "PurchaseScene", new[] { typeof(ES2Init), typeof(PurchaseSceneController), typeof(BackToRoomSceneButtonController) } },
+            { "AlbumScene", new[] { typeof(ES2Init), typeof(BackToRoomSceneButtonController) } },
+            {
+                "PhotoQuestScene",
+                new[] { typeof(ES2Init), typeof(PhotoQuestSceneUICanvasController), typeof(BackToRoomSceneButtonController) }
+            },
+            { "ComicScene", new[] { typeof(ES2Init), typeof(ComicSceneComicController), typeof(BackToRoomSceneButtonController) } },
             { "WebViewScene", new[] { typeof(ES2Init), typeof(WebViewSceneController) } },
             { "MakePhotoQuestScene", new[] { typeof(ES2Init), typeof(MakePhotoQuestSceneController) } },
         };

@@ -14,7 +14,7 @@ using Xunit;
 namespace Telrinia.Tests
 {
     /// <summary>
-    /// Photo quests (issue 7): a room save with Mike holding a pose at a map position, the room entered from the start,
+    /// Photo quests: a room save with Mike holding a pose at a map position, the room entered from the start,
     /// the photo mode driven as a finger would (camera button, frame dragged, shutter), the quest book and the album
     /// reached through the room menu.
     /// </summary>
@@ -22,7 +22,9 @@ namespace Telrinia.Tests
     {
         private const string Sit = "QK";
         private const int SitAnywhere = 1;       // Anywhere +1 "座って休憩": Sit, any position, 10 points
+        private const int TrainingAnywhere = 2;  // Anywhere +2 "特訓": SpecialTraining, any position
         private const int SitOnComputer = 103;   // Room +3 "パソコンはあったかい": Sit at position 3
+        private const int SitAndTrainOnCushions = 107; // Room +7: Sit at position 8 and SpecialTraining at 10
         private const int MenuPhotoBook = 4;
         private const int MenuAlbum = 5;
 
@@ -105,7 +107,7 @@ namespace Telrinia.Tests
             PlayerCoreEntityAccessor.NewReader(EntityRepository.Instance.GetPlayerCoreEntity());
 
         // Job 1: the room's load checks for a shutter chance; Mike sitting (Anywhere +1) brings the marker up, over him
-        // (upper left of the screen, where position 0 is).
+        // (the middle of his picture, upper left of the screen, where position 0 is).
         [Fact]
         public void ShutterChance_KnightHoldingAQuestPoseAtItsPosition_ShowsTheMarker()
         {
@@ -118,8 +120,9 @@ namespace Telrinia.Tests
             GameStart.Run(0.5f);
             Assert.True(PhotoCanvas.ShutterChanceCanvasGameObject.activeSelf);
             var marker = PhotoCanvas.ShutterChanceCanvasGameObject.GetComponent<RoomSceneShutterChanceCanvasController>()
-                .ShutterChanceImage.GetComponent<RectTransform>().anchoredPosition;
-            Assert.True(marker.x < 0f && marker.y > 0f, "marker at " + marker);
+                .ShutterChanceImage.transform.position;
+            var mike = MikeObject.transform.position + new Vector3(0f, 0.8f, 0f);
+            Assert.Equal((mike.x, mike.y), (marker.x, marker.y));
         }
 
         // Job 2: the frame dragged over Mike and the shutter: a PNG of the frame (blank pixels), the album dialog, the
@@ -149,7 +152,9 @@ namespace Telrinia.Tests
             var photo = Assert.Single(Photos());
             Assert.StartsWith(ScreenshotDir + "/screen_", photo);
             var texture = ImageUtils.LoadTexture(photo);
-            Assert.Equal((100, 100), (texture.width, texture.height)); // the frame, 0.75 world units, on screen
+            // The frame, 500 pixels square on screen (3.75 world units), to a pixel.
+            Assert.InRange(texture.width, 499, 500);
+            Assert.InRange(texture.height, 499, 500);
             Assert.Single(texture.GetPixels().Distinct());
             Assert.True(RoomAlbumDialog.gameObject.activeInHierarchy);
             Assert.Equal(10, Player.GachaPointRxProperty.Value);
@@ -176,6 +181,61 @@ namespace Telrinia.Tests
             Assert.Equal(new[] { SitAnywhere }, Core.GetResolvedQuestSetCopied());
             Assert.True(File.Exists(Core.GetPhotoQuestIdToPhotographedFileNameMapCopied()[SitAnywhere]));
             Assert.Contains(SitAnywhere, EntityRepository.Instance.GetPlayerEntity().ApiSentResolvedQuests);
+        }
+
+        // Job 2 with two knights: the room's quest for a knight sitting at 8 and one training at 10 (the Anywhere
+        // quests of either pose resolved) fits in the frame over both, and the shutter resolves it.
+        [Fact]
+        public void TakePhoto_TwoKnightsOfARoomQuestInTheFrame_ResolvesIt()
+        {
+            using (var server = GameServer.Start(port: 0))
+            using (var dir = new DataDir())
+            {
+                server.Store.NewAccountCoins = GameCatalog.GachaPrice;
+                AppStart.Run(server, dir, SaveMikeAndDrawAKnight);
+                AppStart.Run(server, dir, PhotographTwoKnights);
+                Assert.Contains(SitAndTrainOnCushions, server.Store.Accounts.Single().PhotoQuests);
+            }
+        }
+
+        // The drawn knight reaches the save through the next start's sync.
+        private static void SaveMikeAndDrawAKnight()
+        {
+            RoomSave.Make(TimeSpan.Zero);
+            RoomSave.Enter();
+            ApiRequestFacade.PaymentCharacterRandomPaymentCreateApiRequestStream().Subscribe(_ => { });
+            GameStart.Run(1f);
+        }
+
+        private static void PhotographTwoKnights()
+        {
+            RoomSave.Enter();
+            var second = EntityRepository.Instance.GetCharacterEntityList().Single(c => c.Id != RoomSave.KnightId).Id;
+            Assert.True(EntityModelRepository.AddCharacterToMap(second));
+            PlayerCoreEntityModel.Instance.AddResolvedQuestSet(SitAnywhere, null);
+            PlayerCoreEntityModel.Instance.AddResolvedQuestSet(TrainingAnywhere, null);
+            // Mike sits at 8; the knight added to the map stands at 10, where it trains.
+            foreach (var (id, pose) in new[] { (RoomSave.KnightId, Sit), (second, "Tokkun") })
+            {
+                var knight = EntityModelRepository.FindOrNullCharacterEntityModel(id);
+                var onigiri = ItemEntity.NewInstance(1);
+                ItemModel.AddItem(onigiri);
+                Assert.True(knight.AddItem(onigiri));
+                Assert.True(knight.ForceHoldPose(pose));
+            }
+            Assert.True(RoomSave.Knight.MovePosition(8));
+            Assert.Equal(10, EntityModelRepository.FindOrNullCharacterEntityModel(second).MapPositionIndexSubject);
+            GameStart.Run(1f);
+
+            OpenPhotoMode();
+            var knights = GameObject.FindGameObjectsWithTag("Character");
+            Assert.Equal(2, knights.Length);
+            var middle = (knights[0].transform.position + knights[1].transform.position) / 2f + new Vector3(0f, 0.8f, 0f);
+            var frame = PhotoCanvas.PhotoFrameGameObject;
+            Assert.True(UnityStandIn.Input.Drag(frame, Camera.main.WorldToScreenPoint(frame.transform.position), Camera.main.WorldToScreenPoint(middle)));
+            Shutter();
+            Assert.Contains(SitAndTrainOnCushions, Core.GetResolvedQuestSetCopied());
+            Assert.Equal(10, Player.GachaPointRxProperty.Value);
         }
 
         // Job 3: the frame left where it is (the middle of the room, Mike sits at its upper left): the photo is saved
@@ -243,6 +303,10 @@ namespace Telrinia.Tests
             Assert.Equal(Color.white, Cell(anywhere, 0).ImageButton.GetComponent<Image>().color);
             var training = Cell(anywhere, 1);
             Assert.Equal(new Color(0.6f, 0.6f, 0.6f, 1f), training.ImageButton.GetComponent<Image>().color);
+            // Only the marks of the quest's difficulty (one knight: easy) and state show.
+            Assert.Equal(new[] { Cell(anywhere, 0).ClearedEasyGameObject }, Marks(Cell(anywhere, 0)));
+            Assert.Equal(new[] { training.EasyGameObject }, Marks(training));
+            Assert.Equal(new[] { Cell(sections[1].ContentPanel, 6).NormalGameObject }, Marks(Cell(sections[1].ContentPanel, 6)));
             Assert.False(sections[0].SectionCompleteGameObject.activeSelf);
 
             Click(training.ImageButton);
@@ -255,6 +319,13 @@ namespace Telrinia.Tests
 
         private static PhotoQuestSceneScrollViewNodesItemController Cell(Transform section, int index) =>
             section.GetChild(index).GetComponent<PhotoQuestSceneScrollViewNodesItemController>();
+
+        private static GameObject[] Marks(PhotoQuestSceneScrollViewNodesItemController cell) =>
+            new[]
+            {
+                cell.EasyGameObject, cell.NormalGameObject, cell.HardGameObject,
+                cell.ClearedEasyGameObject, cell.ClearedNormalGameObject, cell.ClearedHardGameObject,
+            }.Where(mark => mark.activeSelf).ToArray();
 
         private static AlbumDialogController AlbumSceneDialog =>
             AlbumSceneComponentsController.FindAlbumSceneUIPopupsController().AlbumDialogControllerGameObject.GetComponent<AlbumDialogController>();

@@ -5,6 +5,7 @@ using Telrinia.Server;
 using UniRx;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Telrinia.Tests
@@ -558,6 +559,8 @@ namespace Telrinia.Tests
             Assert.NotNull(image);
             Assert.True(image.width > 0 && image.height > 0);
             Assert.False(Comic.ReloadButton.gameObject.activeSelf);
+            // The image is laid out at the screen's width and the height of its proportions.
+            Assert.Equal(Screen.width * (float)image.height / image.width, Comic.CommicRawImage.GetComponent<LayoutElement>().preferredHeight, 3);
         }
 
         [Fact]

@@ -75,7 +75,8 @@ namespace Telrinia.Tests
             Assert.True(knight.Hp <= hp);
         }
 
-        // The banner is shown while the room's log or its menu is open.
+        // The room's log starts closed, its button opens it with the counts; the banner is shown while the log or the
+        // menu is open.
         [Fact]
         public void Banner_ShownWithTheRoomsLogAndMenu_HiddenWhenTheyClose()
         {
@@ -92,14 +93,13 @@ namespace Telrinia.Tests
             RoomSave.Enter();
             Assert.True(ADGUnitySDK.IsInitialized);
             var log = RoomUi.LogController;
-            if (log.gameObject.activeSelf)
-            {
-                Click(log.closeButton);
-            }
+            Assert.False(log.gameObject.activeSelf);
             Assert.False(ADGUnitySDK.IsVisible);
             Click(RoomUi.LogButton);
             Assert.True(log.gameObject.activeInHierarchy);
             Assert.True(ADGUnitySDK.IsVisible);
+            var counts = EntityModelRepository.GetLogEntityModel().GetEntity();
+            Assert.Equal(counts.PopCount.ToString(), log.popCount.GetComponent<TMPro.TextMeshProUGUI>().text);
             Click(log.closeButton);
             Assert.False(log.gameObject.activeInHierarchy);
             Assert.False(ADGUnitySDK.IsVisible);
@@ -218,8 +218,6 @@ namespace Telrinia.Tests
 
             // A button of the scene files, with its click sound, played by the one ClickSoundController from the entry.
             var button = RoomUi.MenuButton;
-            button.gameObject.AddComponent<ClickSound>();
-            UnityStandIn.PlayerLoop.Step();
             var sound = Object.FindObjectOfType<ClickSoundController>().GetComponent<AudioSource>();
             Assert.False(sound.isPlaying);
             Click(button);

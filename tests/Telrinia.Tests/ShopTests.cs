@@ -224,7 +224,7 @@ namespace Telrinia.Tests
                 AppStart.Run(server, dir, Draw);
                 var account = server.Store.Accounts.Single();
                 Assert.Equal(10, account.Coins);
-                Assert.Equal(2, account.Characters.Count);
+                Assert.Equal(3, account.Characters.Count);
             }
         }
 
@@ -247,6 +247,25 @@ namespace Telrinia.Tests
             var core = PlayerCoreEntityAccessor.NewReader(EntityRepository.Instance.GetPlayerCoreEntity());
             Assert.Equal(2, core.GetCharactersShallowCopied().Count);
             Assert.Equal(drawn, core.GetCharactersShallowCopied().Last().CharacterType);
+
+            // A tap on the background closes the knight's dialog; the next draw shows it again.
+            var background = Object.FindObjectOfType<GachaSceneGachaBoxController>().UIPopupsController
+                .GetComponent<UIPopupsController>().DialogBackgroundController.DimImageEventTrigger;
+            Click(background);
+            Assert.False(dialog.gameObject.activeInHierarchy);
+            AppStart.Server.SetCoins(60);
+            EntityModelRepository.GetPlayerEntityModel().GachaPoint = 60;
+            Click(GachaUi.GachaButton);
+            Click(Alert.YesButton);
+            GameStart.Run(1f);
+            UnityStandIn.PlayerLoop.Run(2f);
+            Assert.True(dialog.gameObject.activeInHierarchy);
+            Click(background);
+
+            // The back button leads to the room.
+            Click(Object.FindObjectOfType<BackToRoomSceneButtonController>().BackButton);
+            GameStart.Run(1f);
+            Assert.Equal("RoomScene", ActiveScene);
         }
 
         // Short on the client: no server call. Short on the server only (the client's count is stale): the server's

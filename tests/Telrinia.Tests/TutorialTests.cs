@@ -39,6 +39,7 @@ namespace Telrinia.Tests
         private const string BossSpeech = "むむむ！\nボスこあくもんじゃ！！";
         private const string LostSpeech = "負けてしまったようじゃの・・。";
         private const string FinishSpeech = "ではワシの出番はこれで終わりじゃ！";
+        private const string RealTimeSpeech = "ついでに言っておくが、このゲームは実際の時間でゲーム内の時間が進むのじゃ。";
 
         // Where the tutorial points its arrow (UI canvas coordinates).
         private static readonly Vector2 ItemBoxArrow = new Vector2(220f, -300f);
@@ -316,6 +317,11 @@ namespace Telrinia.Tests
             var album = UnityEngine.Object.FindObjectOfType<AlbumDialogController>();
             Assert.True(album.gameObject.activeInHierarchy);
             TapPopupBackground(album);
+            // The knight resting in the frame is a photo quest: its alert comes next.
+            UnityStandIn.PlayerLoop.Run(0.5f);
+            var quest = RoomScenePhotoQuestAlertCanvasRootController.GetControllerOnScene().RoomScenePhotoQuestAlertCanvasController;
+            Assert.Equal("座って休憩", quest.RoomScenePhotoQuestAlertCanvasPanelController.TitleText.text);
+            Assert.True(UnityStandIn.Input.Click(quest.DimImageEventTrigger.gameObject));
 
             AssertSpeech(ListenToGod(), PhotoEndSpeech);
             Assert.Equal(CloseAppText, HintText);
@@ -375,6 +381,8 @@ namespace Telrinia.Tests
             Assert.Equal(TutorialStatus.Finish, SavedStatus);
             Assert.Null(HintText);
             Assert.Null(Arrow);
+            // 30 seconds after the end the god explains that the game runs in real time.
+            AssertSpeech(ListenToGod(35f), RealTimeSpeech);
         }
 
         // A later start goes straight to the room; the rewards are on the player's own knight and in the save.

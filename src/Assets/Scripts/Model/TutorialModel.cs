@@ -419,6 +419,7 @@ namespace Telrinia
 		}
 		private void FinishTutorial()
 		{
+			_tutorialFinishedDateTime = DateTimeUtils.Now();
 			_tutorialStatusRxProperty.OnNext(TutorialStatus.Finish);
 			RoomSceneGameModel.PublishAdvanceTimeHookEvent();
 			EntityModelRepository.GetPlayerEntityModel().AddMoney(200);
@@ -436,7 +437,6 @@ namespace Telrinia
 			EntityModelRepository.GetLogEntityModel().AddPopCount();
 			EntityModelRepository.GetLogEntityModel().AddPopCount();
 
-			_tutorialFinishedDateTime = DateTimeUtils.Now();
 		}
 
 		#region Observable

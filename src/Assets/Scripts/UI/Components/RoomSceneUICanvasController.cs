@@ -77,7 +77,8 @@ namespace Telrinia
                 .Subscribe(_ => LogController.ReverseVisible())
                 .AddTo(gameObject);
 
-            // くろねこメニューとアイテムボックスは閉じた状態で始まり、ボタンで開け閉めする
+            // ログ、くろねこメニューとアイテムボックスは閉じた状態で始まり、ボタンで開け閉めする
+            LogController.gameObject.SetActive(false);
             MenuPanelController.gameObject.SetActive(false);
             PlayerItemBoxController.gameObject.SetActive(false);
             // ドラッグ中のアイテムは、閉じたアイテムボックスの外(このキャンバスの上)に置く
