@@ -18,9 +18,10 @@ namespace Telrinia.Example
         /// <summary>Simulated seconds that take a first start from the entry scene into the next scene.</summary>
         public const float DefaultSeconds = 3f;
 
+        /// <summary>Without a server the game's addresses stay where TELRINIA_URL_MAP already points.</summary>
         public static void Boot(GameServer server)
         {
-            System.Environment.SetEnvironmentVariable("TELRINIA_URL_MAP", server.UrlMap);
+            if (server != null) System.Environment.SetEnvironmentVariable("TELRINIA_URL_MAP", server.UrlMap);
             SceneTable.Define();
         }
 

@@ -9,8 +9,9 @@ using UnityStandIn;
 namespace Telrinia.Example
 {
     /// <summary>
-    /// dotnet run --project example [scene] [seconds]: starts the game server stand-in, loads the scene
-    /// (default Scenes/GameEntryScene), runs the player for the simulated seconds, quits, and prints the game's log.
+    /// dotnet run --project example [scene] [seconds]: starts the game server stand-in (unless TELRINIA_URL_MAP points
+    /// at one already), loads the scene (default Scenes/GameEntryScene), runs the player for the simulated seconds,
+    /// quits, and prints the game's log.
     /// </summary>
     public static class Program
     {
@@ -28,9 +29,13 @@ namespace Telrinia.Example
             }
             Log.MessageLogged += (type, message) => Console.WriteLine(type == LogType.Log ? message : type + ": " + message);
             SceneManager.activeSceneChanged += (previous, next) => Console.WriteLine("-- scene " + next.name + " loaded");
-            using (var server = GameServer.Start(port: 0))
+            // A server TELRINIA_URL_MAP already points at (`dotnet run --project stubs/GameServer -- <port>`) keeps the
+            // accounts of kept games from start to start: the start uses it and runs none of its own.
+            var urlMap = System.Environment.GetEnvironmentVariable("TELRINIA_URL_MAP");
+            using (var server = string.IsNullOrEmpty(urlMap) ? GameServer.Start(port: 0) : null)
             {
-                Console.WriteLine("-- server " + server.BaseUrl + ", data " + Application.persistentDataPath);
+                Console.WriteLine("-- server " + (server != null ? server.BaseUrl : urlMap)
+                                  + ", data " + Application.persistentDataPath);
                 GameStart.Boot(server);
                 GameStart.Load(scene);
                 GameStart.Run(seconds);

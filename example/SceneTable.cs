@@ -58,6 +58,7 @@ namespace Telrinia.Example
             Scenes.Tag(typeof(ClickSoundController), "ClickSoundController");
             AnimatorTable.Define();
             PrefabTable.Define();
+            SpriteTable.Define();
             SceneObjects.Define();
         }
     }

@@ -19,6 +19,9 @@ namespace Telrinia.Server
 
         public const int GachaPrice = 50;
 
+        /// <summary>Coins (the game's gacha points) a newly cleared photo quest gives: every quest's reward is 10 points.</summary>
+        public const int PhotoQuestPoints = 10;
+
         /// <summary>Items sold for coins, by item id (ItemType.Value).</summary>
         public static readonly IReadOnlyDictionary<int, int> ItemCoinPrices = new Dictionary<int, int>
         {
@@ -241,11 +244,16 @@ namespace Telrinia.Server
             }
         }
 
+        /// <summary>Records the cleared photo quests and credits each one's points the first time it is sent.</summary>
         internal void ClearPhotoQuests(string identify, IEnumerable<int> photoQuestIds)
         {
             lock (_lock)
             {
-                _accounts[identify].PhotoQuestSet.UnionWith(photoQuestIds.Where(id => id > 0));
+                var account = _accounts[identify];
+                foreach (var id in photoQuestIds.Where(id => id > 0))
+                {
+                    if (account.PhotoQuestSet.Add(id)) account.Coins += GameCatalog.PhotoQuestPoints;
+                }
             }
         }
 

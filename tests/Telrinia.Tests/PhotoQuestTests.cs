@@ -127,7 +127,8 @@ namespace Telrinia.Tests
 
         // Job 2: the frame dragged over Mike and the shutter: a PNG of the frame (blank pixels), the album dialog, the
         // quest's 10 points once, the quest id and photo saved, the quest sent to the server and marked synced; the
-        // dialog closed, the quest alert. A second photo of the same pose pays nothing: the quest is resolved.
+        // dialog closed, the quest alert. A second photo of the same pose pays nothing: the quest is resolved. The next
+        // start still has the points.
         [Fact]
         public void TakePhoto_FrameOverPosedKnight_SavesPngPaysOnceAndSyncsTheQuest()
         {
@@ -181,6 +182,10 @@ namespace Telrinia.Tests
             Assert.Equal(new[] { SitAnywhere }, Core.GetResolvedQuestSetCopied());
             Assert.True(File.Exists(Core.GetPhotoQuestIdToPhotographedFileNameMapCopied()[SitAnywhere]));
             Assert.Contains(SitAnywhere, EntityRepository.Instance.GetPlayerEntity().ApiSentResolvedQuests);
+
+            // The start's sync with the server keeps the quest's points.
+            RoomSave.Enter();
+            Assert.Equal(10, Player.GachaPointRxProperty.Value);
         }
 
         // Job 2 with two knights: the room's quest for a knight sitting at 8 and one training at 10 (the Anywhere

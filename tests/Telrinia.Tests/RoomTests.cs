@@ -291,8 +291,8 @@ namespace Telrinia.Tests
         // Job 2. Mike at level 1, with 25 HP left, is dragged onto a Harisen (100 HP, 100 exp, 50 coins): the drag
         // battle kills it at once; the 100 exp reach level 2's curve (Mike's Sit pose comes with it), and the level-up
         // dialog shows Mike in it; the Harisen leaves its coins on the floor, and the kill adds one to the boss meter.
-        // Then he is dragged onto a Massage (900 HP, hits hard, takes no drag battle): dropped where it stands, he
-        // fights it there and falls at 0 HP.
+        // Let go beside free places, he stands on them. Then he is dragged onto a Massage (900 HP, hits hard, takes no
+        // drag battle): dropped where it stands, he fights it there and falls at 0 HP.
         [Fact]
         public void Battle_DraggedKnightKillsForExpLevelUpDialogAndMoney_ThenFallsAtZeroHp()
         {
@@ -341,6 +341,17 @@ namespace Telrinia.Tests
                 .GetComponent<LevelupDialogController>();
             var shownPose = "Is" + CharacterPoseMaster.Find(CharacterPoseMasterType.Sit).PoseName;
             Assert.False(dialog.CharacterImage.GetComponent<Animator>().GetBool(shownPose));
+
+            // After the fight the knight's view still follows its place: let go beside a free place, twice, it stands
+            // on that place.
+            var places = EntityModelRepository.GetMapEntityModel().GetMapType();
+            foreach (var place in new[] { 5, 3 })
+            {
+                var at = places.GetPostionOrDefaultAt(place);
+                DragKnight(new Vector3(at.X + 0.2f, at.Y - 0.2f, 0f));
+                Assert.Equal(place, knight.MapPositionIndexSubject);
+                Assert.Equal(new Vector3(at.X, at.Y, 0f), KnightObject().transform.position);
+            }
 
             DragKnight(EnemyObject(massage).transform.position);
             UnityStandIn.PlayerLoop.Run(1f);

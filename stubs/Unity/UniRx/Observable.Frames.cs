@@ -15,7 +15,7 @@ namespace UniRx
         // The number of frames since subscription, at the start of every later frame.
         public static IObservable<long> EveryUpdate()
         {
-            return Rx.Create<long>(observer =>
+            return new MainThreadObservable<long>(observer =>
             {
                 long count = 0;
                 return MainThreadScheduler.Instance.EveryFrame(() => observer.OnNext(count++));
@@ -25,7 +25,7 @@ namespace UniRx
         // 0 after the given number of frames, then completes.
         public static IObservable<long> TimerFrame(int dueTimeFrameCount, FrameCountType frameCountType = FrameCountType.Update)
         {
-            return Rx.Create<long>(observer =>
+            return new MainThreadObservable<long>(observer =>
             {
                 Action fire = () =>
                 {
@@ -46,7 +46,7 @@ namespace UniRx
             FrameCountType frameCountType = FrameCountType.Update)
         {
             if (frameCount <= 0) return source;
-            return Rx.Create<T>(observer =>
+            return new MainThreadObservable<T>(observer =>
             {
                 var pending = new CompositeDisposable();
                 Action<Action> later = notify =>
@@ -73,7 +73,7 @@ namespace UniRx
         public static IObservable<T> ThrottleFirstFrame<T>(this IObservable<T> source, int frameCount,
             FrameCountType frameCountType = FrameCountType.Update)
         {
-            return Rx.Create<T>(observer =>
+            return new MainThreadObservable<T>(observer =>
             {
                 var open = true;
                 var reopen = new System.Reactive.Disposables.SerialDisposable();
@@ -97,7 +97,7 @@ namespace UniRx
         // Unit when the coroutine has run to its end; the token is cancelled when the subscription is disposed.
         public static IObservable<Unit> FromCoroutine(Func<CancellationToken, IEnumerator> coroutine)
         {
-            return Rx.Create<Unit>(observer =>
+            return new MainThreadObservable<Unit>(observer =>
             {
                 var cancel = new CancellationTokenSource();
                 return Run(Drive(coroutine(cancel.Token), cancel.Token, observer.OnError, () =>
@@ -111,7 +111,7 @@ namespace UniRx
         // The coroutine publishes through the observer it is given.
         public static IObservable<T> FromCoroutine<T>(Func<IObserver<T>, IEnumerator> coroutine)
         {
-            return Rx.Create<T>(observer =>
+            return new MainThreadObservable<T>(observer =>
             {
                 var cancel = new CancellationTokenSource();
                 var token = cancel.Token;

@@ -162,7 +162,7 @@ namespace UniRx
         // Delivers each notification at the start of the next player frame, on the main thread.
         public static IObservable<T> ObserveOnMainThread<T>(this IObservable<T> source)
         {
-            return Rx.Create<T>(observer =>
+            return new MainThreadObservable<T>(observer =>
             {
                 var disposed = false;
                 Action<Action> post = notify => MainThreadScheduler.Instance.Post(() =>
@@ -179,6 +179,24 @@ namespace UniRx
                     subscription.Dispose();
                 });
             });
+        }
+
+        // A stream run from the player (the main-thread queue or a coroutine). As on UniRx, an exception thrown by a
+        // subscriber ends no subscription: it goes up to the player, which logs it (Debug.LogException) and goes on
+        // with its next work; a coroutine it comes out of ends. (System.Reactive's Create would end the subscription.)
+        sealed class MainThreadObservable<T> : IObservable<T>
+        {
+            readonly Func<IObserver<T>, IDisposable> _subscribe;
+
+            public MainThreadObservable(Func<IObserver<T>, IDisposable> subscribe)
+            {
+                _subscribe = subscribe;
+            }
+
+            public IDisposable Subscribe(IObserver<T> observer)
+            {
+                return _subscribe(observer);
+            }
         }
     }
 }

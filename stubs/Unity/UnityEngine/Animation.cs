@@ -24,7 +24,7 @@ namespace UnityEngine
             _stateStart = Time.time;
         }
 
-        // Assigning a controller starts it again from its entry state.
+        // Assigning a controller starts it again from its entry state and its parameters' defaults (false).
         public RuntimeAnimatorController runtimeAnimatorController
         {
             get => _controller;
@@ -32,6 +32,7 @@ namespace UnityEngine
             {
                 _controller = value;
                 _triggers.Clear();
+                _bools.Clear();
                 Enter("Default", 0f);
             }
         }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's asset loading: Resources, AssetBundle and their requests. There are no asset files: every
 // load gives a blank placeholder of the asked type named after the file (the same object for the same path and
-// type); a prefab is a prefab asset GameObject, outside the scene. Async loads are done on the next player frame.
+// type); a prefab is a prefab asset GameObject, outside the scene; a sprite sheet also holds a blank sprite under
+// each name the game looks one up by. Async loads are done on the next player frame.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -104,6 +105,24 @@ namespace UnityStandIn
         }
     }
 
+    // The names the game looks a sprite up by in a sheet or atlas, registered from outside: a sprite sheet (loaded
+    // with Resources.LoadAll or with its sub-assets) holds itself and a blank sprite under each name.
+    public static class SpriteSheets
+    {
+        static string[] _names = new string[0];
+
+        public static void Define(IEnumerable<string> names) => _names = names.Distinct().ToArray();
+
+        internal static Object[] Load(string path, Type type)
+        {
+            var sheet = Placeholders.Get(path, type);
+            if (sheet == null) return new Object[0];
+            var all = new List<Object> { sheet };
+            if (sheet is Sprite) all.AddRange(_names.Select(name => Placeholders.Get(path + "/" + name, typeof(Sprite))));
+            return all.ToArray();
+        }
+    }
+
     // Marks operations done at the start of the next player frame.
     internal static class NextFrameCompletion
     {
@@ -149,12 +168,9 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => UnityStandIn.Placeholders.Get(path, typeof(T)) as T;
 
-        // A folder or sheet of assets: here the one placeholder of that name.
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var asset = Load<T>(path);
-            return asset != null ? new[] { asset } : new T[0];
-        }
+        // A folder or sheet of assets: here the placeholder of that name and, for a sprite sheet, its named sprites.
+        public static T[] LoadAll<T>(string path) where T : Object =>
+            UnityStandIn.SpriteSheets.Load(path, typeof(T)).OfType<T>().ToArray();
     }
 
     public class AssetBundle : Object
@@ -178,8 +194,12 @@ namespace UnityEngine
             return new AssetBundleRequest(asset, asset != null ? new[] { asset } : new Object[0]);
         }
 
-        // The asset and what it holds (e.g. the sprites cut from a sheet); a placeholder holds only itself.
-        public AssetBundleRequest LoadAssetWithSubAssetsAsync<T>(string name) => LoadAssetAsync(name, typeof(T));
+        // The asset and what it holds (e.g. the sprites cut from a sheet).
+        public AssetBundleRequest LoadAssetWithSubAssetsAsync<T>(string name)
+        {
+            var all = UnityStandIn.SpriteSheets.Load(name, typeof(T));
+            return new AssetBundleRequest(all.FirstOrDefault(), all);
+        }
     }
 
     public class AssetBundleRequest : AsyncOperation
