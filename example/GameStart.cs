@@ -21,7 +21,10 @@ namespace Telrinia.Example
         /// <summary>Without a server the game's addresses stay where TELRINIA_URL_MAP already points.</summary>
         public static void Boot(GameServer server)
         {
-            if (server != null) System.Environment.SetEnvironmentVariable("TELRINIA_URL_MAP", server.UrlMap);
+            if (server != null)
+            {
+                System.Environment.SetEnvironmentVariable("TELRINIA_URL_MAP", server.UrlMap);
+            }
             SceneTable.Define();
         }
 
