@@ -76,8 +76,7 @@ namespace Telrinia.Example
         {
             foreach (var script in SceneTable.RootScripts.GetValueOrDefault(scene, new System.Type[0]))
             {
-                var root = Object.FindObjectOfType(script) as Component;
-                foreach (var button in root != null ? root.GetComponentsInChildren<Button>(true) : new Button[0])
+                foreach (var button in ((Component)Object.FindObjectOfType(script)).GetComponentsInChildren<Button>(true))
                 {
                     button.gameObject.AddComponent<ClickSound>();
                 }

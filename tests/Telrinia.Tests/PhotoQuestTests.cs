@@ -46,14 +46,20 @@ namespace Telrinia.Tests
             }
         }
 
-        // Mike fed (a hungry knight holds no pose), then holding the pose at the map position.
+        // A knight given an onigiri: a hungry knight holds no pose.
+        private static void Feed(CharacterEntityModel knight)
+        {
+            var onigiri = ItemEntity.NewInstance(1);
+            ItemModel.AddItem(onigiri);
+            Assert.True(knight.AddItem(onigiri));
+        }
+
+        // Mike fed, then holding the pose at the map position.
         private static void FedMike(string pose, int position, params int[] resolvedQuests)
         {
             RoomSave.Make(TimeSpan.FromMinutes(1), shape: () =>
             {
-                var onigiri = ItemEntity.NewInstance(1);
-                ItemModel.AddItem(onigiri);
-                Assert.True(RoomSave.Knight.AddItem(onigiri));
+                Feed(RoomSave.Knight);
                 if (pose != null)
                 {
                     Assert.True(RoomSave.Knight.ForceHoldPose(pose));
@@ -223,9 +229,7 @@ namespace Telrinia.Tests
             foreach (var (id, pose) in new[] { (RoomSave.KnightId, Sit), (second, "Tokkun") })
             {
                 var knight = EntityModelRepository.FindOrNullCharacterEntityModel(id);
-                var onigiri = ItemEntity.NewInstance(1);
-                ItemModel.AddItem(onigiri);
-                Assert.True(knight.AddItem(onigiri));
+                Feed(knight);
                 Assert.True(knight.ForceHoldPose(pose));
             }
             Assert.True(RoomSave.Knight.MovePosition(8));
@@ -237,7 +241,8 @@ namespace Telrinia.Tests
             Assert.Equal(2, knights.Length);
             var middle = (knights[0].transform.position + knights[1].transform.position) / 2f + new Vector3(0f, 0.8f, 0f);
             var frame = PhotoCanvas.PhotoFrameGameObject;
-            Assert.True(UnityStandIn.Input.Drag(frame, Camera.main.WorldToScreenPoint(frame.transform.position), Camera.main.WorldToScreenPoint(middle)));
+            var from = Camera.main.WorldToScreenPoint(frame.transform.position);
+            Assert.True(UnityStandIn.Input.Drag(frame, from, Camera.main.WorldToScreenPoint(middle)));
             Shutter();
             Assert.Contains(SitAndTrainOnCushions, Core.GetResolvedQuestSetCopied());
             Assert.Equal(10, Player.GachaPointRxProperty.Value);
@@ -429,9 +434,7 @@ namespace Telrinia.Tests
         {
             RoomSave.Make(TimeSpan.FromMinutes(10), level: 2, shape: () =>
             {
-                var onigiri = ItemEntity.NewInstance(1);
-                ItemModel.AddItem(onigiri);
-                Assert.True(RoomSave.Knight.AddItem(onigiri));
+                Feed(RoomSave.Knight);
             });
         }
 

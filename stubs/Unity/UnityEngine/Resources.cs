@@ -116,9 +116,15 @@ namespace UnityStandIn
         internal static Object[] Load(string path, Type type)
         {
             var sheet = Placeholders.Get(path, type);
-            if (sheet == null) return new Object[0];
+            if (sheet == null)
+            {
+                return new Object[0];
+            }
             var all = new List<Object> { sheet };
-            if (sheet is Sprite) all.AddRange(_names.Select(name => Placeholders.Get(path + "/" + name, typeof(Sprite))));
+            if (sheet is Sprite)
+            {
+                all.AddRange(_names.Select(name => Placeholders.Get(path + "/" + name, typeof(Sprite))));
+            }
             return all.ToArray();
         }
     }
