@@ -11,14 +11,14 @@ namespace Telrinia.Example
     {
         public static void Define()
         {
-            // The god's image: sliding in, then out again. Its clips call GodImageController on the image, which the
-            // overlay's prefab linked to the overlay canvas holding the image.
-            AnimatorStates.Define("Enter", null, "FinishEnterAnimation");
+            // The god's image: sliding in with its sound, then out again. Its clips call GodImageController on the
+            // image, which the overlay's prefab linked to the overlay canvas holding the image.
+            AnimatorStates.Define("Enter", null, "GodSlideAnimation", "FinishEnterAnimation");
             AnimatorStates.Define("Bye", null, "FinishByeAnimation");
             AnimatorStates.DefineReceiver<GodImageController>(controller =>
                 controller.GodImageOverlay = controller.transform.parent.gameObject);
-            // The gacha button: pushed down, then held at its end pose until the draw is over.
-            AnimatorStates.Define("Push", "PushEnd");
+            // The gacha button: pushed down with its two sounds, then held at its end pose until the draw is over.
+            AnimatorStates.Define("Push", "PushEnd", "PlaySESoundAnimationEvent", "PlaySE2SoundAnimationEvent");
         }
     }
 }

@@ -36,9 +36,11 @@ namespace Telrinia.Example
                 }
                 else if (next.name == "GachaScene")
                 {
-                    // The drawn knight's dialog lies under the popups that show and hide it.
+                    // The drawn knight's dialog lies under the popups that show and hide it; the button's push plays its
+                    // sounds through the script beside its animator.
                     var box = Object.FindObjectOfType<GachaSceneGachaBoxController>();
                     box.GachaCharacterDialog.transform.SetParent(box.UIPopupsController.transform, false);
+                    box.GachaButtonGameObject.AddComponent<GachaScenePushButtonAnimationEventController>();
                 }
                 else if (next.name == "ItemShopScene")
                 {

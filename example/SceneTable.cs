@@ -16,17 +16,26 @@ namespace Telrinia.Example
             // The click sound player lives on from the entry scene (DontDestroyOnLoad); nothing in code creates it.
             { "GameEntryScene", new[] { typeof(ES2Init), typeof(GameEntrySceneController), typeof(ClickSoundController) } },
             { "OpeningScene", new[] { typeof(ES2Init), typeof(OpeningSceneController) } },
-            // The back button that leads to the room from the gacha, the shops, the album, the quest book and the comic.
-            { "GachaScene", new[] { typeof(ES2Init), typeof(GachaSceneController), typeof(BackToRoomSceneButtonController) } },
+            // The back button that leads to the room from the gacha, the shops, the album, the quest book and the comic;
+            // the indicator shown while a coin purchase is on its way, in the gacha and the coin shop.
+            {
+                "GachaScene", new[]
+                {
+                    typeof(ES2Init), typeof(GachaSceneController), typeof(BackToRoomSceneButtonController),
+                    typeof(GachaPointProcessingNoticeView),
+                }
+            },
             {
                 // The UI canvas's bottom bar follows the tutorial from the load on; code finds it only when asked.
-                // The map's position markers and moving points are placed by a script that nothing finds.
+                // The map's position markers and moving points are placed by a script that nothing finds, and so are
+                // the boss and enemy meters and the background of the current map.
                 "RoomScene", new[]
                 {
                     typeof(ES2Init), typeof(RoomSceneController), typeof(BGMController), typeof(RoomSceneLoadingController),
                     typeof(RoomSceneMidnightController), typeof(RoomSceneBossNotifyController),
                     typeof(RoomSceneCharacterVoiceTextCanvasController), typeof(RoomSceneUICanvasController),
-                    typeof(RoomSceneMapPositionsController),
+                    typeof(RoomSceneMapPositionsController), typeof(RoomSceneBossMeterController),
+                    typeof(RoomSceneEnemyMeterController), typeof(RoomSceneBackGroundController),
                 }
             },
             { "MapScene", new[] { typeof(ES2Init), typeof(MapSceneController), typeof(MainCameraController) } },
@@ -38,7 +47,13 @@ namespace Telrinia.Example
                     typeof(ItemShopSceneUICanvasController), typeof(BackToRoomSceneButtonController),
                 }
             },
-            { "PurchaseScene", new[] { typeof(ES2Init), typeof(PurchaseSceneController), typeof(BackToRoomSceneButtonController) } },
+            {
+                "PurchaseScene", new[]
+                {
+                    typeof(ES2Init), typeof(PurchaseSceneController), typeof(BackToRoomSceneButtonController),
+                    typeof(GachaPointProcessingNoticeView),
+                }
+            },
             { "AlbumScene", new[] { typeof(ES2Init), typeof(BackToRoomSceneButtonController) } },
             {
                 "PhotoQuestScene",

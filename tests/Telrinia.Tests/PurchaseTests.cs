@@ -134,6 +134,8 @@ namespace Telrinia.Tests
             Assert.Empty(UnityStandIn.Billing.PendingTransactions);
             Assert.Equal(30, Coins);
             Assert.Equal("30", Ui.GachaPointText.text);
+            // Granted, the purchase's indicator is hidden (an inactive object is not found).
+            Assert.Null(GameObject.Find("/" + nameof(GachaPointProcessingNoticeView)));
             var revenue = Assert.Single(Adjust.TrackedEvents, e => e.revenue.HasValue);
             Assert.Equal(paid.TransactionId, revenue.transactionId);
             Assert.Equal("JPY", revenue.currency);
@@ -186,11 +188,12 @@ namespace Telrinia.Tests
             AppStart.Server.Fail = ServerFailure.Offline;
             UnityStandIn.Billing.PayNextPurchase();
             Click(Ui.PurchaseButton1);
-            GameStart.Run(1f);
-            Assert.True(Alert.YesOnlyButton.gameObject.activeInHierarchy);
+            AppStart.RunUntil(() => Alert.YesOnlyButton.gameObject.activeInHierarchy, 5f);
             Assert.Equal(ErrorAlert, Alert.Text.text);
             Assert.Single(UnityStandIn.Billing.PendingTransactions);
             Assert.Equal(0, Coins);
+            // The indicator shows while the purchase is pending.
+            Assert.NotNull(Object.FindObjectOfType<GachaPointProcessingNoticeView>());
 
             AppStart.Server.Fail = ServerFailure.None;
             SceneUtils.GoRoomScene();

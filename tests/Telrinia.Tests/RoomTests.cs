@@ -7,6 +7,7 @@ using Telrinia.Server;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Telrinia.Tests
 {
@@ -70,6 +71,10 @@ namespace Telrinia.Tests
             var bossMeter = EntityModelRepository.GetBossMeterEntityModel().CountRxProperty.Value;
             var perStep = 50f * 0.4f / (18 * 3600) * 20;
             Assert.Equal(stepsRun * perStep + log.KilledCount, bossMeter, 2);
+            // The enemy meter shows its level's sprite.
+            var enemyMeter = Object.FindObjectOfType<RoomSceneEnemyMeterController>().enemyMeterImage;
+            Assert.Equal("meter" + EntityModelRepository.GetEnemyMeterEntityModel().LevelRxProperty.Value,
+                enemyMeter.GetComponent<UnityEngine.UI.Image>().sprite.name);
 
             // Enemies appeared by the map's odds; those that stayed too long escaped, each costing the power stone.
             Assert.True(log.PopCount > 0 && log.EscapedCount > 0, $"pops {log.PopCount}, escapes {log.EscapedCount}");
@@ -125,6 +130,9 @@ namespace Telrinia.Tests
         private static GodImageCanvasController God =>
             UiCanvasController.Find().UIOverlays.GetComponent<RoomSceneUiOverlaysController>()
                 .GodImageOverlayControllerGameObject.GetComponent<GodImageCanvasController>();
+
+        private static bool GodSlideSoundPlaying =>
+            Object.FindObjectOfType<GodImageController>()?.GodSlideAudioSource.isPlaying == true;
 
         private static string GodText => God.GodImage.GetComponentInChildren<UnityEngine.UI.Text>().text;
 
@@ -331,6 +339,9 @@ namespace Telrinia.Tests
             Assert.Equal(100, knight.Exp);
             Assert.Equal(CharacterEntityState.LEVELUP, knight.State);
             Assert.Equal(meter + 1, EntityModelRepository.GetBossMeterEntityModel().CountRxProperty.Value, 3);
+            // The meter's image rises from -26 (empty) to 30 (full, 50 in the Room).
+            var meterImage = Object.FindObjectOfType<RoomSceneBossMeterController>().bossMeterImage;
+            Assert.Equal(-26f + 56f * (meter + 1) / 50f, meterImage.transform.localPosition.y, 3);
             var drop = Assert.Single(EntityModelRepository.GetMapEntityModel().GetDropItems());
             Assert.Equal(50, drop.GetMoney());
             Assert.Equal(HarisenPlace, drop.GetMapPositionIndex());
@@ -420,6 +431,12 @@ namespace Telrinia.Tests
 
             UnityStandIn.PlayerLoop.Run(1f);
             Assert.True(God.gameObject.activeInHierarchy);
+            // His image slides in with its sound (seven seconds after he is shown).
+            for (var waited = 0f; !GodSlideSoundPlaying && waited < 10f; waited += 0.1f)
+            {
+                UnityStandIn.PlayerLoop.Run(0.1f);
+            }
+            Assert.True(GodSlideSoundPlaying);
             Assert.StartsWith("おお！よくやったぞ！ボスこあくもんを退治できたようじゃ！", GodText);
             TapGod();
             Assert.Equal("そろそろ" + MapType.GetMapType(next).Name + "にいるこあくもんたちも退治できそうじゃ。メニューのマップから移動できるから移動してみるとよいぞ！", GodText);

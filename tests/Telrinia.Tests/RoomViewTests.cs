@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Telrinia.Tests
 {
@@ -451,6 +452,9 @@ namespace Telrinia.Tests
             Assert.Equal(MapMasterType.Park, EntityModelRepository.GetPlayerEntityModel().MapTypeValueRxProperty.Value);
             Assert.Empty(map.GetEnemies());
             Assert.Empty(map.GetDropItems());
+            // The room's background shows the park's map sprite.
+            Assert.Equal(MapMasterType.Park.ToIntValue().ToString(),
+                Object.FindObjectOfType<RoomSceneBackGroundController>().GetComponent<Image>().sprite.name);
             var position = MapType.Park.GetPostionOrDefaultAt(RoomSave.Knight.MapPositionIndexSubject);
             var placed = KnightObject(RoomSave.KnightId).transform.position;
             Assert.Equal((position.X, position.Y), (placed.x, placed.y));
@@ -555,8 +559,8 @@ namespace Telrinia.Tests
         {
             TapReadingKnight();
             Assert.False(RoomSave.Knight.IsBookPose());
+            AppStart.RunUntil(() => Comic.CommicRawImage.texture != null, 5f);
             var image = Comic.CommicRawImage.texture;
-            Assert.NotNull(image);
             Assert.True(image.width > 0 && image.height > 0);
             Assert.False(Comic.ReloadButton.gameObject.activeSelf);
             // The image is laid out at the screen's width and the height of its proportions.

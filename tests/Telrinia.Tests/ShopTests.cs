@@ -236,6 +236,9 @@ namespace Telrinia.Tests
             Click(GachaUi.GachaButton);
             Assert.Equal("ガチャをしますか？\n一回50ゴッドコインです。", Alert.Text.text);
             Click(Alert.YesButton);
+            // The button's push plays both its sounds.
+            var push = Object.FindObjectOfType<GachaScenePushButtonAnimationEventController>();
+            AppStart.RunUntil(() => push.SEAudioSource.isPlaying && push.SE2AudioSource.isPlaying, 3f);
             GameStart.Run(1f);
             UnityStandIn.PlayerLoop.Run(2f);
             var drawn = (CharacterMasterType)AppStart.Server.Store.Accounts.Single().Characters.Last();
