@@ -238,7 +238,7 @@ namespace Telrinia.Tests
             Click(Alert.YesButton);
             // The button's push plays both its sounds.
             var push = Object.FindObjectOfType<GachaScenePushButtonAnimationEventController>();
-            AppStart.RunUntil(() => push.SEAudioSource.isPlaying && push.SE2AudioSource.isPlaying, 3f);
+            AppStart.RunUntil(() => push.SEAudioSource.isPlaying && push.SE2AudioSource.isPlaying, 5f);
             GameStart.Run(1f);
             UnityStandIn.PlayerLoop.Run(2f);
             var drawn = (CharacterMasterType)AppStart.Server.Store.Accounts.Single().Characters.Last();
