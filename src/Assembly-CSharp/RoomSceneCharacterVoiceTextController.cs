@@ -93,6 +93,7 @@ namespace Telrinia
 
         public void Hide()
         {
+            HideTexts();
             this.gameObject.SetActive(false);
         }
     }

@@ -509,6 +509,12 @@ namespace Telrinia.Tests
             Assert.True(RoomSave.Knight.ForceHoldPose("Eat"));
             GameStart.Run(1f);
             Assert.Null(Match(MapType.Room));
+
+            // Sitting at 9, the Aquarium's float ring: its "浮き輪で休憩".
+            Assert.True(RoomSave.Knight.ForceHoldPose(Sit));
+            Assert.True(RoomSave.Knight.MovePosition(9));
+            GameStart.Run(1f);
+            Assert.Equal(PhotoQuestMapTypeMethods.GetQuestIdOrder(PhotoQuestMapType.Aquarium) + 1, Match(MapType.Aquarium).Value.QuestId);
         }
     }
 }

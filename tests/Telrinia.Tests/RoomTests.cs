@@ -442,6 +442,76 @@ namespace Telrinia.Tests
             Assert.Equal("そろそろ" + MapType.GetMapType(next).Name + "にいるこあくもんたちも退治できそうじゃ。メニューのマップから移動できるから移動してみるとよいぞ！", GodText);
         }
 
+        // Bremen jumps at a knight's place and shoots at it on its intervals (5 s for a shot, 15 to 30 s for a jump)
+        // only while it is idle: held in a fight it does neither, let go it does both.
+        [Fact]
+        public void Enemy_JumpsAndShootsOnlyWhileIdle()
+        {
+            using (var server = GameServer.Start(port: 0))
+            {
+                RunSave(server, MakeSaveWithBremen, WatchBremen);
+            }
+        }
+
+        private static void MakeSaveWithBremen()
+        {
+            RoomSave.Make(TimeSpan.Zero, level: 20, shape: () => AddEnemy(EnemyMaster.Bremen, HarisenPlace));
+        }
+
+        // Runs the room for the seconds: did the enemy jump, did a bullet fly?
+        private static (bool Jumped, bool Shot) Watch(GameObject enemy, float seconds)
+        {
+            var jumped = false;
+            var shot = false;
+            for (var waited = 0f; waited < seconds; waited += 0.1f)
+            {
+                UnityStandIn.PlayerLoop.Run(0.1f);
+                jumped |= enemy.GetComponent<RoomSceneEnemyController>().IsJumping();
+                shot |= Object.FindObjectOfType<RoomSceneEnemyBulletController>() != null;
+            }
+            return (jumped, shot);
+        }
+
+        private static void WatchBremen()
+        {
+            RoomSave.Enter();
+            var bremen = Enemy(EnemyMaster.Bremen);
+            var view = EnemyObject(bremen);
+            bremen.State = EnemyEntityState.ACCEPT_ATTACKING;
+            Assert.Equal((false, false), Watch(view, 31f));
+            bremen.StopAttacking();
+            Assert.Equal((true, true), Watch(view, 31f));
+        }
+
+        // The stay in the power stone counts from going in: opening the stone keeps it, also after the knight was set
+        // idle while idle (a pose held twice).
+        [Fact]
+        public void PowerStone_OpeningKeepsTheStayTime_AfterAPoseHeldAgain()
+        {
+            using (var server = GameServer.Start(port: 0))
+            using (var dir = new DataDir())
+            {
+                AppStart.Run(server, dir, RestAfterHoldingAPoseAgain);
+            }
+        }
+
+        private static void RestAfterHoldingAPoseAgain()
+        {
+            RoomSave.Make(TimeSpan.Zero, shape: () =>
+            {
+                var knight = RoomSave.Knight;
+                var onigiri = ItemEntity.NewInstance(1);
+                ItemModel.AddItem(onigiri);
+                Assert.True(knight.AddItem(onigiri));
+                Assert.True(knight.ReadBook());
+                Assert.True(knight.ReadBook());
+                knight.StayPowerStone();
+                knight.AdvanceSeconds(600f);
+                knight.State = CharacterEntityState.STAY_POWER_STONE_OPEN;
+                Assert.Equal(600f, knight.GetEntity().StateRunSeconds);
+            });
+        }
+
         // A knight on the Room's moving point (the Roomba, place 13) rides it: it is carried on the moving point's
         // spot, which starts moving two seconds after the loading; dragged off, the Roomba stops and the knight stands
         // on a place of its own.

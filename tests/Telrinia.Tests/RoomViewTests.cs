@@ -512,6 +512,34 @@ namespace Telrinia.Tests
             Assert.Empty(EntityRepository.Instance.GetMapEntity().DropItems);
         }
 
+        // A coin swiped over flies off; a knight picked up and let go meanwhile, the finger coming over the coin again
+        // does not stop its flight.
+        [Fact]
+        public void Drops_KnightMovedWhileACoinFlies_TheCoinFliesOn()
+        {
+            Run(SaveRoomWithDrops, SwipeOverACoinTwice);
+        }
+
+        private static void SwipeOverACoinTwice()
+        {
+            EnterRoom();
+            var coin = GameObject.FindGameObjectsWithTag("DropItem")
+                .Single(d => d.GetComponent<RoomSceneDropItemController>().dropItemEntityId ==
+                             EntityModelRepository.GetMapEntityModel().GetDropItems().Single(i => i.GetItemTypeValue() == Coin).GetId());
+            Assert.True(UnityStandIn.Input.PointerEnter(coin));
+            Play(0.1f);
+            var knight = KnightObject(RoomSave.KnightId);
+            var sprite = knight.GetComponent<RoomSceneCharacterController>().PointerEventTrigger.gameObject;
+            Assert.True(UnityStandIn.Input.Drag(sprite, ScreenOf(knight), ScreenOf(knight), 2, 1));
+            Play(0.1f);
+            var flying = coin.transform.position;
+            Assert.True(UnityStandIn.Input.PointerEnter(coin));
+            Play(0.1f);
+            Assert.True(coin != null);
+            Assert.NotEqual(flying, coin.transform.position);
+            Assert.Equal(530, EntityModelRepository.GetPlayerEntityModel().GodMoney);
+        }
+
         // ---- job 10: comic ----
 
         private const string ComicList = "GET /public/api/comics/comic.json 200";

@@ -190,8 +190,11 @@ namespace Telrinia {
             Destroy(rt);
             
             Texture2D clipedTex = ImageUtils.GetClippedTexture2D(mainTex, rect);
+            Destroy(mainTex);
             
-            return WriteScreenShotTexture2D(quest, clipedTex);
+            var filePath = WriteScreenShotTexture2D(quest, clipedTex);
+            Destroy(clipedTex);
+            return filePath;
         }
 
         public static string WriteScreenShotTexture2D(PhotoQuest quest,Texture2D tex) {

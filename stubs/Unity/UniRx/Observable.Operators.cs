@@ -30,6 +30,11 @@ namespace UniRx
             return Rx.SelectMany(source, selector);
         }
 
+        public static IObservable<T> Switch<T>(this IObservable<IObservable<T>> sources)
+        {
+            return Rx.Switch(sources);
+        }
+
         public static IObservable<T> Merge<T>(this IObservable<T> first, IObservable<T> second)
         {
             return Rx.Merge(first, second);

@@ -147,9 +147,9 @@ namespace Telrinia
                     entityModel.GetEnemyType().EnemyAbilityMasterData.JumpAttackIntervalSeconds);
 
                 this.UpdateAsObservable()
+                    .Buffer(TimeSpan.FromSeconds(seconds))
                     .Where(x => _isJumping == false)
                     .Where(x => entityModel.State == EnemyEntityState.IDLE)
-                    .Buffer(TimeSpan.FromSeconds(seconds))
                     .Subscribe(_ =>
                     {
                         // ランダムな場所を取得
@@ -180,8 +180,8 @@ namespace Telrinia
                 // 弾発射の対応
                 // N秒間隔でランダムにキャラクターを狙い、弾を撃つ
                 this.UpdateAsObservable()
-                    .Where(x => entityModel.State == EnemyEntityState.IDLE)
                     .Buffer(TimeSpan.FromSeconds(entityModel.GetEnemyType().EnemyAbilityMasterData.ShutIntervalSeconds))
+                    .Where(x => entityModel.State == EnemyEntityState.IDLE)
                     .TakeUntilDestroy(gameObject)
                     .Subscribe(x =>
                     {
@@ -364,7 +364,9 @@ namespace Telrinia
                                 _jumpingFrameCnt = 0;
                                 entityModel.MapPositionIndex = _jumpTargetMapPosition.index;
 
-                                animationRxProperty.OnNext(entityModel.GetEnemyType().AnimationName);
+                                animationRxProperty.OnNext(entityModel.GetEnemyType().AnimationName != String.Empty
+                                    ? entityModel.GetEnemyType().AnimationName
+                                    : "IsIdle");
 
                                 _isJumping = false;
                                 RoomSceneUtils.CalcAndFittingObjectsOrder();

@@ -223,7 +223,7 @@ namespace Telrinia
                 .Select(response =>
                 {
                     var isMajorError = 1 < response.require_major_version;
-                    var isMinorError = 0 < response.require_minor_version;
+                    var isMinorError = 1 == response.require_major_version && 0 < response.require_minor_version;
                     var result = (isMajorError || isMinorError) ? ApiVersionCheckResult.InvalidApiVersion : ApiVersionCheckResult.ValidApiVersion;
                     return result;
                 })

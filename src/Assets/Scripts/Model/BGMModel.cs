@@ -10,7 +10,7 @@ namespace Telrinia
         public const string MainAudioClipName = "BGM_main";
         public const string BossAudioClipName = "BGM_boss";
 
-        public readonly BGMModel Instance = new BGMModel();
+        public static readonly BGMModel Instance = new BGMModel();
 
         private BGMModel()
         {

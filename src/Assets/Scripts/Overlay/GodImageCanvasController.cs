@@ -93,6 +93,7 @@ namespace Telrinia
                 {
                     //初期化
                     RenewDisposableBagAndEvent();
+                    _tapDelayTime = tapDelayTime;
                     ImageBoard.GetComponent<Button>().interactable = false; //createしたらタップさせない(アニメーション終わるまでタップはできない)
 
                     this.gameObject.SetActive(true);
@@ -116,7 +117,7 @@ namespace Telrinia
         {
             Observable.Timer(TimeSpan.FromSeconds((double) _tapDelayTime)).Subscribe(_ =>
             {
-                //最初のImageをTapできるのは0.5秒後になる
+                //最初のImageをTapできるのはtapDelayTime秒後になる
                 ImageBoard.GetComponent<Button>().interactable = true;
             });
         }

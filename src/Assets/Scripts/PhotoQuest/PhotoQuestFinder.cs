@@ -133,12 +133,17 @@ namespace Telrinia
         private static bool MatchQuestConditionList(List<PhotoQuestCondition> conditionsOfSpecificPhotoQuest, List<PhotoQuestCharacterInspectionCondition> inspectionConditions)
         {
             var copiedInspectionConditions = new List<PhotoQuestCharacterInspectionCondition>(inspectionConditions);
+            var remainingConditions = new List<PhotoQuestCondition>(conditionsOfSpecificPhotoQuest);
             foreach (var specificPhotoQuestCondition in conditionsOfSpecificPhotoQuest)
             {
+                remainingConditions.RemoveAt(0);
                 // 指定した写真クエストに関する条件の内容が
                 // 現在の条件（ゲーム内キャラクターやマップ情報に基づく条件の複数の組み合わせ）のいずれかに含まれていればOK
+                // ただし、残りの条件を残りのキャラクターで満たせるものを選ぶ
                 var index = copiedInspectionConditions.FindIndex(inspectionCondition =>
                     MatchQuestCondition(specificPhotoQuestCondition, inspectionCondition)
+                    && MatchQuestConditionList(remainingConditions,
+                        copiedInspectionConditions.Where(x => x != inspectionCondition).ToList())
                 );
                 if (index < 0)
                 {

@@ -465,6 +465,8 @@ namespace Telrinia
                 {
                     break;
                 }
+
+                yield return null;
             }
         }
 

@@ -47,7 +47,7 @@ namespace Telrinia
 				}
 			});
 			StateRxProperty.DistinctUntilChanged().Zip(
-				StateRxProperty.Skip(1),
+				StateRxProperty.DistinctUntilChanged().Skip(1),
 				(x, y) => new ValuePair<CharacterEntityState, CharacterEntityState>(x, y)
 			).Subscribe(x => {
 
@@ -501,7 +501,10 @@ namespace Telrinia
                 }
             }
 
-
+            if (entity.CachedItemType.KindType == ItemKindType.POSE && CanUsePose(entity.CachedItemType.PoseName) == false)
+            {
+                return false;
+            }
 
             items.ToList()
                 .Where(x => x.CachedItemType.KindType == entity.CachedItemType.KindType)
@@ -530,11 +533,6 @@ namespace Telrinia
                   
             if (entity.CachedItemType.KindType == ItemKindType.POSE)
             {
-
-                if (CanUsePose(entity.CachedItemType.PoseName) == false)
-                {
-                    return false;
-                }
 
                 ForceHoldPose(entity.CachedItemType.PoseName);
 

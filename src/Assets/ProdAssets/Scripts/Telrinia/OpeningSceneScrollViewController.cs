@@ -80,6 +80,7 @@ namespace Telrinia
             {
                 index = (int)Mathf.Floor((horizontalNormalizedPosition / ImagehorizontalPositionValue) + 0.8f);
             }
+            index = Math.Min(MaxPageIndex, Math.Max(MinPageIndex, index));
     
             if (index != CurrentPageIndexValueSubject.Value)
             {

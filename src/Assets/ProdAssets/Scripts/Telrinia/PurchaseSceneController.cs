@@ -67,7 +67,7 @@ namespace Telrinia
                         Debug.LogError(x.system_message);
                         ErrorAndExitToRoom();
                     }
-                });
+                }).AddTo(gameObject);
 
             AppPurchase.GetButtonInteractiveBehaviorObservable().Subscribe(b =>
             {

@@ -592,7 +592,7 @@ namespace Telrinia {
         private static readonly ItemType DrugItemLevel5 = new ItemType(
             44,
             ItemKindType.DRUG,
-            "神様特性ばんそうこう【２枚入り】",
+            "神様特性ばんそうこう【特別製】",
             6300,
             ShopPriceType.MONEY,
             15 * 60,

@@ -31,9 +31,10 @@ namespace Telrinia {
                 .GetPlayerEntityModel()
                 .MapTypeValueRxProperty
                 .ObserveOnMainThread()
-                .SelectMany(mapTypeValue => {
+                .Select(mapTypeValue => {
                     return Observable.FromCoroutine<UnityEngine.Sprite>(observer => LoadMapImage(mapTypeValue, observer));
-                });
+                })
+                .Switch();
         }
 
         // マップの移動先マークのSpriteを取得する Observable
@@ -74,6 +75,7 @@ namespace Telrinia {
             yield return req;
 
             observer.OnNext(req.asset as UnityEngine.Sprite);
+            observer.OnCompleted();
         }
 
         public static Subject<DropItemEntity> AddDropItemEvent {

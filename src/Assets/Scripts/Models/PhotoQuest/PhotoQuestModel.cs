@@ -5,7 +5,7 @@ using UniRx;
 
 namespace Telrinia {
     public class PhotoQuestModel {
-        public readonly PhotoQuestModel Instance = new PhotoQuestModel();
+        public static readonly PhotoQuestModel Instance = new PhotoQuestModel();
     
         PhotoQuestModel() { }
 

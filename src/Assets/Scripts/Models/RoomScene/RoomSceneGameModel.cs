@@ -15,6 +15,7 @@ namespace Telrinia {
         Subject<RoomEntityModelAdvanceTimeData> _onChangedAdvanceTimeDataEvent = new Subject<RoomEntityModelAdvanceTimeData>();
 
         private CompositeDisposable _disposableBag = new CompositeDisposable();
+        private IDisposable _midnightDisposable = Disposable.Empty;
 
         RoomSceneGameModel() {
             _doAdvanceTimeHookEvent
@@ -41,7 +42,8 @@ namespace Telrinia {
 
         static IEnumerator AdvanceTime() {
             // 日付が変わったときにキャラクターのポーズをリセット
-            Observable.Where(ApplicationModel.IsMidnightBehaviorObservable, x => x)
+            Instance._midnightDisposable.Dispose();
+            Instance._midnightDisposable = Observable.Where(ApplicationModel.IsMidnightBehaviorObservable, x => x)
                 .Subscribe(x => EntityModelRepository.GetMapEntityModel()
                     .GetCharacters()
                     .Select(EntityModelRepository.GetCharacterEntityModel)

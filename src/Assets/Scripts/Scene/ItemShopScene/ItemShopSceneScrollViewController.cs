@@ -83,7 +83,7 @@ namespace Telrinia
                         {
                             ShopItemClickEvent.OnNext(type);
                         })
-                        .AddTo(this.gameObject);
+                        .AddTo(scrollNode);
                 });
         }
     }

@@ -79,6 +79,7 @@ namespace Telrinia
 				}
 			}
 			
+			Destroy(gameObject.transform.parent.gameObject);
 			Destroy(gameObject);
 		}
 		

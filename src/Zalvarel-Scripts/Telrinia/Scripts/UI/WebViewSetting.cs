@@ -20,7 +20,7 @@ namespace Telrinia
         {
             if (string.IsNullOrEmpty(url)) return string.Empty;
             var uriBuilder = new UriBuilder(url);
-            var appendQuery = "request_datetime=" + DateTime.UtcNow.ToString("yyyyMMddhh");
+            var appendQuery = "request_datetime=" + DateTime.UtcNow.ToString("yyyyMMddHH");
             if (string.IsNullOrEmpty(uriBuilder.Query))
             {
                 uriBuilder.Query = appendQuery;

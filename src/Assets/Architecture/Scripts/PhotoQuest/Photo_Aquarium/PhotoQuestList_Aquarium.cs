@@ -28,7 +28,7 @@ namespace Telrinia
 
                     QuestConditionList = new List<PhotoQuestCondition>
                     {
-                        new (){PoseName = PhotoQuestPoseName.Cry,MapPosition=9},
+                        new (){PoseName = PhotoQuestPoseName.Sit,MapPosition=9},
                     },
                 },
                 new ()

@@ -46,8 +46,10 @@ namespace Telrinia {
             Object.Destroy(cameraRenderedTexture);
 
             Texture2D clippedTexture = ImageUtils.GetClippedTexture2D(screenSizeTexture, rect);
+            Object.Destroy(screenSizeTexture);
 
-            string outputPath = LocalFileUtils.WriteScreenShotTexture2D(((int)rect.x).ToString(), ((int)rect.y).ToString(), clippedTexture);
+            string outputPath = LocalFileUtils.WriteScreenShotTexture2D(((int)rect.width).ToString(), ((int)rect.height).ToString(), clippedTexture);
+            Object.Destroy(clippedTexture);
             return outputPath;
         }
     }

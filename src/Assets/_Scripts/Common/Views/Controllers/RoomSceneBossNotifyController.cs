@@ -26,7 +26,7 @@ namespace Telrinia
                                 .Take(1)
                                 .Subscribe(_ => {
                                     BossNotifyScreen.SetActive(false);
-                                }); 
+                                }).AddTo(gameObject); 
                         }
                     }
                     _bossNotifyScreenShown = existsBoss;

@@ -66,7 +66,9 @@ namespace Telrinia
                     .ObserveOnMainThread()
                     .DistinctUntilChanged()
                     .Subscribe(x => {
-                        canGetItem = !(x == CharacterEntityState.DRAG);
+                        // 拾った後と、どれかのキャラクターをドラッグしている間は拾えない
+                        canGetItem = EntityModelRepository.GetMapEntityModel().FindDropItemOrNull(dropItemEntityId) != null
+                                     && EntityModelRepository.GetCharacterEntityModels().All(characterModel => characterModel.State != CharacterEntityState.DRAG);
                     }).AddTo(gameObject);
             });
 

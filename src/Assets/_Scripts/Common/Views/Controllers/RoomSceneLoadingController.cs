@@ -63,7 +63,7 @@ namespace Telrinia
             RoomSceneGameModel.GetOnChangedAdvanceTimeDataEventObservable()
                 .Subscribe(timeData => {
                     runPercet = (int)((float)timeData.ExecutedCount / (float)timeData.ExecutedMaxCount * 100.0f);
-                });
+                }).AddTo(gameObject);
             Observable
                 .Interval(TimeSpan.FromSeconds(0.3))
                 .ObserveOnMainThread()

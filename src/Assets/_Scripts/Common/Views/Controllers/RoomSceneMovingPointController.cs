@@ -19,6 +19,7 @@ namespace Telrinia
 
         private bool _isPlayingAnimation;
         private IDisposable _shutterCheckdisposable;
+        private IDisposable _movingAnimationDisposable;
 
         void Awake()
         {
@@ -105,7 +106,7 @@ namespace Telrinia
         {
             if (_isPlayingAnimation) return;
             _isPlayingAnimation = true;
-            Observable.Timer(TimeSpan.FromSeconds(2.0))
+            _movingAnimationDisposable = Observable.Timer(TimeSpan.FromSeconds(2.0))
             .TakeUntil(CharacterModel.GetStateDistinguishedBehaviorObservableOfAll()
                 .ObserveOnMainThread()
                 .Where(x => x.State == CharacterEntityState.DRAG)
@@ -125,6 +126,10 @@ namespace Telrinia
             if (_shutterCheckdisposable != null)
             {
                 _shutterCheckdisposable.Dispose();
+            }
+            if (_movingAnimationDisposable != null)
+            {
+                _movingAnimationDisposable.Dispose();
             }
             MovingPointObj.GetComponent<Animator>().SetBool("Is" + _mapPos.MovingAnimationName, false);
 

@@ -8,7 +8,7 @@ namespace Telrinia
 {
     public class ItemModel
     {
-        public readonly ItemModel Instance = new ItemModel();
+        public static readonly ItemModel Instance = new ItemModel();
 
         ItemModel()
         {
