@@ -500,6 +500,7 @@ namespace Telrinia.Tests
             RoomSave.Make(TimeSpan.Zero, shape: () =>
             {
                 var knight = RoomSave.Knight;
+                // An onigiri first: a hungry knight holds no pose.
                 var onigiri = ItemEntity.NewInstance(1);
                 ItemModel.AddItem(onigiri);
                 Assert.True(knight.AddItem(onigiri));
