@@ -341,7 +341,7 @@ namespace Telrinia.Tests
             AlbumSceneComponentsController.FindAlbumSceneUIPopupsController().AlbumDialogControllerGameObject.GetComponent<AlbumDialogController>();
 
         private static AlbumSceneScrollViewNodeController[] AlbumNodes =>
-            AlbumSceneComponentsController.Find().AlbumSceneScrollViewController.GetComponentInChildren<Mellano.RecyclableItemsScrollContent>()
+            AlbumSceneComponentsController.Find().AlbumSceneScrollViewController.GetComponentInChildren<RecyclableItemsScrollContent>()
                 .GetComponentsInChildren<AlbumSceneScrollViewNodeController>();
 
         // The game's own writer, as a photo is saved; a 2-pixel-wide and then a 3-pixel-wide one.

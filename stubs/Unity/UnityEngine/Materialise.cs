@@ -27,7 +27,7 @@ namespace UnityStandIn
             return ns == "UnityEngine" || ns.StartsWith("UnityEngine.", StringComparison.Ordinal)
                 || ns.StartsWith("UnityStandIn", StringComparison.Ordinal) || ns.StartsWith("TMPro", StringComparison.Ordinal)
                 || ns.StartsWith("UniRx", StringComparison.Ordinal) || ns.StartsWith("DG.", StringComparison.Ordinal)
-                || ns == "Mellano";
+                || type == typeof(RecyclableItemsScrollContent);
         }
 
         // Unity's rule for a field the inspector shows and the scene file stores.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Mellano;
 using UniRx;
 
 namespace Telrinia

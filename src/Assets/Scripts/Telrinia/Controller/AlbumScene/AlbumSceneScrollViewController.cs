@@ -1,4 +1,3 @@
-using Mellano;
 using UnityEngine;
 using System.Collections.Generic;
 using UniRx;
