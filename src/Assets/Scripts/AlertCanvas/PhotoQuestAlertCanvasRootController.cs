@@ -32,8 +32,7 @@ namespace Telrinia
 
         public static PhotoQuestAlertCanvasRootController GetControllerOnScene()
         {
-            var controller = GameObject.Find("/PhotoQuestAlertCanvasRoot").GetComponent<PhotoQuestAlertCanvasRootController>();
-            return controller;
+            return GameObject.Find("/PhotoQuestAlertCanvasRoot").GetComponent<PhotoQuestAlertCanvasRootController>();
         }
 
         private void Awake()

@@ -40,12 +40,10 @@ namespace Telrinia
         private static IEnumerable<RoomSceneCharacterController> FindCharacterControllersByBoxRaycast(Rect raycastRect)
         {
             var hits = Physics2D.BoxCastAll(raycastRect.center, raycastRect.size, 0, Vector2.zero);
-            var foundCharacterControllers = hits
+            return hits
                 .Select(y => y.collider.gameObject.GetComponent<RoomSceneCharacterController>())
                 .Where(y => y != null)
                 .ToList();
-
-            return foundCharacterControllers;
         }
 
         // レイキャシトで検出したキャラクターの中でかぶりを排除して、かぶらないキャラクター一覧を作る

@@ -8,8 +8,7 @@ namespace Telrinia
 
         public static PhotoQuestSceneComponentsController Find()
         {
-            var controller = GameObject.Find("SceneComponents").GetComponent<PhotoQuestSceneComponentsController>();
-            return controller;
+            return GameObject.Find("SceneComponents").GetComponent<PhotoQuestSceneComponentsController>();
         }
     }
 }

@@ -17,8 +17,7 @@ namespace Telrinia
 		[NotNull]
 		public static RoomScenePhotoCanvasRootController FindOnRoomScene()
 		{
-			var record = GameObject.Find("/PhotoCanvasRoot").GetComponent<RoomScenePhotoCanvasRootController>();
-			return record;
+			return GameObject.Find("/PhotoCanvasRoot").GetComponent<RoomScenePhotoCanvasRootController>();
 		}
 
 		private void Start()

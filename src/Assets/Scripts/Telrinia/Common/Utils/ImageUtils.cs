@@ -115,8 +115,7 @@ namespace Telrinia {
             if (spriteTexture == null) {
                 return null;
             }
-            Sprite sprite = Sprite.Create(spriteTexture, new Rect(0f, 0f, spriteTexture.width, spriteTexture.height), new Vector2(0f, 0f), PixelsPerUnit);
-            return sprite;
+            return Sprite.Create(spriteTexture, new Rect(0f, 0f, spriteTexture.width, spriteTexture.height), new Vector2(0f, 0f), PixelsPerUnit);
         }
     }
 }

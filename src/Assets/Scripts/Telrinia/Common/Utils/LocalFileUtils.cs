@@ -29,16 +29,14 @@ namespace Telrinia {
 
             string date = DateTimeUtils.GetFileNameFromUtcNow();
             string guid = Guid.NewGuid().ToString().Replace("-", string.Empty).ToUpper();
-            string path = String.Format("{0}/screen_{1}_{2}x{3}_{4}.png", ApplicationScreenshotsDirPath, date, width, height, guid);
-            return path;
+            return String.Format("{0}/screen_{1}_{2}x{3}_{4}.png", ApplicationScreenshotsDirPath, date, width, height, guid);
         }
 
         public static List<string> GetScreenShotFiles() {
             MakeDirIfNeeds(ApplicationScreenshotsDirPath);
-            var result = Directory.GetFiles(ApplicationScreenshotsDirPath, "*.png", System.IO.SearchOption.TopDirectoryOnly)
+            return Directory.GetFiles(ApplicationScreenshotsDirPath, "*.png", System.IO.SearchOption.TopDirectoryOnly)
                 .OrderByDescending(File.GetCreationTime)
                 .ToList();
-            return result;
         }
 
         public static string WriteScreenShotTexture2D(string width, string height, Texture2D tex) {

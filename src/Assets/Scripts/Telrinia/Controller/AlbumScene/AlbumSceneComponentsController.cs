@@ -11,9 +11,7 @@ namespace Telrinia
 
         public static AlbumSceneComponentsController Find()
         {
-            var component = GameObject.Find("SceneComponents").GetComponent<AlbumSceneComponentsController>();
-
-            return component;
+            return GameObject.Find("SceneComponents").GetComponent<AlbumSceneComponentsController>();
         }
 
         public static AlbumSceneUIPopupsController FindAlbumSceneUIPopupsController()
