@@ -18,8 +18,7 @@ namespace Telrinia {
             var req = TelriniaCommonsAssetsLoader.LoadAsyncPhotoQuestHeaderSprite(photoQuestMapType.GetSpriteName());
             yield return req;
 
-            var sprite = req.asset as Sprite;
-            observer.OnNext(sprite as Sprite);
+            observer.OnNext(req.asset as Sprite);
             observer.OnCompleted();
         }
 
@@ -48,8 +47,7 @@ namespace Telrinia {
             var req = TelriniaCommonsAssetsLoader.LoadAsyncPhotoQuestSprite(questId.ToString());
             yield return req;
 
-            var sprite = req.asset as Sprite;
-            observer.OnNext(sprite as Sprite);
+            observer.OnNext(req.asset as Sprite);
             observer.OnCompleted();
         }
     }
