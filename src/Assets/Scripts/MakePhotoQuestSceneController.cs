@@ -62,9 +62,9 @@ namespace Telrinia {
             });
             
             
-            int cnt = 0;
+            int characterCount = 0;
             quest.QuestConditionList.ForEach(cond => {
-                var entity = entities[cnt];
+                var entity = entities[characterCount];
                 if (cond.MapPosition == null) {
                     entity.MapPositionIndex = 10;//初期位置に再配置
                 }
@@ -77,8 +77,8 @@ namespace Telrinia {
                 charObj.GetComponent<MakePhotoQuestSceneCharacterController>().CharacterEntity = entity;
                 charObj.GetComponent<MakePhotoQuestSceneCharacterController>().animationRxProperty
                     .OnNext(cond.PoseName.Value.GetName());
-                charaObjs[cnt] = charObj;
-                cnt++;
+                charaObjs[characterCount] = charObj;
+                characterCount++;
             });
 
             Observable.TimerFrame(1).Subscribe(x => {
@@ -86,14 +86,14 @@ namespace Telrinia {
                 CalcAndFittingObjectsOrder();
                 //中心にカメラを合わせる計算
                 var center = Vector3.zero;
-                for (int i = 0; i < cnt; i++){
+                for (int i = 0; i < characterCount; i++){
                     center += charaObjs[i].transform.position;
                     center += new Vector3(0, 0.4f, 0);//望遠鏡だと腰の位置になってしまい、ちょっと低めなので補正しておく
                 }
-                center /= cnt;//全ての要素を足したものを要素数で割ると平均値が求められる。
-                var sp = RectTransformUtility.WorldToScreenPoint(Camera.main, center);
+                center /= characterCount;//全ての要素を足したものを要素数で割ると平均値が求められる。
+                var screenPoint = RectTransformUtility.WorldToScreenPoint(Camera.main, center);
                 Vector2 localPoint;
-                RectTransformUtility.ScreenPointToLocalPointInRectangle(cameraFrame.transform.parent.gameObject.GetComponent<RectTransform>(), sp , Camera.main, out localPoint);
+                RectTransformUtility.ScreenPointToLocalPointInRectangle(cameraFrame.transform.parent.gameObject.GetComponent<RectTransform>(), screenPoint , Camera.main, out localPoint);
                 
                 cameraFrame.GetComponent<RectTransform>().anchoredPosition = new Vector2(
                     Mathf.Clamp(localPoint.x,_limitRect.xMin,_limitRect.xMax),
@@ -119,38 +119,35 @@ namespace Telrinia {
             var chars = GameObject.FindGameObjectsWithTag("Character");
             var mapObjects = GameObject.FindGameObjectsWithTag("MapObject");
             var movingPoints = GameObject.FindGameObjectsWithTag("MovingPoint");
-            var vs = new List<GameObject>();
-            vs.AddRange(chars);
-            vs.AddRange(mapObjects);
-            vs.AddRange(movingPoints);
+            var objects = new List<GameObject>();
+            objects.AddRange(chars);
+            objects.AddRange(mapObjects);
+            objects.AddRange(movingPoints);
             
-            float preValue = -0f;
-            int cnt = 0;
-            foreach (GameObject gameObject in vs.OrderByDescending(x => GetY(x)).ToList()) {
+            float lastY = -0f;
+            int order = 0;
+            foreach (GameObject gameObject in objects.OrderByDescending(x => GetY(x)).ToList()) {
                 var y = GetY(gameObject);
                 
                 //同じオブジェクトはorder変えない
-                if (Math.Abs(preValue - y) > 0.001f) {
-                    cnt += 20;
+                if (Math.Abs(lastY - y) > 0.001f) {
+                    order += 20;
                 }
                 
                 switch (gameObject.tag) {
 
                     case "Character":
-                        var scc = gameObject.GetComponent<MakePhotoQuestSceneCharacterController>();
-                        scc.SetOrder(cnt);
+                        gameObject.GetComponent<MakePhotoQuestSceneCharacterController>().SetOrder(order);
                         break;
                     case "MapObject":
-                        var bgc = gameObject.GetComponent<RoomSceneMapObjectController>();
-                        bgc.SetOrder(cnt);
+                        gameObject.GetComponent<RoomSceneMapObjectController>().SetOrder(order);
                         break;
                     case "MovingPoint":
-                        var bgc2 = gameObject.GetComponent<RoomSceneMovingPointController>();
-                        bgc2.SetOrder(cnt);
+                        gameObject.GetComponent<RoomSceneMovingPointController>().SetOrder(order);
                         break;
                 }
                 
-                preValue = y;
+                lastY = y;
             }
             
         }
@@ -159,11 +156,9 @@ namespace Telrinia {
         
         private static float GetY(GameObject x) {
             if (x.tag == "MapObject") {
-                var bgc = x.GetComponent<RoomSceneMapObjectController>();
-                return bgc.GetYForOrder();
+                return x.GetComponent<RoomSceneMapObjectController>().GetYForOrder();
             }else if (x.tag == "MovingPoint") {
-                var bgc = x.GetComponent<RoomSceneMovingPointController>();
-                return bgc.GetYForOrder();
+                return x.GetComponent<RoomSceneMovingPointController>().GetYForOrder();
             }
             return x.transform.localPosition.y;
         }
@@ -183,11 +178,11 @@ namespace Telrinia {
             Rect rect = Rect.MinMaxRect(min.x, min.y, max.x, max.y);
             
             photoFrameObject.SetActive(false);
-            var rt = ScreenShotUtils.GetRenderedTextureOnCamera(targetCamera, pixelRect);
+            var renderTexture = ScreenShotUtils.GetRenderedTextureOnCamera(targetCamera, pixelRect);
             // RenderTextureをTexture2Dに変換
-            Texture2D mainTex = ScreenShotUtils.GetTexture2dOnRenderTexture(rt, pixelRect);
+            Texture2D mainTex = ScreenShotUtils.GetTexture2dOnRenderTexture(renderTexture, pixelRect);
             photoFrameObject.SetActive(true);
-            Destroy(rt);
+            Destroy(renderTexture);
             
             Texture2D clipedTex = ImageUtils.GetClippedTexture2D(mainTex, rect);
             Destroy(mainTex);
