@@ -77,15 +77,13 @@ namespace Telrinia
             var count = inspecionConditions.Count;
             if (count == 1)
             {
-                var condition = inspecionConditions[0];
-                var p0 = condition.WorldPosition;
+                var p0 = inspecionConditions[0].WorldPosition;
                 p0.y += photoFrame.CharacterWorldSpaceSize.y / 2f;
                 return new PhotoQuestShutterChanceInfo(true, p0);
             }
             if (count == 2)
             {
-                var condition = inspecionConditions[0];
-                var p0 = condition.WorldPosition;
+                var p0 = inspecionConditions[0].WorldPosition;
                 var p1 = inspecionConditions[1].WorldPosition;
                 var p = (p0 + p1) / 2;
                 p.y += photoFrame.CharacterWorldSpaceSize.y / 2f;
