@@ -18,9 +18,9 @@ namespace Telrinia
 
             PhotoQuestAlertCanvasPanelController = gameObject.GetComponentInChildren<PhotoQuestAlertCanvasPanelController>();
 
-            var backgroundImageComponent = gameObject.transform.Find("BackgroundImage").gameObject;
-            DimImage = backgroundImageComponent.GetComponent<Image>();
-            DimImageEventTrigger = backgroundImageComponent.GetComponent<ObservableEventTrigger>();
+            var backgroundImageGameObject = gameObject.transform.Find("BackgroundImage").gameObject;
+            DimImage = backgroundImageGameObject.GetComponent<Image>();
+            DimImageEventTrigger = backgroundImageGameObject.GetComponent<ObservableEventTrigger>();
         }
 
         public void Show(bool dimBackground)
