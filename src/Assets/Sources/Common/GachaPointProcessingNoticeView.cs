@@ -15,10 +15,10 @@ namespace Telrinia
         // Use this for initialization
         void Start()
         {
-            var isInTutorialObservable = TutorialModel.GetIsInTutorialBehaviorObservable().Select(x => !x);
-            var isInGachaPointProccessObservable = Telrinia.AppPurchase.GetNowPurchasingBehaviorObservable();
-            isInTutorialObservable.CombineLatest(
-                    isInGachaPointProccessObservable, (b1, b2) => b1 && b2
+            var isOutOfTutorialObservable = TutorialModel.GetIsInTutorialBehaviorObservable().Select(x => !x);
+            var isPurchasingObservable = Telrinia.AppPurchase.GetNowPurchasingBehaviorObservable();
+            isOutOfTutorialObservable.CombineLatest(
+                    isPurchasingObservable, (isOutOfTutorial, isPurchasing) => isOutOfTutorial && isPurchasing
                 ).ObserveOnMainThread().Subscribe(b =>
             {
                 gameObject.SetActive(b);
