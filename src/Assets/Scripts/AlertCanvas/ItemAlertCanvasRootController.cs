@@ -42,8 +42,7 @@ namespace Telrinia
 
         public static ItemAlertCanvasRootController GetControllerOnScene()
         {
-            var controller = GameObject.Find("/ItemAlertCanvasRoot").GetComponent<ItemAlertCanvasRootController>();
-            return controller;
+            return GameObject.Find("/ItemAlertCanvasRoot").GetComponent<ItemAlertCanvasRootController>();
         }
 
         private void Awake()

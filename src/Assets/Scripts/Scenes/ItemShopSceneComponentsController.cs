@@ -10,8 +10,7 @@ namespace Telrinia
         [SerializeField] public ItemShopSceneScrollViewController ItemShopSceneScrollViewController;
         public static ItemShopSceneComponentsController Find()
         {
-            var controller = GameObject.Find("SceneComponents").GetComponent<ItemShopSceneComponentsController>();
-            return controller;
+            return GameObject.Find("SceneComponents").GetComponent<ItemShopSceneComponentsController>();
         }
     }
 }
