@@ -97,8 +97,8 @@ namespace Telrinia
                 return;
             }
 
-            var r = AppPurchase.HookOnClickBuyButton(productType);
-            switch (r)
+            var result = AppPurchase.HookOnClickBuyButton(productType);
+            switch (result)
             {
                 case AppPurchaseHookOnClickBuyButtonResult.Purchase:
                     Debug.Log("start purchase on button");
