@@ -66,7 +66,7 @@ namespace Telrinia
                             "お主の騎士となるわんにゃいとがきまったぞ！\nいまは駆け出しのぺーぺーじゃが立派な騎士になればお主のついてない出来事も減っていくじゃろう！\n頑張って育てるのじゃ！",
                             "今回はわしがわんにゃいとを部屋につれていっておいたのじゃ！\n次回からは[メニュー]の[キャラ追加]から部屋に追加するんじゃぞ！",
                         };
-                        GachaSceneUiOverlaysController.ShowGodImageForTutorial(textList, 2f, 2f).Subscribe(z =>
+                        GachaSceneUiOverlaysController.ShowGodImageForTutorial(textList, 2f, 2f).Subscribe(_ =>
                         {
                             SceneUtils.GoRoomScene();
                         });
@@ -93,13 +93,13 @@ namespace Telrinia
                     _loadingEvent.OnNext(true);
                     ApiRequestFacade.PaymentCharacterRandomPaymentCreateApiRequestStream()
                         .MapExceptionToResultOnMainThread()
-                        .Subscribe(y =>
+                        .Subscribe(response =>
                         {
                             _loadingEvent.OnNext(false);
-                            switch (y.ApiResponseResultType)
+                            switch (response.ApiResponseResultType)
                             {
                                 case ApiResponseResultType.Success:
-                                    var success = y.Success();
+                                    var success = response.Success();
                                     var latestCharacter = success.result.GetLatestCharacterMasterType();
                                     CharacterModel.AddNewCharacter(latestCharacter);
                                     var totalPoint = success.result.total_currency;
@@ -108,8 +108,8 @@ namespace Telrinia
                                     StartGachaAnimation(latestCharacter, () => { });
                                     break;
                                 case ApiResponseResultType.Error:
-                                    var error = y.Error();
-                                    Debug.LogError(y.SystemMessage);
+                                    var error = response.Error();
+                                    Debug.LogError(response.SystemMessage);
                                     if (error.result_type == ResponseTypeEnumUtils.GetResultType(ResponseTypeEnum.PAYMENT_NOT_ENOUGH_MONEY_ERROR))
                                     {
                                         AlertUtils.ShowYes("ゴッドコインが不足しています。", false).Subscribe();
@@ -118,7 +118,7 @@ namespace Telrinia
                                     ErrorAndExitToRoom();
                                     break;
                                 case ApiResponseResultType.SystemError:
-                                    Debug.LogError(y.SystemMessage);
+                                    Debug.LogError(response.SystemMessage);
                                     ErrorAndExitToRoom();
                                     break;
                             }
