@@ -35,8 +35,8 @@ namespace Telrinia
                 LimitImage.enabled = true;
             }
             
-            var priceType = itemType.ShopPriceType == ShopPriceType.Point ? itemType.ShopPriceTypeText : string.Empty;
-            PriceText.text = itemType.ShopPrice + priceType;
+            var priceTypeText = itemType.ShopPriceType == ShopPriceType.Point ? itemType.ShopPriceTypeText : string.Empty;
+            PriceText.text = itemType.ShopPrice + priceTypeText;
             
             SetUpImage(itemType);
         }
