@@ -32,7 +32,7 @@ namespace Telrinia
         {
             Components = ItemShopSceneComponentsController.Find();
 
-            shopInfoText.text = ItemKindMasterTypeMethods.GetShopDescription(ItemKindType.GOHAN);;
+            shopInfoText.text = ItemKindMasterTypeMethods.GetShopDescription(ItemKindType.GOHAN);
             
             Button1.OnClickAsObservable()
                 .Subscribe(_ =>
@@ -82,27 +82,27 @@ namespace Telrinia
                 switch (type)
                 {
                     case ButtonType.Gohan:
-                        shopInfoText.text = ItemKindMasterTypeMethods.GetShopDescription(ItemKindType.GOHAN);;
+                        shopInfoText.text = ItemKindMasterTypeMethods.GetShopDescription(ItemKindType.GOHAN);
                         Components.ItemShopSceneScrollViewController.ChangeDataAndRefreshDisplay(ItemKindType.GOHAN);
                         break;
                     case ButtonType.Oyatsu:
-                        shopInfoText.text = ItemKindMasterTypeMethods.GetShopDescription(ItemKindType.OYATSU);;
+                        shopInfoText.text = ItemKindMasterTypeMethods.GetShopDescription(ItemKindType.OYATSU);
                         Components.ItemShopSceneScrollViewController.ChangeDataAndRefreshDisplay(ItemKindType.OYATSU);
                         break;
                     case ButtonType.Fruit:
-                        shopInfoText.text = ItemKindMasterTypeMethods.GetShopDescription(ItemKindType.FRUIT);;
+                        shopInfoText.text = ItemKindMasterTypeMethods.GetShopDescription(ItemKindType.FRUIT);
                         Components.ItemShopSceneScrollViewController.ChangeDataAndRefreshDisplay(ItemKindType.FRUIT);
                         break;
                     case ButtonType.Drink:
-                        shopInfoText.text = ItemKindMasterTypeMethods.GetShopDescription(ItemKindType.DRINK);;
+                        shopInfoText.text = ItemKindMasterTypeMethods.GetShopDescription(ItemKindType.DRINK);
                         Components.ItemShopSceneScrollViewController.ChangeDataAndRefreshDisplay(ItemKindType.DRINK);
                         break;
                     case ButtonType.Drug:
-                        shopInfoText.text = ItemKindMasterTypeMethods.GetShopDescription(ItemKindType.DRUG);;
+                        shopInfoText.text = ItemKindMasterTypeMethods.GetShopDescription(ItemKindType.DRUG);
                         Components.ItemShopSceneScrollViewController.ChangeDataAndRefreshDisplay(ItemKindType.DRUG);
                         break;
                     case ButtonType.Pose:
-                        shopInfoText.text = ItemKindMasterTypeMethods.GetShopDescription(ItemKindType.POSE);;
+                        shopInfoText.text = ItemKindMasterTypeMethods.GetShopDescription(ItemKindType.POSE);
                         Components.ItemShopSceneScrollViewController.ChangeDataAndRefreshDisplay(ItemKindType.POSE);
                         break;
                     default:
