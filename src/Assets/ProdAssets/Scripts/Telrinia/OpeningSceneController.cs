@@ -30,7 +30,7 @@ namespace Telrinia
             }).AddTo(gameObject);
 
             // 開会式BGM再生
-            BGMModel.GetBGMAudioClipObservable("BGM_main")
+            BGMModel.GetBGMAudioClipObservable(BGMModel.MainAudioClipName)
                 .Subscribe(audioClip =>
                 {
                     OpeningBGM.clip = audioClip;

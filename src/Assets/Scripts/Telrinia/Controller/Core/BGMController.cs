@@ -120,13 +120,13 @@ namespace Telrinia
 
         private void PlayMainBGM()
         {
-            if (_audioSourceWrapper.ClipName == "BGM_main")
+            if (_audioSourceWrapper.ClipName == BGMModel.MainAudioClipName)
             {
                 _audioSourceWrapper.PlayAudioIfStopped();
             }
             else
             {
-                BGMModel.GetBGMAudioClipObservable("BGM_main")
+                BGMModel.GetBGMAudioClipObservable(BGMModel.MainAudioClipName)
                     .Subscribe(audioClip =>
                     {
                         _audioSourceWrapper.Clip = audioClip;
@@ -137,13 +137,13 @@ namespace Telrinia
 
         private void PlayBossBGM()
         {
-            if (_audioSourceWrapper.ClipName == "BGM_boss")
+            if (_audioSourceWrapper.ClipName == BGMModel.BossAudioClipName)
             {
                 _audioSourceWrapper.PlayAudioIfStopped();
             }
             else
             {
-                BGMModel.GetBGMAudioClipObservable("BGM_boss")
+                BGMModel.GetBGMAudioClipObservable(BGMModel.BossAudioClipName)
                     .Subscribe(audioClip =>
                     {
                         _audioSourceWrapper.Clip = audioClip;
