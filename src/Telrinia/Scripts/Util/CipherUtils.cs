@@ -48,8 +48,7 @@ namespace Telrinia
                 using (var encryptor = aes.CreateEncryptor(aes.Key, aes.IV))
                 {
                     var encryptedBytes = encryptor.TransformFinalBlock(sourceBytes, 0, sourceBytes.Length);
-                    var encryptedBase64String = Convert.ToBase64String(encryptedBytes);
-                    return encryptedBase64String;
+                    return Convert.ToBase64String(encryptedBytes);
                 }
             }
         }
@@ -68,8 +67,7 @@ namespace Telrinia
                 using (var decryptor = aes.CreateDecryptor(aes.Key, aes.IV))
                 {
                     var decryptedBytes = decryptor.TransformFinalBlock(encryptedBytes, 0, encryptedBytes.Length);
-                    var rootElement = Encoding.UTF8.GetString(decryptedBytes);
-                    return rootElement;
+                    return Encoding.UTF8.GetString(decryptedBytes);
                 }
             }
         }

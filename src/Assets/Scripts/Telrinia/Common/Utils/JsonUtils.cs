@@ -4,8 +4,7 @@ namespace Telrinia {
 
     public static class JsonUtils {
         public static string ToJson(object obj, Newtonsoft.Json.Formatting formatting = Newtonsoft.Json.Formatting.None) {
-            string json = JsonConvert.SerializeObject(obj, formatting);
-            return json;
+            return JsonConvert.SerializeObject(obj, formatting);
         }
 
         public static object FromJson(string json) {

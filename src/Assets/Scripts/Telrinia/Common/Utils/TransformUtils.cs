@@ -27,8 +27,7 @@ namespace Telrinia {
             rectTransform.GetWorldCorners(corners);
             var leftBottom = corners[0];
             var rightTop = corners[2];
-            Rect worldRect = Rect.MinMaxRect(leftBottom.x, leftBottom.y, rightTop.x, rightTop.y);
-            return worldRect;
+            return Rect.MinMaxRect(leftBottom.x, leftBottom.y, rightTop.x, rightTop.y);
         }
 
         public static Vector2 GetLocal2DPointFromScreen2DPoint(Vector2 screenPosition, RectTransform objectLocatedRectTransform) {
@@ -41,21 +40,18 @@ namespace Telrinia {
             Vector3 worldPosition = screenRectTransform.TransformPoint(localPosition);
             Vector2 screenPosition = RectTransformUtility.WorldToScreenPoint(Camera.main, worldPosition);
             Vector2 moveToScreenPosition = screenPosition + eventData.delta;
-            Vector2 moveToLocalPosition = TransformUtils.GetLocal2DPointFromScreen2DPoint(moveToScreenPosition, screenRectTransform);
-            return moveToLocalPosition;
+            return TransformUtils.GetLocal2DPointFromScreen2DPoint(moveToScreenPosition, screenRectTransform);
         }
 
         public static Vector2 GetDeltaMovedWorld2DPoint(Vector3 localPosition, UnityEngine.EventSystems.PointerEventData eventData, RectTransform screenRectTransform) {
             Vector2 moveToLocalPosition = TransformUtils.GetDeltaMovedLocal2DPoint(localPosition, eventData, screenRectTransform);
-            Vector3 worldPosition = screenRectTransform.TransformPoint(moveToLocalPosition);
-            return worldPosition;
+            return screenRectTransform.TransformPoint(moveToLocalPosition);
         }
 
         public static Rect GetScreenRect() {
             float width = Screen.height * CanvasScalerConstants.ReferenceResolutionHeightToWidthRatio;
             float height = Screen.height;
-            var rect = new Rect().SetSizeAndCenter(new Vector2(width, height), Vector2.zero);
-            return rect;
+            return new Rect().SetSizeAndCenter(new Vector2(width, height), Vector2.zero);
         }
 
         // WPS上のデバイスサイズ
@@ -63,8 +59,7 @@ namespace Telrinia {
             Rect screenRect = GetScreenRect();
             Vector3 min = Camera.main.ScreenToWorldPoint(screenRect.min);
             Vector3 max = Camera.main.ScreenToWorldPoint(screenRect.max);
-            var worldRect = new Rect().SetSizeAndCenter(new Vector2(Mathf.Abs(max.x - min.x), Mathf.Abs(max.y - min.y)), Vector2.zero);
-            return worldRect;
+            return new Rect().SetSizeAndCenter(new Vector2(Mathf.Abs(max.x - min.x), Mathf.Abs(max.y - min.y)), Vector2.zero);
         }
     }
 }
