@@ -17,9 +17,8 @@ namespace Telrinia
 
         private static LoadingScreenCanvasRootController GetControllerOnScene()
         {
-            var controller = GameObject.Find("/LoadingScreenCanvasRoot")
+            return GameObject.Find("/LoadingScreenCanvasRoot")
                 .GetComponent<LoadingScreenCanvasRootController>();
-            return controller;
         }
 
         public static void SetShowLoading(bool show)

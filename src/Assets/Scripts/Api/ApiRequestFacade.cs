@@ -224,8 +224,7 @@ namespace Telrinia
                 {
                     var isMajorError = 1 < response.require_major_version;
                     var isMinorError = 1 == response.require_major_version && 0 < response.require_minor_version;
-                    var result = (isMajorError || isMinorError) ? ApiVersionCheckResult.InvalidApiVersion : ApiVersionCheckResult.ValidApiVersion;
-                    return result;
+                    return (isMajorError || isMinorError) ? ApiVersionCheckResult.InvalidApiVersion : ApiVersionCheckResult.ValidApiVersion;
                 })
                 .Catch<ApiVersionCheckResult,System.Exception>(_ =>
                     Observable.Return(ApiVersionCheckResult.Error));

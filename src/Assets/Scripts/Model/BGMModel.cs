@@ -25,8 +25,7 @@ namespace Telrinia
         {
             var req = TelriniaCommonsAssetsLoader.LoadAsyncBGM(bgmName);
             yield return req;
-            var obj = req.asset;
-            observer.OnNext(obj as AudioClip);
+            observer.OnNext(req.asset as AudioClip);
             observer.OnCompleted();
         }
     }

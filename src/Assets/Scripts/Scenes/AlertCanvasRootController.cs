@@ -25,8 +25,7 @@ namespace Telrinia
 
         public static AlertCanvasRootController GetControllerOnScene()
         {
-            var instance = GameObject.Find("/AlertCanvasRoot").GetComponent<AlertCanvasRootController>();
-            return instance;
+            return GameObject.Find("/AlertCanvasRoot").GetComponent<AlertCanvasRootController>();
         }
 
         private void Awake()

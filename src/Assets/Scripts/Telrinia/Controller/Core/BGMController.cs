@@ -37,8 +37,7 @@ namespace Telrinia
         {
             get
             {
-                var isFirstLoad = _didFirstLoad;
-                return isFirstLoad ?? false;
+                return _didFirstLoad ?? false;
             }
         }
 
