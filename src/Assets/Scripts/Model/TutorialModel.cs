@@ -736,7 +736,7 @@ namespace Telrinia
 			{
 				var status = (TutorialStatus) statusInt;
 				if (status == TutorialStatus.None) return TutorialStatus.NowCharacterGacha;
-				return (TutorialStatus) statusInt;
+				return status;
 			}
 			return TutorialStatus.Finish;
 		}

@@ -102,7 +102,7 @@ namespace Telrinia
                     ImageBoard.GetComponent<Button>().interactable = false;
 
                     //animationDelayTime秒タイマー
-                    Observable.Timer(TimeSpan.FromSeconds((double) animationDelayTime)).Take(1).Subscribe(x =>
+                    Observable.Timer(TimeSpan.FromSeconds(animationDelayTime)).Take(1).Subscribe(x =>
                     {
                         animator.SetTrigger("Enter");
                     });
@@ -115,7 +115,7 @@ namespace Telrinia
         /// </summary>
         public void OnShowAnimationCompleted()
         {
-            Observable.Timer(TimeSpan.FromSeconds((double) _tapDelayTime)).Subscribe(_ =>
+            Observable.Timer(TimeSpan.FromSeconds(_tapDelayTime)).Subscribe(_ =>
             {
                 //最初のImageをTapできるのはtapDelayTime秒後になる
                 ImageBoard.GetComponent<Button>().interactable = true;

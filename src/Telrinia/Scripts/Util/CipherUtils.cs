@@ -75,7 +75,7 @@ namespace Telrinia
         private static void Express(System.Collections.Generic.IEnumerable<byte> bytes)
         {
             Console.WriteLine();
-            bytes.ToList().ForEach(b => { Console.Write((int) b); });
+            bytes.ToList().ForEach(b => { Console.Write(b); });
             Console.WriteLine();
         }
     }
