@@ -54,7 +54,7 @@ namespace Telrinia
 
         private float GetHorizontalNormalizedPosition(int index)
         {
-            var pageIndex = Math.Min(MaxPageIndex, Math.Max(0, index));
+            var pageIndex = Math.Min(MaxPageIndex, Math.Max(MinPageIndex, index));
             return ImagehorizontalPositionValue * pageIndex;
         }
 
