@@ -10,7 +10,7 @@ namespace Telrinia
     {
         private static string MakeIdentifier(string key, string tag, bool encryptEnabled = true)
         {
-            var array = new[]
+            var parameters = new[]
                 {
                     tag != null ? "tag=" + tag : string.Empty,
                     encryptEnabled ? "encrypt=true" : string.Empty,
@@ -18,8 +18,8 @@ namespace Telrinia
                 }
                 .Where(x => !string.IsNullOrEmpty(x))
                 .ToArray();
-            if (array.Length == 0) return key;
-            return key + "?" + string.Join("&", array);
+            if (parameters.Length == 0) return key;
+            return key + "?" + string.Join("&", parameters);
         }
 
         public static void SaveObject<T>([CanBeNull] T obj, string key, string tag = null) where T : class
@@ -80,19 +80,19 @@ namespace Telrinia
             }
         }
 
-        public static bool SaveValueRetryable<T>(T value, string key, string writeMode, int retryTimes) where T : struct
+        public static bool SaveValueRetryable<T>(T value, string key, string tag, int retryTimes) where T : struct
         {
-            return _saveValueRetryable(value, key, writeMode, retryTimes);
+            return _saveValueRetryable(value, key, tag, retryTimes);
         }
 
-        public static bool SaveListRetryable<T>(List<T> value, string key, string writeMode, int retryTimes)
+        public static bool SaveListRetryable<T>(List<T> value, string key, string tag, int retryTimes)
         {
-            return _saveListRetryable(value, key, writeMode, retryTimes);
+            return _saveListRetryable(value, key, tag, retryTimes);
         }
 
-        public static bool SaveDictionaryRetryable<K, V>(Dictionary<K, V> value, string key, string writeMode, int retryTimes)
+        public static bool SaveDictionaryRetryable<K, V>(Dictionary<K, V> value, string key, string tag, int retryTimes)
         {
-            return _saveDictionaryRetryable(value, key, writeMode, retryTimes);
+            return _saveDictionaryRetryable(value, key, tag, retryTimes);
         }
 
         private static bool _saveValueRetryable<T>(T value, string key, string tag, int retryCount) where T : struct

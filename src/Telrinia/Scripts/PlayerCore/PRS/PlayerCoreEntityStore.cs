@@ -238,19 +238,19 @@ namespace Telrinia
             var key3 = key + ThirdPathSuffix;
 
             if (!EasySave2Utils.SaveValueRetryable<T>(value, key1,
-                writeMode: null, retryTimes: SaveRetryTimes))
+                tag: null, retryTimes: SaveRetryTimes))
             {
                 return;
             }
 
             if (!EasySave2Utils.SaveValueRetryable<T>(value, key2,
-                writeMode: null, retryTimes: SaveRetryTimes))
+                tag: null, retryTimes: SaveRetryTimes))
             {
                 return;
             }
 
             EasySave2Utils.SaveValueRetryable<T>(value, key3,
-                writeMode: null, retryTimes: SaveRetryTimes);
+                tag: null, retryTimes: SaveRetryTimes);
         }
 
         private static T LoadValue<T>([NotNull] string key)
@@ -297,19 +297,19 @@ namespace Telrinia
             var key3 = key + ThirdPathSuffix;
 
             if (!EasySave2Utils.SaveListRetryable<T>(value, key1,
-                writeMode: null, retryTimes: SaveRetryTimes))
+                tag: null, retryTimes: SaveRetryTimes))
             {
                 return;
             }
 
             if (!EasySave2Utils.SaveListRetryable<T>(value, key2,
-                writeMode: null, retryTimes: SaveRetryTimes))
+                tag: null, retryTimes: SaveRetryTimes))
             {
                 return;
             }
 
             EasySave2Utils.SaveListRetryable<T>(value, key3,
-                writeMode: null, retryTimes: SaveRetryTimes);
+                tag: null, retryTimes: SaveRetryTimes);
         }
 
         [CanBeNull]
@@ -351,19 +351,19 @@ namespace Telrinia
             var key3 = key + ThirdPathSuffix;
 
             if (!EasySave2Utils.SaveDictionaryRetryable<TK, TV>(value, key1,
-                writeMode: null, retryTimes: SaveRetryTimes))
+                tag: null, retryTimes: SaveRetryTimes))
             {
                 return;
             }
 
             if (!EasySave2Utils.SaveDictionaryRetryable<TK, TV>(value, key2,
-                writeMode: null, retryTimes: SaveRetryTimes))
+                tag: null, retryTimes: SaveRetryTimes))
             {
                 return;
             }
 
             EasySave2Utils.SaveDictionaryRetryable<TK, TV>(value, key3,
-                writeMode: null, retryTimes: SaveRetryTimes);
+                tag: null, retryTimes: SaveRetryTimes);
         }
 
         [CanBeNull]
