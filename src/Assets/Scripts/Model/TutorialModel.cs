@@ -424,14 +424,14 @@ namespace Telrinia
 			RoomSceneGameModel.PublishAdvanceTimeHookEvent();
 			EntityModelRepository.GetPlayerEntityModel().AddMoney(200);
 			var characterEntities = EntityModelRepository.GetCharacterEntityModels();
-			var characterEntity1 = characterEntities[0];
-			var itemTuto = new ItemEntity(1);
-			ItemModel.AddItem(itemTuto);
-			characterEntity1.AddItem(itemTuto);
-			EntityModelRepository.GetPlayerEntityModel().RemoveItem(itemTuto.Id);
+			var firstCharacter = characterEntities[0];
+			var tutorialItem = new ItemEntity(1);
+			ItemModel.AddItem(tutorialItem);
+			firstCharacter.AddItem(tutorialItem);
+			EntityModelRepository.GetPlayerEntityModel().RemoveItem(tutorialItem.Id);
 			
 			
-			characterEntity1.ForceSetParamterForTutotialFinished();
+			firstCharacter.ForceSetParamterForTutotialFinished();
 			EntityModelRepository.GetMapEntityModel().AddEnemy(new EnemyEntity(EnemyMaster.Harisen){MapPositionIndex = 3});
 			EntityModelRepository.GetMapEntityModel().AddEnemy(new EnemyEntity(EnemyMaster.Harisen){MapPositionIndex = 5});
 			EntityModelRepository.GetLogEntityModel().AddPopCount();
