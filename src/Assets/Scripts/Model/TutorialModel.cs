@@ -187,12 +187,12 @@ namespace Telrinia
 							.FinishCharacterGohan);
 						RoomSceneUiOverlaysController.ShowGodImageForTutorial(
 							"おなかがいっぱいになったようじゃ！\nおなかが減ると、弱くなってしまうので気をつけるのじゃ！こあくもんにいたずらされてしまうぞ！")
-							.Subscribe(a =>
+							.Subscribe(_ =>
 							{
 								_tutorialStatusRxProperty.OnNext(TutorialStatus.NowCharacterFirstBattle);
 								RoomSceneUiOverlaysController.ShowGodImageForTutorial(
 										"スマホのホームに画面に戻るかアプリを切り替えて、ゲームを再開すると時間が経過してゲームが進むのじゃ！今回は特別にワシが時間を進めるからすぐに再開していいのじゃ！\nさぁやってみるがよいのじゃ！")
-									.Subscribe(b =>
+									.Subscribe(_ =>
 									{
 										_tutorialStepRxProperty.OnNext(TutorialStep.DoClose1);
 									});
@@ -249,7 +249,7 @@ namespace Telrinia
 									"レベルアップじゃ！\nすこしずつじゃが立派な騎士に近づいておるぞ！\nさらに仲良くなって新しい一面も見せてくれるようになるのじゃ！\nどんどんこあくもんを退治すると良いのじゃ！",
 									"退治したときに落ちたデビットコインやアイテムは、タップもしくはなぞれば拾えるぞ！\nデビットコインはメニューからショップで便利なアイテムと交換できるのじゃ！"
 								})
-							.Subscribe(x =>
+							.Subscribe(_ =>
 							{
 								EventRecordSingletonModel.SendTutorialStepUnityEvent(TutorialStepAnalyticsEvent
 									.FinishCharacterFirstBattle);
@@ -282,7 +282,7 @@ namespace Telrinia
 							.FinishCharacterPhotoQuest);
 						RoomSceneUiOverlaysController.ShowGodImageForTutorial(
 								"写真図鑑にある写真を撮れたようじゃな！\n図鑑の写真を撮ると”ゴッドコイン”がもらえたりするんじゃ！\nゴッドコインを貯めると、ゴッドガチャが引けるんじゃ！\n写真図鑑や撮った写真はメニューから確認できるぞ！")
-							.Subscribe(y =>
+							.Subscribe(_ =>
 							{
 								_tutorialStatusRxProperty.OnNext(TutorialStatus.NowCharacterSecondBattle);
 								_tutorialStepRxProperty.OnNext(TutorialStep.DoClose3);
@@ -312,7 +312,7 @@ namespace Telrinia
 									"あぶなかったのぉ。一番上に表示されているパワーストーンのパワーがだいぶ減っておったのじゃ。\nわんにゃいとはパワーストーンの加護を受けているので、パワーがなくなると動けなくなってしまうんじゃ！",
 									"こあくもんがパワーストーンのパワーを奪っていくから、画面からいなくなればちょっとづつ回復していくんじゃ。\n今回は特別にワシがパワーストーンを回復させてやるのじゃ！"
 								})
-							.Subscribe(y =>
+							.Subscribe(_ =>
 							{
 								EntityModelRepository.GetPlayerEntityModel().ResetPowerStone();
 								_tutorialStepRxProperty.OnNext(TutorialStep.BeforeSecondBattlePowerstone);
@@ -337,7 +337,7 @@ namespace Telrinia
 					case TutorialStep.AfterSecondBattlePowerstone:
 						RoomSceneUiOverlaysController.ShowGodImageForTutorial(
 								"わんにゃいとはパワーストーンにいる間、体力が回復するのじゃ。パワーストーンにいるときはこあくもんを退治できんから気をつけるのじゃ。")
-							.Subscribe((y) =>
+							.Subscribe(_ =>
 							{
 								EventRecordSingletonModel.SendTutorialStepUnityEvent(
 									TutorialStepAnalyticsEvent.FinishCharacterSecondBattle);
@@ -390,7 +390,7 @@ namespace Telrinia
 									"負けてしまったようじゃの・・。\nもっと育てて鍛えるのじゃ！\nボスこあくもんを退治できるくらいに育ったら、お主のよく行く場所にいるこあくもんも退治できるようになるのじゃ！\n",
 									"どこに行ってもハッピーになれるようがんばるのじゃ！\n今回は特別にワシがわんにゃいとを回復させておくぞ！\n"
 								})
-							.Subscribe(y =>
+							.Subscribe(_ =>
 							{
 								var tutorialCharacter = CharacterModel.FindOrCreateModelOrNull(TutorialCharacterEntityId);
 								if (tutorialCharacter != null)
@@ -405,7 +405,7 @@ namespace Telrinia
 										{
 											"ではワシの出番はこれで終わりじゃ！わんにゃいとを育てて、お主の周りのついてない出来事がなくなることを祈っておるぞ！\n"
 										})
-									.Subscribe(a =>
+									.Subscribe(_ =>
 									{
 										FinishTutorial();
 									});

@@ -92,10 +92,10 @@ namespace Telrinia
             // ボスが逃げるor倒した場合はBGM Mainを再生する
             EnemyModel.StateChangedEvent.Where(x => x.State == EnemyEntityState.DEAD || x.State == EnemyEntityState.ESCAPE)
                 .Where(x => x.EnemyTypeValue ==EntityModelRepository.GetMapEntityModel().BossTypeRxProperty.Value)
-                .Subscribe(x =>
+                .Subscribe(_ =>
                 {
                     this._audioSourceWrapper.StopAudio();
-                    Observable.Timer(TimeSpan.FromSeconds(3)).Subscribe(y =>
+                    Observable.Timer(TimeSpan.FromSeconds(3)).Subscribe(_ =>
                     {
                         this._bgmTypeRxProperty.OnNext(BGMType.Main);
                     });
