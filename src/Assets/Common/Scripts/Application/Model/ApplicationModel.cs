@@ -120,7 +120,7 @@ namespace Telrinia
 
                 // チュートリアル後 アイテム削除破棄
                 var needsRemove = newPlayerCoreEntityWriter.GetItemMapShallowCopied().Keys.Except(haveEntityItemIds);
-                needsRemove.ForEach((i, s) => { newPlayerCoreEntityWriter.RemoveItemWithItemEntityId(s, true); });
+                needsRemove.ForEach((i, itemEntityId) => { newPlayerCoreEntityWriter.RemoveItemWithItemEntityId(itemEntityId, true); });
             }
 
             EntityModelRepository.GetPlayerCoreEntityModel().ReSetUpEntity(newPlayerCoreEntityWriter);
