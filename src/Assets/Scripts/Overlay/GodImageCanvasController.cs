@@ -92,7 +92,7 @@ namespace Telrinia
                 .Do(_ =>
                 {
                     //初期化
-                    RenewDisposableBagAndEvent();
+                    RenewAnimationCompletionEvent();
                     _tapDelayTime = tapDelayTime;
                     ImageBoard.GetComponent<Button>().interactable = false; //createしたらタップさせない(アニメーション終わるまでタップはできない)
 
@@ -135,7 +135,7 @@ namespace Telrinia
         {
             Hide();
             _animationCompletionEvent.OnNext(true);
-            RenewDisposableBagAndEvent();
+            RenewAnimationCompletionEvent();
         }
 
         public void Hide()
@@ -144,7 +144,7 @@ namespace Telrinia
         }
 
         /// <summary>初期化</summary>
-        private void RenewDisposableBagAndEvent()
+        private void RenewAnimationCompletionEvent()
         {
             _animationCompletionEvent.OnNext(false); //現在進行中のイベントをキャンセル
             _animationCompletionEvent.OnCompleted();
