@@ -41,9 +41,9 @@ namespace Telrinia
 
         public static IObservable<DialogClickType.Yes> ShowRoomScenePlayerDetailDialog(bool dimBackground = true)
         {
-            var userId = PlayerModel.GetUserAuthData();
-            if (userId == null) return Observable.Empty<DialogClickType.Yes>();
-            var data = new DialogData.PlayerDetailDialog {UserId = userId.Value.Identify};
+            var userAuthData = PlayerModel.GetUserAuthData();
+            if (userAuthData == null) return Observable.Empty<DialogClickType.Yes>();
+            var data = new DialogData.PlayerDetailDialog {UserId = userAuthData.Value.Identify};
             return Observable.Return(1)
                 .DelayFrame(1)
                 .ObserveOnMainThread()
