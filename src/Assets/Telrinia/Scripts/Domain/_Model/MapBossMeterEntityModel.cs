@@ -45,7 +45,7 @@ namespace Telrinia
         /// <param name="seconds"></param>
         public void AdvanceSeconds(float seconds)
         {
-            var add = CountMax * 0.4f / (float) (18* 3600) * seconds;
+            var add = CountMax * 0.4f / (18* 3600) * seconds;
             CountRxProperty.OnNext(CountRxProperty.Value + add);
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UniRx;
 using UnityEngine;
-using Object = System.Object;
 
 namespace Telrinia
 {
@@ -28,7 +27,7 @@ namespace Telrinia
         {
             var req = TelriniaCommonsAssetsLoader.LoadAsyncEnemyPrefab();
             yield return req;
-            observer.OnNext((Object)req.asset as GameObject);
+            observer.OnNext(req.asset as GameObject);
             observer.OnCompleted();
         }
 
@@ -54,7 +53,7 @@ namespace Telrinia
                 item => item.name ==
                         EnemyMasterTypeMethods.GetSpriteValue((EnemyMasterType)enemyType.Value).ToString());
 
-            observer.OnNext((Object)obj as Sprite);
+            observer.OnNext(obj as Sprite);
             observer.OnCompleted();
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UniRx;
 using UnityEngine;
-using Object = System.Object;
 
 namespace Telrinia
 {
@@ -34,7 +33,7 @@ namespace Telrinia
 
             var obj = Array.Find(objs, item => item.name == itemType.Value.ToString());
 
-            observer.OnNext((Object)obj as Sprite);
+            observer.OnNext(obj as Sprite);
             observer.OnCompleted();
         }
 
