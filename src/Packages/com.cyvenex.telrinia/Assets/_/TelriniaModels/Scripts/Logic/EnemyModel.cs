@@ -47,13 +47,13 @@ namespace Telrinia
 
             var req = TelriniaCommonsAssetsLoader.LoadAsyncEnemySprites(enemyType.Value);
             yield return req;
-            var objs = req.allAssets;
+            var assets = req.allAssets;
 
-            var obj = Array.Find(objs,
+            var asset = Array.Find(assets,
                 item => item.name ==
                         EnemyMasterTypeMethods.GetSpriteValue((EnemyMasterType)enemyType.Value).ToString());
 
-            observer.OnNext(obj as Sprite);
+            observer.OnNext(asset as Sprite);
             observer.OnCompleted();
         }
 

@@ -29,11 +29,11 @@ namespace Telrinia
 
             var req = itemType.GetItemSpriteAssetBundleRequest();
             yield return req;
-            var objs = req.allAssets;
+            var assets = req.allAssets;
 
-            var obj = Array.Find(objs, item => item.name == itemType.Value.ToString());
+            var asset = Array.Find(assets, item => item.name == itemType.Value.ToString());
 
-            observer.OnNext(obj as Sprite);
+            observer.OnNext(asset as Sprite);
             observer.OnCompleted();
         }
 
