@@ -477,84 +477,84 @@ namespace Telrinia
                 case EnemyMasterType.Harisen7:
                 case EnemyMasterType.Harisen8:
                 case EnemyMasterType.Harisen9:
-                    return "はりせんをもったこあくもん。はりせん剣道3段。（こあくもん協会認定）\nレア：★";
+                    return EnemyMasterConstants.HarisenDescription;
                 case EnemyMasterType.Takkyubin:
-                    return "はいたついんに変装したこあくもん。ハンコを押そうとするとハリセンをつかう。\nレア：★★";
+                    return EnemyMasterConstants.TakkyubinDescription;
                 case EnemyMasterType.Ueki:
                     return string.Empty;
                 case EnemyMasterType.Rakugaki:
-                    return "らくがきしているこあくもん。水生クレヨンなので安心！？\nレア：★★★";
+                    return EnemyMasterConstants.RakugakiDescription;
                 case EnemyMasterType.Kaizyu:
                 case EnemyMasterType.Kaizyu2:
-                    return "大きな怪獣に変装したこあくもん。ごみを散らかしていく。うごきにくい。";
+                    return EnemyMasterConstants.KaizyuDescription;
                 case EnemyMasterType.Sanpo:
                 case EnemyMasterType.Sanpo2:
-                    return "犬？のさんぽをしているこあくもん。\nレア：★★";
+                    return EnemyMasterConstants.SanpoDescription;
                 case EnemyMasterType.Dorodango:
-                    return "どろだんごを作っているこあくもん。作ったどろだんごがもったいないので投げられない。\nレア：★";
+                    return EnemyMasterConstants.DorodangoDescription;
                 case EnemyMasterType.Jogging:
                 case EnemyMasterType.Jogging2:
                 case EnemyMasterType.Jogging3:
                 case EnemyMasterType.Jogging4:
-                    return "ジョギングしているこあくもん。ゆっくりジョギングして抜かれると抜いてくる。\nレア：★";
+                    return EnemyMasterConstants.JoggingDescription;
                 case EnemyMasterType.KickBike:
-                    return "キックバイクにサーカス乗りしているこあくもん。ふらふらとぶつかりそうになってくる。\nレア：★★★";
+                    return EnemyMasterConstants.KickBikeDescription;
                 case EnemyMasterType.Massage:
-                    return "マッサージしているこあくもん。マッサージ機を占有する。\nレア：★★★★";
+                    return EnemyMasterConstants.MassageDescription;
                 case EnemyMasterType.Swim:
                 case EnemyMasterType.Swim2:
-                    return "およぐこあくもん。バタ足で水をかけてくる。\nレア：★★★";
+                    return EnemyMasterConstants.SwimDescription;
                 case EnemyMasterType.PingPong:
                 case EnemyMasterType.PingPong2:
-                    return "卓球をしているこあくもん。後ろを向くと背中にスマッシュしてくる。\nレア：★";
+                    return EnemyMasterConstants.PingPongDescription;
                 case EnemyMasterType.SpaEgg:
-                    return "温泉卵をピッチングマシーンで発射するこあくもん。温泉卵は発泡スチロール製。";
+                    return EnemyMasterConstants.SpaEggDescription;
                 case EnemyMasterType.Cart:
-                    return "カートにのって暴走してるこあくもん。お店のカートではなくマイカートなのがこだわり。\nレア：★★";
+                    return EnemyMasterConstants.CartDescription;
                 case EnemyMasterType.Tomato:
                 case EnemyMasterType.Tomato2:
                 case EnemyMasterType.Tomato3:
-                    return "トマトに変装したこあくもん。赤い液をとばしてくるが洗濯すると簡単に落ちる。\nレア：★";
+                    return EnemyMasterConstants.TomatoDescription;
                 case EnemyMasterType.Chococornet:
-                    return "チョココロネに変装したこあくもん。顔しかでてないのでうごけない。\nレア：★★★★";
+                    return EnemyMasterConstants.ChococornetDescription;
                 case EnemyMasterType.Discount:
-                    return "割引を装って高く買わせようとしているこあくもん。レジで普通に清算させるため特に意味はない。";
+                    return EnemyMasterConstants.DiscountDescription;
                 case EnemyMasterType.Painage:
-                    return "ウェイターに変装してパイ投げしてくるこあくもん。パイはタオルで簡単に落ちる特別製。\nレア：★";
+                    return EnemyMasterConstants.PainageDescription;
                 case EnemyMasterType.DrinkBar:
-                    return "ドリンクバーをバケツで汲んで空にしているこあくもん。一気飲みで飲み干す。\nレア：★★★★";
+                    return EnemyMasterConstants.DrinkBarDescription;
                 case EnemyMasterType.HamburgLunch:
                 case EnemyMasterType.HamburgLunch2:
-                    return "ハンバーグエビフライランチに変装したこあくもん。テーブルに座っていたずらチャンスをうがかっている。\nレア：★★★";
+                    return EnemyMasterConstants.HamburgLunchDescription;
                 case EnemyMasterType.ChefTower:
-                    return "シェフに変装したこあくもんたち。料理から目を離している隙に味を整えてとてもおいしくする。";
+                    return EnemyMasterConstants.ChefTowerDescription;
                 case EnemyMasterType.Monkey:
-                    return "サルに変装してバナナを投げてくるこあくもん。バナナの皮でだれも転ばないので不思議がっている。\nレア：★";
+                    return EnemyMasterConstants.MonkeyDescription;
                 case EnemyMasterType.Panda:
                 case EnemyMasterType.Panda2:
-                    return "パンダに変装したこあくもん。笹でくすぐってくる。\nレア：★★★";
+                    return EnemyMasterConstants.PandaDescription;
                 case EnemyMasterType.Kappa:
-                    return "河童に変装したこあくもん。河童は動物でないことに気づいていない。\nレア：★★★★★";
+                    return EnemyMasterConstants.KappaDescription;
                 case EnemyMasterType.Bremen:
-                    return "森の音楽隊に変装したこあくもん。いたずらそっちのけで練習に励んでいる。バンド名はザ・デビートルズ。";
+                    return EnemyMasterConstants.BremanDescription;
                 case EnemyMasterType.Yugiri:
                 case EnemyMasterType.Yugiri2:
-                    return "湯切りしているこあくもん。大げさに湯切りして水をとばしてくる。\nレア：★";
+                    return EnemyMasterConstants.YugiriDescription;
                 case EnemyMasterType.Nicomi:
-                    return "スープを煮込んでいるこあくもん。わずかに味を変えて「あれ？」と常連だけが一瞬この味だったけ？と悩む。\nレア：★★";
+                    return EnemyMasterConstants.NicomiDescription;
                 case EnemyMasterType.RamenDiver:
-                    return "ラーメンに潜っていたずらしようとしているこあくもん。ラーメンはすっかり冷えて伸びっているので熱くない。\nレア：★★★";
+                    return EnemyMasterConstants.RamenDiverDescription;
                 case EnemyMasterType.RamenManagers:
-                    return "ラーメンの店長たちに変装したこあくもん。インスタントラーメンを作るのは得意。";
+                    return EnemyMasterConstants.RamenManagersDescription;
                 case EnemyMasterType.Chinanago:
-                    return "チンアナゴに変装したこあくもん。顔しかだせないので驚かすことしかできない。\nレア：★";
+                    return EnemyMasterConstants.ChianagoDescription;
                 case EnemyMasterType.Urashima:
-                    return "うらしまたろう？に変装したこあくもん。白い粉で前を見えなくしてくる。\nレア：★★★★★";
+                    return EnemyMasterConstants.UrashimaDescription;
                 case EnemyMasterType.Penguin:
                 case EnemyMasterType.Penguin2:
-                    return "ペンギンに変装したこあくもん。ペンギンの赤ちゃんたちがついてきてどうしようか悩んでいる。\nレア：★★";
+                    return EnemyMasterConstants.PenguinDescription;
                 case EnemyMasterType.Jinbei:
-                    return "じんべいざめのボートに乗ったこあくもん。すっかりレジャーを楽しんでいる。";
+                    return EnemyMasterConstants.JinbeiDescription;
             }
 
             AssertUtils.Failure("EnemyMasterTypeMethods GetInfo");
