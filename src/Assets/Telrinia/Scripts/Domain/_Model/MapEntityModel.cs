@@ -183,34 +183,34 @@ namespace Telrinia
 
         public List<int> GetRandomCharacterPositions(int positionCount)
         {
-            var rand = new List<int>();
-            var charaPositions = GetCharacters()
+            var positions = new List<int>();
+            var characters = GetCharacters()
                 .Where(x => EntityModelRepository.GetCharacterEntityModel(x).CanAttackEnemy())
                 .ToList();//戦闘出来るキャラクターだけ
 
-            if (charaPositions.Count == 0) return rand;
+            if (characters.Count == 0) return positions;
 
-            if (charaPositions.Count <= positionCount)
+            if (characters.Count <= positionCount)
             {
-                charaPositions.ForEach(a => rand.Add(a.MapPositionIndex));
-                return rand;
+                characters.ForEach(a => positions.Add(a.MapPositionIndex));
+                return positions;
             }
 
             for (int i = 0; i < 10; i++) // 10 回検索する 無限ループ防止の10回
             {
-                var index = charaPositions[Random.Range(0, charaPositions.Count)].MapPositionIndex;
-                if (!rand.Contains(index))
+                var index = characters[Random.Range(0, characters.Count)].MapPositionIndex;
+                if (!positions.Contains(index))
                 {
-                    rand.Add(index);
+                    positions.Add(index);
                 }
 
-                if (rand.Count == positionCount)
+                if (positions.Count == positionCount)
                 {
                     break;
                 }
             }
 
-            return rand;
+            return positions;
         }
 
         //ポジションが空いている物 くじ方式  100回試行 エネミーがいなかったら空いている場所 戻す
@@ -292,8 +292,8 @@ namespace Telrinia
 
             foreach (var cEntity in GetCharacters())
             {
-                var mayMove = EntityModelRepository.GetCharacterEntityModel(cEntity);
-                mayMove.ResetForMapMove();
+                var characterEntityModel = EntityModelRepository.GetCharacterEntityModel(cEntity);
+                characterEntityModel.ResetForMapMove();
             }
         }
 
