@@ -668,8 +668,8 @@ namespace Telrinia
 
         public void HoldRandomPoseAndRandomMove(MapMasterType mapValue)
         {
-            var isMoved = HoldPose(mapValue);
-            if (isMoved)
+            var isPosed = HoldPose(mapValue);
+            if (isPosed)
             {
                 MapPositionIndexSubject = EntityModelRepository.GetMapEntityModel().GetRandomEmptyPosition().index;
             }
@@ -744,9 +744,9 @@ namespace Telrinia
                 var enemies = EntityModelRepository.GetMapEntityModel().GetEnemies();
                 foreach (var enemy in enemies)
                 {
-                    var enemyMasterType = EnemyMaster.Find(enemy.EnemyTypeValue);
+                    var enemyMasterData = EnemyMaster.Find(enemy.EnemyTypeValue);
 
-                    if (enemyMasterType.AcceptDraggingBattle == false)
+                    if (enemyMasterData.AcceptDraggingBattle == false)
                     {
                         continue;
                     }
@@ -769,8 +769,8 @@ namespace Telrinia
         public void InitializeForMapChanged()
         {
             var characterEntityModel = EntityModelRepository.GetCharacterEntityModel(_characterEntity);
-            var entityModelRepository = EntityModelRepository.GetMapEntityModel();
-            var pos = entityModelRepository.GetRandomEmptyPosition();
+            var mapEntityModel = EntityModelRepository.GetMapEntityModel();
+            var pos = mapEntityModel.GetRandomEmptyPosition();
 
             characterEntityModel.MapPositionIndexSubject = pos.index;
             this.ResetPose();
@@ -840,11 +840,11 @@ namespace Telrinia
 		}
         public float GetItemsAttackPower()
         {
-            var searchValues = EntityRepository.FindItemEntities(_characterEntity.ItemIds)
+            var attackValues = EntityRepository.FindItemEntities(_characterEntity.ItemIds)
                                                .Where(x => x.EffectiveCount > 0)
                                                .Select(x => x.CachedItemType.AttackValue);
 
-            return searchValues.Sum();
+            return attackValues.Sum();
         }
 
 		public int GetRemainingExpForNextLevel()
