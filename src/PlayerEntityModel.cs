@@ -34,8 +34,8 @@ namespace Telrinia
                 var oldDate = this._playerEntity.LastUpdateDateTime;
                 var newDate = x;
                 var dt = newDate.Date - oldDate.Date;
-                var m = dt.Days >= 1;
-                if (m)
+                var isAnotherDay = dt.Days >= 1;
+                if (isAnotherDay)
                 {
                     CharacterRecoveryCountByVideoReward = 0;
                 }
@@ -217,9 +217,9 @@ namespace Telrinia
 
         public HashSet<int> GetNotSyncResolveQuestIdList()
         {
-            var set1 = PlayerCoreEntityModel.Instance.GetResolvedQuestSetCopied();
-            var set2 = this._playerEntity.ApiSentResolvedQuests;
-            return set1.Except(set2).ToHashSet();
+            var resolvedQuests = PlayerCoreEntityModel.Instance.GetResolvedQuestSetCopied();
+            var sentQuests = this._playerEntity.ApiSentResolvedQuests;
+            return resolvedQuests.Except(sentQuests).ToHashSet();
         }
 
         public HashSet<int> GetSyncedResolveQuestIdSet()
