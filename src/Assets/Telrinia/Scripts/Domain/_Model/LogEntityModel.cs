@@ -83,8 +83,8 @@ namespace Telrinia
 
 		public CharacterLogEntity FindOrCreateCharacterLog(string characterEntityId)
 		{
-			var r = FindCharacterLog(characterEntityId);
-			if (r != null) return r;
+			var log = FindCharacterLog(characterEntityId);
+			if (log != null) return log;
 
 			var newInstance = CharacterLogEntity.NewInstance(characterEntityId);
 			_logEntity.CharacterLog.Add(newInstance);
@@ -114,8 +114,8 @@ namespace Telrinia
 		[NotNull]
 		public DropItemLogEntity FindOrCreateDropItemLog(int itemTypeId)
 		{
-			var r = FindDropItemLog(itemTypeId);
-			if (r != null) return r;
+			var log = FindDropItemLog(itemTypeId);
+			if (log != null) return log;
 
 			var newInstance = DropItemLogEntity.NewInstance(itemTypeId);
 			_logEntity.DropItemLog.Add(newInstance);
