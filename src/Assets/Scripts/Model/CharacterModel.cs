@@ -151,9 +151,9 @@ namespace Telrinia
         [NotNull]
         public static HashSet<string> GetDefaultCharacterEntityIdSet([NotNull]IPlayerCoreEntityAccessorReadable playerCoreEntityReader)
         {
-            var player = playerCoreEntityReader.GetFirstCharacter();
+            var firstCharacter = playerCoreEntityReader.GetFirstCharacter();
             HashSet<string> characterIds = new HashSet<string>();
-            characterIds.Add(player.CharacterEntityId);
+            characterIds.Add(firstCharacter.CharacterEntityId);
             return characterIds;
         }
 
