@@ -12,7 +12,7 @@ namespace Telrinia
 
         public static List<ES2Dictionary_StringString_Wrapper> ToRaw(PlayerCoreCharacterList obj)
         {
-            var raw = obj.List
+            return obj.List
                 .Select(character => new ES2Dictionary_StringString_Wrapper
                 {
                     Dictionary = new Dictionary<string, string>{
@@ -22,7 +22,6 @@ namespace Telrinia
                     }
                 })
                 .ToList();
-            return raw;
         }
 
         [CanBeNull]
@@ -41,12 +40,11 @@ namespace Telrinia
                     && !string.IsNullOrEmpty(characterEntityId)
                     && level != null)
                 {
-                    var character = PlayerCoreCharacter.NewInstance(
+                    return PlayerCoreCharacter.NewInstance(
                         characterEntityId,
                         (CharacterMasterType) characterType.Value,
                         level.Value
                     );
-                    return character;
                 }
                 else
                 {

@@ -8,21 +8,19 @@ namespace Telrinia
     {
         public static List<int> ToRaw(HashSet<MapMasterType> obj)
         {
-            var raw = obj
+            return obj
                 .Select(MapMasterTypeMethods.ToIntValue)
                 .ToList();
-            return raw;
         }
 
         [NotNull]
         public static HashSet<MapMasterType> RawToOpenedMapSet([NotNull] List<int> raw)
         {
-            var n = raw
+            var openedMaps = raw
                 .Select(x => (MapMasterType) x)
                 .Where(MapMasterTypeMethods.IsDefinedType)
                 .ToList();
-            var hashSet = new HashSet<MapMasterType>(n);
-            return hashSet;
+            return new HashSet<MapMasterType>(openedMaps);
         }
     }
 }

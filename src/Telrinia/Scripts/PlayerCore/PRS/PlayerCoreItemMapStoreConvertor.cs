@@ -10,7 +10,7 @@ namespace Telrinia
 
         public static Dictionary<string, ES2Dictionary_StringString_Wrapper> ToRaw(PlayerCoreItemMap obj)
         {
-            var raw = obj.Map
+            return obj.Map
                 .Select(pair =>
                     new KeyValuePair<string, ES2Dictionary_StringString_Wrapper>(pair.Key,
                         new ES2Dictionary_StringString_Wrapper
@@ -18,7 +18,6 @@ namespace Telrinia
                             Dictionary = new Dictionary<string, string> {{ItemMapElementItemIdKey, pair.Value.ItemId.ToString()}}
                         }))
                 .ToDictionary(pair => pair.Key, pair => pair.Value);
-            return raw;
         }
 
         [CanBeNull]
@@ -46,8 +45,7 @@ namespace Telrinia
                     var item = RawToItem(pair.Value);
                     if (item != null)
                     {
-                        var key = pair.Key;
-                        return new KeyValuePair<string, PlayerCoreItem>(key, item);
+                        return new KeyValuePair<string, PlayerCoreItem>(pair.Key, item);
                     }
                     else
                     {
