@@ -53,7 +53,7 @@ namespace Telrinia {
 
         public static CharacterEntity NewInstance(CharacterMasterType characterMasterType, int level,
             string entityId) {
-            var entity = new CharacterEntity {
+            return new CharacterEntity {
                 Id = entityId,
                 CharactertTypeValue = characterMasterType,
                 Level = level,
@@ -67,7 +67,6 @@ namespace Telrinia {
                 StateRunSeconds = 0.0f,
                 ItemIds = new HashSet<string>()
             };
-            return entity;
         }
 
         public static CharacterEntity NewInstance(CharacterMasterType characterMasterType, int level) {

@@ -32,13 +32,12 @@ namespace Telrinia {
 
 
         public static DropItemEntity NewInstance(int itemTypeId, int mapPositionIndex, int getMoney) {
-            var entity = new DropItemEntity {
+            return new DropItemEntity {
                 Id = Guid.NewGuid().ToString(),
                 ItemTypeValue = itemTypeId,
                 MapPositionIndex = mapPositionIndex,
                 GetMoney = getMoney
             };
-            return entity;
         }
 
 

@@ -25,14 +25,13 @@ namespace Telrinia {
 
         public static ItemEntity NewInstance(int itemTypeId) {
             var item = ItemType.GetItemType(itemTypeId);
-            var entity = new ItemEntity {
+            return new ItemEntity {
                 Id = Guid.NewGuid().ToString(),
                 ItemTypeId = itemTypeId,
                 EffectiveDuration = item.EffectiveDuration,
                 EffectiveCount = item.EffectiveCount,
                 _cachedItemType = item
             };
-            return entity;
         }
 
         public static ItemEntity NewPaidInstance(int itemTypeId,int userItemId) {

@@ -109,11 +109,10 @@ namespace Telrinia {
 
 
         public static CharacterLogEntity NewInstance([NotNull] string characterId) {
-            var entity = new CharacterLogEntity {
+            return new CharacterLogEntity {
                 CharacterId = characterId,
                 KilledCount = 0
             };
-            return entity;
         }
 
 
@@ -151,11 +150,10 @@ namespace Telrinia {
 
 
         public static DropItemLogEntity NewInstance(int itemTypeId) {
-            var entity = new DropItemLogEntity {
+            return new DropItemLogEntity {
                 ItemTypeId = itemTypeId,
                 DropCount = 0
             };
-            return entity;
         }
 
 

@@ -32,12 +32,11 @@ namespace Telrinia {
 
 
         public static MapBossMeterEntity NewInstance(MapMasterType mapMasterType) {
-            var entity = new MapBossMeterEntity {
+            return new MapBossMeterEntity {
                 MapMasterType = mapMasterType,
                 CountMax = MapType.FindOrDefault(mapMasterType).BossEncounterIntervalCount,
                 Count = 0
             };
-            return entity;
         }
 
 

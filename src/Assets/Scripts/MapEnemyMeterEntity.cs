@@ -32,12 +32,11 @@ namespace Telrinia {
 
 
         public static MapEnemyMeterEntity NewInstance(MapMasterType mapMasterType) {
-            var entity = new MapEnemyMeterEntity {
+            return new MapEnemyMeterEntity {
                 MapType = mapMasterType,
                 Level = 1,
                 Seconds = 21600.0f
             };
-            return entity;
         }
 
 

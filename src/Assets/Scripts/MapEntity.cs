@@ -28,7 +28,7 @@ namespace Telrinia {
 
 
         public static MapEntity NewDefaultInstance(HashSet<string> defaultCharacterEntityIdSet) {
-            var entity = new MapEntity {
+            return new MapEntity {
                 MapTypeValue = MapMasterType.Room,
                 CharacterIds = defaultCharacterEntityIdSet,
                 Enemies = new List<EnemyEntity>(),
@@ -36,7 +36,6 @@ namespace Telrinia {
                 BossEncounterCount = 0,
                 BossHp = MapType.Room.GetBossEnemeyType().MaxHp
             };
-            return entity;
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Telrinia
         /// </summary>
         public static PlayerEntity NewDefaultInstance()
         {
-            var instance = new PlayerEntity()
+            return new PlayerEntity()
             {
                 LastUpdateDateTime = DateTimeUtils.Now(),
                 MapTypeValue = MapMasterType.Room,
@@ -33,8 +33,6 @@ namespace Telrinia
                 ApiSentResolvedQuests = new HashSet<int>(),
                 ApiSentConsumedPaidItemIds = new HashSet<int>()
             };
-
-            return instance;
         }
 
         //最終更新日時
