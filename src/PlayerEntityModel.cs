@@ -20,8 +20,7 @@ namespace Telrinia
 
         private PlayerEntityModel()
         {
-            var playerEntity = EntityRepository.Instance.GetPlayerEntity();
-            this._playerEntity = playerEntity;
+            this._playerEntity = EntityRepository.Instance.GetPlayerEntity();
 
             MapTypeValueRxProperty = new BehaviorSubject<MapMasterType>(this._playerEntity.MapTypeValue);
             LastUpdateDateTimeRxProperty = new BehaviorSubject<DateTime>(this._playerEntity.LastUpdateDateTime);

@@ -11,8 +11,7 @@ namespace Telrinia
 
         private RoomEntityModel()
         {
-            var room = EntityRepository.Instance.GetRoomEntity();
-            _roomEntity = room;
+            _roomEntity = EntityRepository.Instance.GetRoomEntity();
 
             StateRxProperty = new BehaviorSubject<RoomEntityState>(_roomEntity.State);
             StateRxProperty

@@ -11,8 +11,7 @@ namespace Telrinia
 
 		public LogEntityModel()
 		{
-			var logEntity = LogEntityStore.LoadEntity();
-			_logEntity = logEntity;
+			_logEntity = LogEntityStore.LoadEntity();
 		}
 
 		public void ReSetUpEntity(LogEntity logEntity)

@@ -13,10 +13,9 @@ namespace Telrinia
 
         MapEnemyMeterEntityModel()
         {
-            var mapEnemyMeterEntity =
+            _mapEnemyMeterEntity =
                 MapEnemyMeterEntityStore.LoadEntityWithMapType(EntityModelRepository.GetMapEntityModel().GetEntity()
                     .MapTypeValue);
-            _mapEnemyMeterEntity = mapEnemyMeterEntity;
             
             LevelRxProperty = new BehaviorSubject<int>(_mapEnemyMeterEntity.Level);
             LevelRxProperty

@@ -21,9 +21,7 @@ namespace Telrinia
 
         private MapEntityModel()
         {
-            var entity = EntityRepository.Instance.GetMapEntity();
-
-            _mapEntity = entity;
+            _mapEntity = EntityRepository.Instance.GetMapEntity();
             var mapType = MapType.GetMapType(_mapEntity.MapTypeValue);
 
             BossTypeRxProperty = new BehaviorSubject<int>(mapType.BossType);
