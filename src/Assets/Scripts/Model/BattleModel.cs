@@ -59,9 +59,7 @@ namespace Telrinia
             //敵Hp =  キャラ攻撃力 * 必要秒数　
 
             // 必要秒数　=　敵Hp / キャラ攻撃力
-            var result = (int)(attackEnemy.Hp / (characterModel.AttackPowerPerSeconds() * runSeconds));
-
-            return result;
+            return (int)(attackEnemy.Hp / (characterModel.AttackPowerPerSeconds() * runSeconds));
         }
 
         public static void StopAttacking(CharacterEntityModel characterModel)

@@ -58,9 +58,7 @@ namespace Telrinia
         {
             PlayerCoreCharacter playerCoreCharacter = PlayerCoreEntityAccessor.NewReader(PlayerCoreEntityStore.LoadPlayerCoreEntity()).GetFirstCharacter();
 
-            CharacterEntity characterEntity = CharacterEntity.NewInstanceWithPlayerCoreCharacter(playerCoreCharacter);
-
-            return characterEntity;
+            return CharacterEntity.NewInstanceWithPlayerCoreCharacter(playerCoreCharacter);
         }
 
         /// <summary>

@@ -148,8 +148,7 @@ namespace Telrinia
 
         public static CharacterPoseMasterData Find(CharacterPoseMasterType characterPoseMasterType)
         {
-            var found = All.Find(data => data.Type == characterPoseMasterType);
-            return found;
+            return All.Find(data => data.Type == characterPoseMasterType);
         }
     }
 

@@ -91,7 +91,7 @@ namespace Telrinia
             }
 
             var runCount = (int) (virtualPastSeconds / _runAdvanceSeconds);
-            var advanceTimeDataPerRunCount = new RoomEntityModelAdvanceTimeData
+            return new RoomEntityModelAdvanceTimeData
             {
                 Now = now,
                 TimeSpan = timeSpan,
@@ -101,8 +101,6 @@ namespace Telrinia
                 ExecutedCount = 0,
                 ExecutedMaxCount = _needRunAdvanceTimeCount
             };
-
-            return advanceTimeDataPerRunCount;
         }
 
         public bool AdvanceTime(RoomEntityModelAdvanceTimeData advanceTimeData)

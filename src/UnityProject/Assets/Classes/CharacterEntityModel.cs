@@ -551,19 +551,15 @@ namespace Telrinia
         {
             var items = EntityRepository.FindItemEntities(_characterEntity.ItemIds);
 
-            var isHungry = items.All(x => 
+            return items.All(x => 
                     {
                         return x.CachedItemType.KindType != ItemKindType.GOHAN;
                     });
-
-            return isHungry;
         }
 
 		public CharacterLevelData GetNextLevelData(int currentLevel)
 		{
-            var data = CharacterLevelDataList.GetData().FirstOrDefault(x => x.Level == currentLevel + 1);
-
-			return data;
+            return CharacterLevelDataList.GetData().FirstOrDefault(x => x.Level == currentLevel + 1);
 		}
 
         public void ResetPose()
@@ -818,9 +814,7 @@ namespace Telrinia
                 {
                     levelAttr += 2 + i * 0.0715153f;
                 }
-                var attackPower = _characterEntity.AttackPower + levelAttr;
-
-                return attackPower;
+                return _characterEntity.AttackPower + levelAttr;
             }
         }
 

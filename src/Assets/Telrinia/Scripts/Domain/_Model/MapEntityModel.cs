@@ -232,8 +232,7 @@ namespace Telrinia
                 }
             }
 
-            var act = "cant get enmpty position " + _mapEntity.Enemies.Count + "," + GetCharacters().Count;
-            AssertUtils.Failure(act);
+            AssertUtils.Failure("cant get enmpty position " + _mapEntity.Enemies.Count + "," + GetCharacters().Count);
             return GetMapType().GetPostionOrDefaultAt(1);
         }
 
@@ -248,8 +247,7 @@ namespace Telrinia
             );
 
             //条件を満たすポジションを探す
-            var posResult = GetMapType().GetNearPositionWithoutTargetPositions(x, y, occupiedPositions);
-            return posResult;
+            return GetMapType().GetNearPositionWithoutTargetPositions(x, y, occupiedPositions);
         }
 
 
