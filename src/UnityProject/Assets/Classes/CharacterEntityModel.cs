@@ -384,8 +384,8 @@ namespace Telrinia
 
             items.ForEach((i, itemEntity)=>
                           {
-                              var item = EntityModelRepository.GetItemEntityModel(itemEntity);
-                              item.ConsumeEffectiveDuration(seconds);
+                              var itemEntityModel = EntityModelRepository.GetItemEntityModel(itemEntity);
+                              itemEntityModel.ConsumeEffectiveDuration(seconds);
                           });
 
             items.ToList()
