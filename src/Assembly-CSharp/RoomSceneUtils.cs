@@ -27,7 +27,7 @@ namespace Telrinia
             targetList.AddRange(movingPoints);
 
             // リスト化したオブジェクトのY座標を使って一番上のオブジェクトから順にOrderを採番していく
-            float lastY = -0.0f;
+            float lastY = 0.0f;
             var order = 0;
             // 一番上にあるものから順に取得する
             foreach (var o in targetList
@@ -45,32 +45,27 @@ namespace Telrinia
                 {
                     case "Character":
                         {
-                            var temp = o.GetComponent<RoomSceneCharacterController>();
-                            temp.SetOrder(order);
+                            o.GetComponent<RoomSceneCharacterController>().SetOrder(order);
                         }
                         break;
                     case "Enemy":
                         {
-                            var temp = o.GetComponent<RoomSceneEnemyController>();
-                            temp.SetOrder(order);
+                            o.GetComponent<RoomSceneEnemyController>().SetOrder(order);
                         }
                         break;
                     case "DropItem":
                         {
-                            var temp = o.GetComponent<RoomSceneDropItemController>();
-                            temp.SetOrder(order);
+                            o.GetComponent<RoomSceneDropItemController>().SetOrder(order);
                         }
                         break;
                     case "MapObject":
                         {
-                            var temp = o.GetComponent<RoomSceneMapObjectController>();
-                            temp.SetOrder(order);
+                            o.GetComponent<RoomSceneMapObjectController>().SetOrder(order);
                         }
                         break;
                     case "MovingPoint":
                         {
-                            var temp = o.GetComponent<RoomSceneMovingPointController>();
-                            temp.SetOrder(order);
+                            o.GetComponent<RoomSceneMovingPointController>().SetOrder(order);
                         }
                         break;
                 }
@@ -89,13 +84,11 @@ namespace Telrinia
         {
             if (x.tag == "MapObject")
             {
-                var mapobj = x.GetComponent<RoomSceneMapObjectController>();
-                return mapobj.GetYForOrder();
+                return x.GetComponent<RoomSceneMapObjectController>().GetYForOrder();
             }
             else if (x.tag == "MovingPoint")
             {
-                var mapobj = x.GetComponent<RoomSceneMovingPointController>();
-                return mapobj.GetYForOrder();
+                return x.GetComponent<RoomSceneMovingPointController>().GetYForOrder();
             }
             else
             {
