@@ -32,13 +32,13 @@ namespace Telrinia
                         .Take(1)
                         .Subscribe(y =>
                         {
-                            string nextMapName = "そろそろ" + MapType.GetMapType(x).Name + "にいるこあくもんたちも退治できそうじゃ。メニューのマップから移動できるから移動してみるとよいぞ！";
+                            string nextMapText = "そろそろ" + MapType.GetMapType(x).Name + "にいるこあくもんたちも退治できそうじゃ。メニューのマップから移動できるから移動してみるとよいぞ！";
                             if (MapType.GetMapType(x).Value == MapMasterType.Aquarium)
                             {
-                                nextMapName = "おお、いまわしの用意した所はすべてクリアーしてしまったようじゃのう。すまんがこの先は準備中なのじゃ。アップデートを待ってほしいのじゃ！";
+                                nextMapText = "おお、いまわしの用意した所はすべてクリアーしてしまったようじゃのう。すまんがこの先は準備中なのじゃ。アップデートを待ってほしいのじゃ！";
                             }
 
-                            RoomSceneUiOverlaysController.ShowGodImage(nextMapName, 0.0f, 0.0f)
+                            RoomSceneUiOverlaysController.ShowGodImage(nextMapText, 0.0f, 0.0f)
                                 .Take(1)
                                 .Subscribe(_ =>
                                 {
