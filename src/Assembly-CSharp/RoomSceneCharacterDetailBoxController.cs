@@ -43,7 +43,7 @@ namespace Telrinia
             IObservable<bool> tutorialObservable = TutorialModel.GetIsInTutorialBehaviorObservable().Select(isInTutorial => !isInTutorial);
 
             // true => OK, false => 制限中
-            IObservable<bool> historyObservable = AdSingletonModel.Instance().VideoRewardReadyRxProperty;
+            IObservable<bool> videoRewardReadyObservable = AdSingletonModel.Instance().VideoRewardReadyRxProperty;
 
             // 戻すボタンの制御
             tutorialObservable
@@ -52,7 +52,7 @@ namespace Telrinia
 
             // 動画視聴ボタンの制御
             tutorialObservable
-                .CombineLatest(historyObservable, (b1, b2) => b1 && b2)
+                .CombineLatest(videoRewardReadyObservable, (isOutOfTutorial, isVideoRewardReady) => isOutOfTutorial && isVideoRewardReady)
                 .Subscribe(interactable => AdButton.interactable = interactable)
                 .AddTo(gameObject);
 
@@ -134,10 +134,10 @@ namespace Telrinia
 
             characterEntityModel.HpRxProperty.Subscribe(hp =>
                 {
-                    var hpInt = (int) characterEntityModel.MaxHP();
+                    var maxHpInt = (int) characterEntityModel.MaxHP();
                     var hpCurrentInt = (int) hp;
 
-                    HpText.text = hpCurrentInt + " / " + hpInt;
+                    HpText.text = hpCurrentInt + " / " + maxHpInt;
                 })
                 .AddTo(gameObject)
                 .AddTo(_disposableBag);

@@ -11,9 +11,9 @@ namespace Telrinia
 
         public void SetUp(ItemEntity entity)
         {
-            var percentage = (posMax - posMin) * ((float) entity.EffectiveDuration / entity.CachedItemType.EffectiveDuration);
-            var posit = new Vector3(posMin + percentage, hp.transform.localPosition.y, hp.transform.localPosition.z);
-            hp.transform.localPosition = posit;
+            var width = (posMax - posMin) * (entity.EffectiveDuration / entity.CachedItemType.EffectiveDuration);
+            var position = new Vector3(posMin + width, hp.transform.localPosition.y, hp.transform.localPosition.z);
+            hp.transform.localPosition = position;
         }
     }
 }
