@@ -35,16 +35,16 @@ namespace Telrinia
             {
                 //今設定されているノードを削除
 
-                var oldGuideNodeObject = ContentPanel.transform.GetChild(0).gameObject;
+                var oldNodeObject = ContentPanel.transform.GetChild(0).gameObject;
 
                 // 即座に非アクティブ化
-                oldGuideNodeObject.SetActive(false);
+                oldNodeObject.SetActive(false);
 
                 // 親オブジェクトから外す
-                oldGuideNodeObject.transform.SetParent(null);
+                oldNodeObject.transform.SetParent(null);
 
                 // 参照が無くなったので破棄
-                DestroyObject(oldGuideNodeObject);
+                DestroyObject(oldNodeObject);
             }
         }
 
