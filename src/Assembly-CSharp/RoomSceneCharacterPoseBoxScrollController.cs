@@ -5,7 +5,7 @@ namespace Telrinia
 {
     public class RoomSceneCharacterPoseBoxScrollController : MonoBehaviour
     {
-        private CharacterMasterData _item;
+        private CharacterMasterData _characterMasterData;
         public Transform ContentPanel;
 
         //Eppy.Tuple<bool, CharacterTypePoseMasterData> で、(有効化かどうか, ポーズのデータ)
@@ -22,7 +22,7 @@ namespace Telrinia
         )
         {
             _itemList = itemList;
-            _item = characterMasterData;
+            _characterMasterData = characterMasterData;
             this.RefreshDisplay();
         }
 
@@ -54,7 +54,7 @@ namespace Telrinia
         private void AddNodes()
         {
             // 新リストを追加
-            if (_item == null)
+            if (_characterMasterData == null)
             {
                 return;
             }
@@ -65,7 +65,7 @@ namespace Telrinia
                 listObject.SetActive(true); // プレファブは非アクティブになっているので、明示的にアクティブ化する
 
                 var ctrl = listObject.GetComponent<RoomSceneCharacterPoseBoxScrollNodeController>();
-                ctrl.Setup(_item, data.Item1, data.Item2);
+                ctrl.Setup(_characterMasterData, data.Item1, data.Item2);
             });
         }
     }
