@@ -56,25 +56,25 @@ namespace Telrinia
             AssetBundleRequest req = TelriniaCommonsAssetsLoader.LoadAsyncCharacterPoseSprites(characterMasterType);
             yield return req;
 
-            var objs = req.allAssets;
-            if (objs == null)
+            var assets = req.allAssets;
+            if (assets == null)
             {
                 yield break;
             }
 
-            var obj = Array.Find(objs, item => item.name == "normal");
-            if (obj == null)
+            var normalAsset = Array.Find(assets, asset => asset.name == "normal");
+            if (normalAsset == null)
             {
                 yield break;
             }
 
-            var sprite = obj as Sprite;
+            var sprite = normalAsset as Sprite;
 
             CharacterImage.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(
                 sprite.bounds.size.x * sprite.pixelsPerUnit,
                 sprite.bounds.size.y * sprite.pixelsPerUnit);
 
-            CharacterImage.sprite = obj as Sprite;
+            CharacterImage.sprite = sprite;
 
             // normal の画像が、一瞬他の画像で置き換わって見えてしまうので、いったん非アクティブにしておく。
             // ここでアクティブにする。
