@@ -74,7 +74,7 @@ namespace Telrinia
             BossHPBar.GetComponent<RoomSceneBossHPBarController>().maxHP = entityModel.MaxHP();
 
             if (EntityModelRepository.GetMapEntityModel().BossTypeRxProperty.Value == entityModel.GetEnemyType().Value
-                && (int) EntityModelRepository.GetMapEntityModel().GetMapType().Value >= 3)
+                && EntityModelRepository.GetMapEntityModel().GetMapType().Value >= MapMasterType.Spa)
             {
                 HPBar.SetActive(false);
                 BossHPBar.SetActive(true);
