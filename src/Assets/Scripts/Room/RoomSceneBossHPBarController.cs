@@ -36,9 +36,9 @@ namespace Telrinia
         {
             _hpDisplayRxProperty.ObserveOnMainThread().Subscribe(x =>
             {
-                float one20 = maxHP / 3;
+                float hpPerLayer = maxHP / 3;
 
-                int hpLayerIndex = (int)(x / one20);
+                int hpLayerIndex = (int)(x / hpPerLayer);
                 GameObject hpLayerObject = hp1;
 
                 if (hpLayerIndex <= 0)
@@ -65,7 +65,7 @@ namespace Telrinia
                     hpLayerIndex = 2;
                 }
 
-                float posChange = (float)((posMax - posMin) * ((x - hpLayerIndex * one20) / one20));
+                float posChange = (posMax - posMin) * ((x - hpLayerIndex * hpPerLayer) / hpPerLayer);
                 var nextPosition = new Vector3(
                     posMin + posChange,
                     hpLayerObject.transform.localPosition.y,

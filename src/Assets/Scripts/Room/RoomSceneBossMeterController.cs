@@ -16,7 +16,7 @@ namespace Telrinia
                 .DistinctUntilChanged()
                 .Subscribe(x =>
                 {
-                    float posChange = (float)((posMax - posMin) * EntityModelRepository.GetBossMeterEntityModel().GetPercent());
+                    float posChange = (posMax - posMin) * EntityModelRepository.GetBossMeterEntityModel().GetPercent();
                     bossMeterImage.transform.localPosition = new Vector3(
                         bossMeterImage.transform.localPosition.x,
                         posMin + posChange,
