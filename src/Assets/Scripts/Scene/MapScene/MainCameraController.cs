@@ -6,11 +6,11 @@ namespace Telrinia
     {
         private void Awake()
         {
-            var orignDisplayAry = CanvasScalerConstants.ReferenceResolutionHeightToWidthRatio;
-            var nowDisplayAryWidth = (float) Screen.width / (float) Screen.height;
-            if (nowDisplayAryWidth < orignDisplayAry)
+            var referenceAspectRatio = CanvasScalerConstants.ReferenceResolutionHeightToWidthRatio;
+            var screenAspectRatio = (float) Screen.width / Screen.height;
+            if (screenAspectRatio < referenceAspectRatio)
             {
-                var ratio = nowDisplayAryWidth / orignDisplayAry;
+                var ratio = screenAspectRatio / referenceAspectRatio;
                 Camera.main.orthographicSize *= 1f / ratio;
             }
         }
