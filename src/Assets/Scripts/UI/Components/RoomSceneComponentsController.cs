@@ -16,8 +16,7 @@ namespace Telrinia
 		/// </summary>
 		public static RoomSceneComponentsController Find()
 		{
-			var record = GameObject.Find("SceneComponents").GetComponent<RoomSceneComponentsController>();
-			return record;
+			return GameObject.Find("SceneComponents").GetComponent<RoomSceneComponentsController>();
 		}
 
 		public static RoomSceneCharacterDetailBoxController FindCharacterDetailBoxController()
