@@ -23,7 +23,7 @@ namespace Telrinia
 									   .AddTo(gameObject);
 
 			closeButton.OnClickAsObservable()
-					   .Subscribe(_ => ReversePhotoCanvasVisible())
+					   .Subscribe(_ => ReverseVisible())
 					   .AddTo(gameObject);
 		}
 
@@ -46,7 +46,7 @@ namespace Telrinia
 			}
 		}
 
-		public void ReversePhotoCanvasVisible()
+		public void ReverseVisible()
 		{
 			if (gameObject.activeSelf)
 			{

@@ -21,7 +21,7 @@ namespace Telrinia
 			DialogPresentFacade.ShowRoomSceneItemDetailDialog(entity.CachedItemType, dimBackground: true)
 							   .Subscribe(_ =>
 				{
-					playerItemBox.GetComponent<RoomScenePlayerItemBoxController>().ReversePhotoCanvasVisible();
+					playerItemBox.GetComponent<RoomScenePlayerItemBoxController>().ReverseVisible();
 				});			
 		}
 

@@ -89,7 +89,7 @@ namespace Telrinia
                 .AddTo(gameObject);
 
             ItemButton.OnClickAsObservable()
-                .Subscribe(_ => PlayerItemBoxController.ReversePhotoCanvasVisible())
+                .Subscribe(_ => PlayerItemBoxController.ReverseVisible())
                 .AddTo(gameObject);
         }
 
