@@ -33,7 +33,7 @@ namespace Telrinia
 			var items = EntityModelRepository.GetPlayerEntityModel().GetItems();
 			foreach (var item in items)
 			{
-				var node = Instantiate(itemNodePrehab, itemContent.transform, false) as GameObject;
+				var node = Instantiate(itemNodePrehab, itemContent.transform, false);
 				var itemNodeController = node.GetComponent<RoomScenePlayerItemNodeController>();
 				itemNodeController.entity = item;
 				itemNodeController.dragCanvas = dragCanvas;	

@@ -33,7 +33,7 @@ namespace Telrinia
 			}
 
 			var canvasObject = new GameObject();
-			var canvas = canvasObject.AddComponent<Canvas>();
+			canvasObject.AddComponent<Canvas>();
 			canvasObject.transform.SetParent(dragCanvas.transform, false);
 			gameObject.transform.SetParent(canvasObject.transform, false);
 			playerItemBox.SetActive(false);
@@ -53,10 +53,10 @@ namespace Telrinia
 		{
 			var screenRay = Camera.main.ScreenPointToRay(Input.mousePosition);
 
-			var ray2d = Physics2D.Raycast(screenRay.origin, screenRay.direction);
-			if (ray2d.collider && ray2d.collider.gameObject.tag == "Character")
+			var hit = Physics2D.Raycast(screenRay.origin, screenRay.direction);
+			if (hit.collider && hit.collider.gameObject.tag == "Character")
 			{
-				var characterObject = ray2d.collider.gameObject;
+				var characterObject = hit.collider.gameObject;
 				var model = characterObject.GetComponent<RoomSceneCharacterController>().entityModel;
 				if (model.AddItem(entity))
 				{
