@@ -717,15 +717,15 @@ namespace Telrinia
             mokumokuSpriteRenderers[0].sortingOrder = orderCount+3;
             CharacterFukidashi.GetComponent<RoomSceneCharacterFukidashiController>().SetOrder(orderCount + 3);
             // 文字はHpバーの背景と数値の間にいれたい
-            var hpmax = orderCount + 6;
-            var hpmin = orderCount + 5;
-            hpbarSpriteRenderers[0].sortingOrder = hpmin;
-            hpbarSpriteRenderers[1].sortingOrder = hpmax;
+            var hpBarOrder = orderCount + 6;
+            var hpBaseOrder = orderCount + 5;
+            hpbarSpriteRenderers[0].sortingOrder = hpBaseOrder;
+            hpbarSpriteRenderers[1].sortingOrder = hpBarOrder;
             // Hpバーにかかっているマスクはバーの背景（黒い部分）と同じ数値にする
             if (spriteMask.isCustomRangeActive)
             {
-                spriteMask.frontSortingOrder=hpmax;
-                spriteMask.backSortingOrder = hpmin;
+                spriteMask.frontSortingOrder=hpBarOrder;
+                spriteMask.backSortingOrder = hpBaseOrder;
             }
         }
 
