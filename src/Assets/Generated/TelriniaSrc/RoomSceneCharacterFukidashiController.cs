@@ -29,17 +29,17 @@ namespace Telrinia
         public void SetUp(UniRx.BehaviorSubject<string> animationRxProperty)
         {
             _animationRxProperty = animationRxProperty;
-            _animationRxProperty.Subscribe(animatioName =>
+            _animationRxProperty.Subscribe(animationName =>
             {
                 HungryGameObject.SetActive(false);
                 BookGameObject.SetActive(false);
                 FukidashiGameObject.SetActive(false);
-                if (animatioName == "Hungry")
+                if (animationName == "Hungry")
                 {
                     HungryGameObject.SetActive(true);
                     FukidashiGameObject.SetActive(true);
                 }
-                else if (animatioName == "Read")
+                else if (animationName == "Read")
                 {
                     BookGameObject.SetActive(true);
                     FukidashiGameObject.SetActive(true);

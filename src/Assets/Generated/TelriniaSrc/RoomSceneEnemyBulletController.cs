@@ -18,7 +18,7 @@ namespace Telrinia
 
         private float _damage;
 
-        private bool CanDestory;
+        private bool CanDestroy;
 
         private bool IsloadedSprite;
 
@@ -61,7 +61,7 @@ namespace Telrinia
                 .Subscribe(coll2D =>
                 {
                     // CharacterにHitして消す
-                    CanDestory = true;
+                    CanDestroy = true;
                 });
 
             this.UpdateAsObservable()
@@ -87,7 +87,7 @@ namespace Telrinia
                             // END
                             _isJumping = false;
                             _jumpingFrameCnt = 0;
-                            CanDestory = true;
+                            CanDestroy = true;
                         }
                     }
                     else
@@ -103,7 +103,7 @@ namespace Telrinia
 
             // 削除シーケンス
             this.UpdateAsObservable()
-                .Where(_ => CanDestory)
+                .Where(_ => CanDestroy)
                 .Subscribe(_ => { Destroy(this.gameObject); });
         }
     }

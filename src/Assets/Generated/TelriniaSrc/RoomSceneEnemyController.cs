@@ -15,7 +15,7 @@ namespace Telrinia
     public class RoomSceneEnemyController : MonoBehaviour
     {
         public EnemyEntityModel entityModel;
-        private EnemyEntityState prevSate;
+        private EnemyEntityState prevState;
 
         public GameObject EnemySprite;
         public GameObject HPBar;
@@ -120,16 +120,16 @@ namespace Telrinia
                 .DistinctUntilChanged()
                 .Subscribe(x =>
                 {
-                    StateExitProcess(prevSate);
+                    StateExitProcess(prevState);
                     StateEnterProcess(x); // Enter Process
-                    prevSate = x;
+                    prevState = x;
                 }).AddTo(this.gameObject);
 
             // 更新時に状態に合わせた処理
             this.UpdateAsObservable()
                 .Subscribe(_ =>
                 {
-                    if (prevSate != entityModel.State)
+                    if (prevState != entityModel.State)
                     {
                         // 新しく更新された状態の場合、前回処理を行わないようにする
                         return;

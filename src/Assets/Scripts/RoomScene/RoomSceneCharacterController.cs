@@ -35,9 +35,9 @@ namespace Telrinia
         BehaviorSubject<string> animationRxProperty = new BehaviorSubject<string>("Idle");
         BehaviorSubject<bool> loadedAnimatorControllerEvent = new BehaviorSubject<bool>(false);
         Subject<Vector3> EnterPowerStoneEvent = new Subject<Vector3>();
-        CharacterEntityState prevSate;
+        CharacterEntityState prevState;
         bool IsMouseDown = false;
-        bool IsCollisitonPowerStone = false;
+        bool IsCollisionPowerStone = false;
         List<float> damageBuffer = new List<float>();
         Subject<int> damagePopUpEvent = new Subject<int>();
         string ITWEEN_NAME_ENTER_POWER_STONE = "character_enter_powerstone";
@@ -72,7 +72,7 @@ namespace Telrinia
                               loadedAnimatorControllerEvent.OnNext(true);
                           }).AddTo(gameObject);
 
-            prevSate = entityModel.State;
+            prevState = entityModel.State;
 
             // 指定位置に移動
             CharacterModel.GetMapPositionIndexBehaviorObservableOf(entityModel)
@@ -114,9 +114,9 @@ namespace Telrinia
                            .ObserveOnMainThread()
                            .Subscribe(x =>
                            {
-                               StateExitProcess(prevSate);
+                               StateExitProcess(prevState);
                                StateEnterProcess(x);
-                               prevSate = x;
+                               prevState = x;
                            }).AddTo(gameObject);
 
             // アイテムを使って行動
@@ -148,7 +148,7 @@ namespace Telrinia
             this.UpdateAsObservable()
                 .Subscribe(_ =>
                 {
-                    if (prevSate != entityModel.State)
+                    if (prevState != entityModel.State)
                     {
                         return; // StateEnterProcessを実行しなかったフレームはスキップ
                     }
@@ -180,7 +180,7 @@ namespace Telrinia
                 .Where(coll2D => coll2D.gameObject.CompareTag("PowerStone"))
                 .Subscribe(coll2D =>
                 {
-                    IsCollisitonPowerStone = true;
+                    IsCollisionPowerStone = true;
                 });
 
             // 石コンフィグトリガー判定
@@ -188,7 +188,7 @@ namespace Telrinia
                 .Where(coll2D => coll2D.gameObject.CompareTag("PowerStone"))
                 .Subscribe(coll2D =>
                 {
-                    IsCollisitonPowerStone = false;
+                    IsCollisionPowerStone = false;
 
                 });
 
@@ -356,7 +356,7 @@ namespace Telrinia
                             break;
                         case PointerEventTrigger.PointerEventState.OnUp:
                             IsMouseDown = false;
-                            if (IsCollisitonPowerStone && entityModel.CanStayPowerStone())
+                            if (IsCollisionPowerStone && entityModel.CanStayPowerStone())
                             {
                                 entityModel.StayPowerStone();
                                 EnterPowerStoneEvent.OnNext(gameObject.transform.localPosition);
@@ -553,7 +553,7 @@ namespace Telrinia
                     break;
 
                 case CharacterEntityState.STAY_POWER_STONE_OPEN:
-                    IsCollisitonPowerStone = false;
+                    IsCollisionPowerStone = false;
                     if (entityModel.IsHungry())
                     {
                         animationRxProperty.OnNext("Hungry");

@@ -32,7 +32,7 @@ namespace Telrinia
                 GetComponent<Image>().color = new Color(0.3f, 0.3f, 0.3f, 3.0f);
             }
 
-            if (mapTypeValue >= COMMING_SOON_MAP_VALUE)
+            if (mapTypeValue >= COMING_SOON_MAP_VALUE)
             {
                 GetComponent<Image>().color = new Color(0.3f, 0.3f, 0.3f, 3.0f);
             }
@@ -42,7 +42,7 @@ namespace Telrinia
         {
         }
 
-        private static int COMMING_SOON_MAP_VALUE = 8;
+        private static int COMING_SOON_MAP_VALUE = 8;
         public void OnPointerClick(PointerEventData eventData)
         {
             if ((int) EntityModelRepository.GetPlayerEntityModel().MapTypeValueRxProperty.Value == mapTypeValue)
@@ -58,7 +58,7 @@ namespace Telrinia
                         SceneUtils.GoRoomScene();
                     });
             }
-            else if (mapTypeValue >= COMMING_SOON_MAP_VALUE)
+            else if (mapTypeValue >= COMING_SOON_MAP_VALUE)
             {
                 AlertUtils.ShowYes(string.Empty + mapType.Name + "はアップデートで追加される予定じゃ！しばし待って欲しいのじゃ！", false)
                     .Subscribe(_ => { });

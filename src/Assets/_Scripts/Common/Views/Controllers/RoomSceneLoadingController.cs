@@ -59,10 +59,10 @@ namespace Telrinia
                     }
                 }).AddTo(gameObject);
 
-            var runPercet = 0;
+            var runPercent = 0;
             RoomSceneGameModel.GetOnChangedAdvanceTimeDataEventObservable()
                 .Subscribe(timeData => {
-                    runPercet = (int)((float)timeData.ExecutedCount / (float)timeData.ExecutedMaxCount * 100.0f);
+                    runPercent = (int)((float)timeData.ExecutedCount / (float)timeData.ExecutedMaxCount * 100.0f);
                 }).AddTo(gameObject);
             Observable
                 .Interval(TimeSpan.FromSeconds(0.3))
@@ -72,7 +72,7 @@ namespace Telrinia
                 {
                     loadingBar.GetComponent<RoomSceneHPBarForRectTransformController>()
                         .HpDisplayObserver
-                        .OnNext(runPercet);
+                        .OnNext(runPercent);
                 }).AddTo(gameObject);
         }
     }

@@ -11,7 +11,7 @@ namespace Telrinia
     {
         public GameObject SpriteObj;
         public MapObject MapObject;
-        private float _yForOder;
+        private float _yForOrder;
 
         void Start()
         {
@@ -26,10 +26,10 @@ namespace Telrinia
             }
 
             var spriteName = MapObject.SpriteName;
-            _yForOder = MapObject.Y;
+            _yForOrder = MapObject.Y;
             var posX = MapObject.X;
             float posY = MapObject.Y;
-            if (MapObject.UseYForOrder) _yForOder = MapObject.YForOrder;
+            if (MapObject.UseYForOrder) _yForOrder = MapObject.YForOrder;
 
             if (MapObject.SpriteName2 != null
                 && MapObject.ViewRate2 >= UnityEngine.Random.Range(0f, MapObject.ViewRate1 + MapObject.ViewRate2))
@@ -37,7 +37,7 @@ namespace Telrinia
                 spriteName = MapObject.SpriteName2;
                 posX = MapObject.X2;
                 posY = MapObject.Y2;
-                if (MapObject.UseYForOrder) _yForOder = MapObject.Y2ForOrder;
+                if (MapObject.UseYForOrder) _yForOrder = MapObject.Y2ForOrder;
             }
 
             gameObject.transform.localPosition = new Vector3(posX, posY, 0);
@@ -59,7 +59,7 @@ namespace Telrinia
 
         public float GetYForOrder()
         {
-            return _yForOder;
+            return _yForOrder;
         }
     }
 }

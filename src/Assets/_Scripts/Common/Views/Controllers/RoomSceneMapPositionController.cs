@@ -6,16 +6,16 @@ namespace Telrinia
 {
     public class RoomSceneMapPositionController : MonoBehaviour
     {
-        private int _mapPositionIdex = -1;
+        private int _mapPositionIndex = -1;
         public void Setup(int index)
         {
-            _mapPositionIdex = index;
+            _mapPositionIndex = index;
         }
         void OnEnable()
         {
             if(EntityModelRepository.GetMapEntityModel()
                 .GetEnemies()
-                .Where(entity => entity.MapPositionIndex == _mapPositionIdex)
+                .Where(entity => entity.MapPositionIndex == _mapPositionIndex)
                 .Where(entity => entity.EnemyTypeValue == EntityModelRepository.GetMapEntityModel().BossTypeRxProperty.Value)
                 .Count() > 0){
                 GetComponent<Animation>().Play();
