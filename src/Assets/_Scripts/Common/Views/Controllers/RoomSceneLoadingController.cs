@@ -62,7 +62,7 @@ namespace Telrinia
             var runPercent = 0;
             RoomSceneGameModel.GetOnChangedAdvanceTimeDataEventObservable()
                 .Subscribe(timeData => {
-                    runPercent = (int)((float)timeData.ExecutedCount / (float)timeData.ExecutedMaxCount * 100.0f);
+                    runPercent = (int)((float)timeData.ExecutedCount / timeData.ExecutedMaxCount * 100.0f);
                 }).AddTo(gameObject);
             Observable
                 .Interval(TimeSpan.FromSeconds(0.3))
