@@ -30,8 +30,8 @@ namespace Telrinia
                 .ObserveOnMainThread()
                 .Subscribe(x => 
                 {
-                    var gap = (posMax - posMin) * (x / maxHP);
-                    var newPos = new Vector2(posMin + gap, _rectTransform.anchoredPosition.y);
+                    var width = (posMax - posMin) * (x / maxHP);
+                    var newPos = new Vector2(posMin + width, _rectTransform.anchoredPosition.y);
                     _rectTransform.anchoredPosition = newPos;
                 }).AddTo(gameObject);
         }
